@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class Underline : MonoBehaviour
+{
+  	[SerializeField]
+	protected TextMesh m_Text;
+	LineRenderer m_lineRenderer;
+	
+	public void Awake()
+	{
+		m_lineRenderer = gameObject.GetComponent<LineRenderer>();
+	}
+	public void SetLine()
+	{
+		// The line runs along the bottom of the text bounds, from min x to max x, at z = 0.
+		Vector3 pos1 = m_Text.renderer.bounds.min;
+		pos1.z = 0;
+		Vector3 pos2 = new Vector3(m_Text.renderer.bounds.max.x, pos1.y,0);
+		m_lineRenderer.SetPosition(0, pos1);	
+		m_lineRenderer.SetPosition(1, pos2);	
+	}
+
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Listener for the WingsPayoffStepView
+/// </summary>
+public class WingsPayoffStepListener : StepListener {
+}
