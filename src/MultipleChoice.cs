@@ -8,7 +8,8 @@ public class MultipleChoice
 	{
 		SKIP_STEP,
 		SELECT,
-		NOTHING
+		NOTHING,
+		SELECT_AND_ACTIVATE
 	};
 	
 	protected const string MULTIPLE_CHOICE_NAME_ATTRIBUTE = "name";
