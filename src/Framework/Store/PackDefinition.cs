@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Security;
+using Mono.Xml;
+using UnityEngine;
+
+/// <summary>The packs sold in the store and the items each holds, read from Resources/XML/Packs.</summary>
+public class PackDefinition
+{
+    private const string PACKS_PATH = "XML/Packs";
+
+    public class Pack
+    {
+        public string m_Name;
+        public List<string> m_Items = new List<string>();
+    }
+
+    private static PackDefinition m_Instance;
+
+    private readonly List<Pack> m_Packs = new List<Pack>();
+
+    public static PackDefinition Instance
+    {
+        get
+        {
+            if (m_Instance == null)
+                m_Instance = new PackDefinition();
+
+            return m_Instance;
+        }
+    }
+
+    private PackDefinition()
+    {
+        TextAsset text = Resources.Load(PACKS_PATH) as TextAsset;
+
+        if (text == null)
+            return;
+
+        SecurityParser parser = new SecurityParser();
+        parser.LoadXml(text.text);
+
+        foreach (SecurityElement element in parser.ToXml().GetElementsByTagName("Pack"))
+        {
+            Pack pack = new Pack { m_Name = element.Attribute("name") };
+
+            foreach (SecurityElement item in element.GetElementsByTagName("Item"))
+                pack.m_Items.Add(item.Attribute("id"));
+
+            m_Packs.Add(pack);
+        }
+    }
+
+    /// <summary>The pack that holds the item; null for a free item.</summary>
+    public Pack GetPackForItem(string itemId)
+    {
+        return m_Packs.FirstOrDefault(p => p.m_Items.Contains(itemId));
+    }
+
+    public static string GetPackName(Pack pack)
+    {
+        return pack == null ? string.Empty : pack.m_Name;
+    }
+}
