@@ -16,24 +16,21 @@ public static class Program
 
     public static bool Run()
     {
-        Host.Reset();
-        Screen.SetResolution(768, 1024, false);
+        Scene.Boot();
+        Scene.Hub();
+        FlowManager.Instance.TriggerAction("GO_TO_CHARACTER_SELECTION");
 
-        var card = new Dictionary<string, object>
-        {
-            { "CharacterType", "STANDARD" },
-        };
+        var card = new Dictionary<string, object> { { "CharacterType", "STANDARD" } };
         StepManager.Instance.LoadGameFlow("Standard", card);
 
         for (int frame = 0; frame < 10000; frame++)
         {
             Host.Frame();
-            string action = FlowManager.Instance.CurrentAction;
 
-            if (action == "GO_TO_CHARACTER_SELECTION")
+            if (FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.name.StartsWith("CharacterSelection"))
             {
                 Console.WriteLine("Back at the hub.");
-                return true;
+                return Host.Exceptions.Count == 0;
             }
 
             Step step = StepManager.Instance.GetCurrentStep();

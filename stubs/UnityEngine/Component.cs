@@ -40,13 +40,16 @@ namespace UnityEngine
         /// <summary>Called when the component becomes active in the hierarchy.</summary>
         internal virtual void Activate() { }
 
+        /// <summary>Destroying a Transform destroys its GameObject.</summary>
         internal override void DestroyNow()
         {
+            if (this is Transform) m_GameObject.DestroyNow();
+            else DestroyComponent();
+        }
+
+        internal void DestroyComponent()
+        {
             if (m_Destroyed) return;
-            if (this is Transform)
-            {
-                if (!m_GameObject.m_Destroyed) { m_GameObject.DestroyNow(); return; }
-            }
             OnComponentDestroyed();
             m_Destroyed = true;
             m_GameObject.Components.Remove(this);

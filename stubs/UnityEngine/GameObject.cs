@@ -155,7 +155,7 @@ namespace UnityEngine
             List<Behaviour> leaving = activeInHierarchy ? EnabledBehaviours() : new List<Behaviour>();
             foreach (Behaviour b in leaving) b.Deactivate();
             foreach (Transform t in transform.SelfAndDescendants().Reverse().ToList())
-                foreach (Component c in t.gameObject.Components.ToList()) c.DestroyNow();
+                foreach (Component c in t.gameObject.Components.ToList()) c.DestroyComponent();
             foreach (Transform t in transform.SelfAndDescendants().ToList())
             {
                 t.gameObject.m_Destroyed = true;

@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The flow core: loading a flow, walking it, persistent objects, items and achievements.</summary>
+public class FlowTests
+{
+    public FlowTests()
+    {
+        Scene.Boot();
+    }
+
+    static Dictionary<string, object> Card()
+    {
+        return new Dictionary<string, object> { { "CharacterType", "STANDARD" } };
+    }
+
+    [Fact]
+    public void LoadingAFlowOpensItsFirstStepWithOneStepPerElement()
+    {
+        StepManager.Instance.LoadGameFlow("Standard", Card());
+
+        GameFlow flow = StepManager.Instance.GameFlow;
+        Assert.Equal(14, flow.NbSteps);
+        Assert.IsType<SelectionStep>(flow.GetStep(0));
+        Assert.IsType<BottomTransitionStep>(flow.GetStep(2));
+        Assert.IsType<PayoffStep>(flow.GetStep(13));
+        Assert.Equal("GO_TO_WINGS_PAYOFF_STEP", flow.GetStep(8).StepSceneName);
+        Assert.Equal(0, StepManager.Instance.CurrentStepIndex);
+        Assert.Equal("Princess", flow.PersistentObjects["Princess"].m_Name);
+    }
+
+    [Fact]
+    public void AMissingFlowIsEmptyAndAnUnknownTagGivesNoStep()
+    {
+        string root = Directory.CreateTempSubdirectory().FullName;
+        Directory.CreateDirectory(Path.Combine(root, "XML/InGameFlow"));
+        File.WriteAllText(Path.Combine(root, "XML/InGameFlow/Odd.xml"), "<GameFlow><steps><Dance/><Sticker/></steps></GameFlow>");
+        Resources.Root = root;
+        try
+        {
+            StepManager.Instance.LoadGameFlow("Nowhere");
+            Assert.Equal(0, StepManager.Instance.GameFlow.NbSteps);
+            Assert.Equal(-1, StepManager.Instance.CurrentStepIndex);
+
+            StepManager.Instance.LoadGameFlow("Odd");
+            Assert.Null(StepManager.Instance.GameFlow.GetStep(0));
+            Assert.IsType<StickerStep>(StepManager.Instance.GameFlow.GetStep(1));
+        }
+        finally
+        {
+            Resources.Root = Path.Combine(System.AppContext.BaseDirectory, "Resources");
+        }
+    }
+
+    [Fact]
+    public void NextSkipsStepsWhoseSelectionIsNotMetAndTheLastGoesBackToTheHub()
+    {
+        StepManager.Instance.LoadGameFlow("Standard", Card());
+        var parameters = new Dictionary<string, object> { { "Bottom", new List<string> { "MermaidTail" } }, { "Mode", "Cape" } };
+
+        StepManager.Instance.GoToNextStep(parameters);
+        StepManager.Instance.GoToNextStep(parameters);
+        StepManager.Instance.GoToNextStep(parameters);
+        Assert.Equal("GemSelection", StepManager.Instance.GetCurrentStep().StepName);
+
+        // Previous checks no requirement: it lands on the skipped shoes step.
+        StepManager.Instance.GoToPreviousStep();
+        Assert.Equal(3, StepManager.Instance.CurrentStepIndex);
+
+        StepManager.Instance.GoToPreviousStep();
+        parameters["Bottom"] = new List<string> { "Legs" };
+        StepManager.Instance.GoToNextStep(parameters);
+        Assert.Equal("Selection", StepManager.Instance.GetCurrentStep().StepName);
+
+        while (StepManager.Instance.GetCurrentStep().StepName != "WingsSelection")
+            StepManager.Instance.GoToNextStep(parameters);
+        StepManager.Instance.GoToNextStep(parameters);
+        Assert.Equal("HairCustomization", StepManager.Instance.GetCurrentStep().StepName);
+
+        parameters["Mode"] = "Wings";
+        while (StepManager.Instance.GetCurrentStep().StepName != "WingsSelection")
+            StepManager.Instance.GoToPreviousStep();
+        StepManager.Instance.GoToNextStep(parameters);
+        Assert.Equal("WingsColoring", StepManager.Instance.GetCurrentStep().StepName);
+
+        while (!StepManager.Instance.IsLastStep())
+            StepManager.Instance.GoToNextStep(parameters);
+        Achievement achievement = StepManager.Instance.GameFlow.CurrentAchievement;
+        achievement.IsCompleted = true;
+        StepManager.Instance.GoToNextStep(parameters);
+        Assert.True(StepManager.Instance.IsLastAchievementCompleted);
+        Assert.Equal(13, StepManager.Instance.CurrentStepIndex);
+    }
+
+    [Fact]
+    public void ItemsAreCountedAndTickTheAchievementRequirementsOfTheirType()
+    {
+        StepManager.Instance.LoadGameFlow("Standard", Card());
+        Step dress = StepManager.Instance.GetCurrentStep();
+        Achievement achievement = StepManager.Instance.GameFlow.CurrentAchievement;
+        Assert.Equal("StandardBallGown", achievement.Name);
+
+        dress.AddItem("Dress_02");
+        dress.AddItem("Dress_02");
+        dress.AddItem("");
+        Assert.Equal(2f, dress.AddedItems["Dress_02"]);
+        Assert.True(achievement.Requirements[0].IsCompleted);
+
+        dress.RemoveItem("Dress_02");
+        Assert.True(achievement.Requirements[0].IsCompleted);
+        dress.RemoveItem("Dress_02", 5);
+        Assert.False(dress.AddedItems.ContainsKey("Dress_02"));
+        Assert.False(achievement.Requirements[0].IsCompleted);
+
+        StepManager.Instance.GameFlow.GetStep(5).AddItem("Dress_02");
+        Assert.False(achievement.Requirements[0].IsCompleted);
+        StepManager.Instance.GameFlow.GetStep(5).AddItem("Face_Pink");
+        dress.AddItem("Dress_02");
+        Assert.True(achievement.AreAllRequirementsMet());
+    }
+}
