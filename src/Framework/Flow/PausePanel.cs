@@ -2,10 +2,11 @@ using Fabrik.Core;
 using UnityEngine;
 
 /// <summary>
-/// The pause popup's panel. Open slides it in and reports BUTTON_CLICKED once it is there; its
-/// previous, home and resume buttons each report BUTTON_PRESSED, with the pressed one known, and
-/// close the panel; the panel reports CLOSED once it has slid out.
+/// The pause popup's panel, sliding as its UIPanel. Open slides it in and reports BUTTON_CLICKED
+/// once it is there; its previous, home and resume buttons each report BUTTON_PRESSED, with the
+/// pressed one known, and close the panel; the panel reports CLOSED once it has slid out.
 /// </summary>
+[RequireComponent(typeof(UIPanel))]
 public class PausePanel : Subject, IObserver
 {
     public enum ePanelEvent
@@ -15,20 +16,22 @@ public class PausePanel : Subject, IObserver
         BUTTON_CLICKED
     }
 
-    private const float SLIDE_DURATION = 0.3f;
-
     public UIButton m_PreviousButton;
     public UIButton m_HomeButton;
     public UIButton m_ResumeButton;
-    public Vector3 m_OpenedPosition = Vector3.zero;
-    public Vector3 m_ClosedPosition = new Vector3(0f, 1000f, 0f);
 
-    private InterpolationAnimation m_Animation;
+    private UIPanel m_Panel;
     private bool m_IsOpen;
 
     public bool IsPreviousButtonPressed { get; private set; }
 
     public bool IsHomeButtonPressed { get; private set; }
+
+    protected void Awake()
+    {
+        m_Panel = GetComponent<UIPanel>();
+        m_Panel.PanelAnimationComplete = isHidden => NotifyObservers(isHidden ? ePanelEvent.CLOSED : ePanelEvent.BUTTON_CLICKED);
+    }
 
     protected void Start()
     {
@@ -44,7 +47,7 @@ public class PausePanel : Subject, IObserver
         IsPreviousButtonPressed = false;
         IsHomeButtonPressed = false;
         m_IsOpen = true;
-        Slide(m_OpenedPosition, ePanelEvent.BUTTON_CLICKED);
+        m_Panel.Show();
     }
 
     /// <summary>Slides out, unless it is already closed.</summary>
@@ -54,7 +57,7 @@ public class PausePanel : Subject, IObserver
             return;
 
         m_IsOpen = false;
-        Slide(m_ClosedPosition, ePanelEvent.CLOSED);
+        m_Panel.Hide();
     }
 
     public void OnNotify(ISubject subject, object args)
@@ -66,15 +69,5 @@ public class PausePanel : Subject, IObserver
         IsHomeButtonPressed = subject == (ISubject)m_HomeButton;
         NotifyObservers(ePanelEvent.BUTTON_PRESSED);
         Close();
-    }
-
-    private void Slide(Vector3 position, ePanelEvent arrival)
-    {
-        if (m_Animation != null)
-            m_Animation.StopAnimation();
-
-        m_Animation = InterpolationAnimation.InterpolateObject(gameObject, position, transform.localEulerAngles, transform.localScale, SLIDE_DURATION, InterpolationAnimation.EaseInOutType.Quad, panel => NotifyObservers(arrival));
-        m_Animation._IsLocal = true;
-        m_Animation.StartAnimation();
     }
 }

@@ -1,0 +1,75 @@
+using UnityEngine;
+
+public static partial class Scene
+{
+    /// <summary>The flow's own views: the pause strip and popup, the choice popup, the transitions.</summary>
+    public static void Flow()
+    {
+        Prefab("Prefabs/GameScene/PauseButtonContainer", () =>
+        {
+            var strip = Make<Transform>("PauseButtonContainer", null, new Vector3(-330f, 460f, -5f));
+            Button<ActionUIButton>("PauseButton", strip, Vector3.zero).m_Action = "GO_TO_PAUSE_POPUP";
+            return strip.gameObject;
+        });
+
+        Prefab("Views/PausePopupView", () =>
+        {
+            var view = Make<PausePopupView>("PausePopupView");
+            var panel = Make<PausePanel>("Panel", view.transform, new Vector3(0f, 0f, -20f));
+            panel.gameObject.AddComponent<UIPanel>().m_HiddenOffset = new Vector3(0f, 1000f, 0f);
+            panel.m_PreviousButton = Button<UIButton>("Previous", panel.transform, new Vector3(-200f, 0f, 0f));
+            panel.m_HomeButton = Button<UIButton>("Home", panel.transform, new Vector3(0f, 0f, 0f));
+            panel.m_ResumeButton = Button<UIButton>("Resume", panel.transform, new Vector3(200f, 0f, 0f));
+            view.m_PausePanel = panel;
+            view.m_VoiceOverButton = Button<UIButton>("VoiceOver", panel.transform, new Vector3(0f, -200f, 0f));
+            view.m_DisableVoiceOverSprite = Make<AlriLix>("VoiceOverOff", view.m_VoiceOverButton.transform);
+            return view.gameObject;
+        });
+
+        Prefab("Views/MultipleChoicePopup", () =>
+        {
+            var view = Make<MultipleChoicePopup>("MultipleChoicePopup");
+            float x = -250f;
+            foreach (string choice in new[] { "Wings", "Cape", "NoWings" })
+            {
+                var button = Button<MultipleChoiceUIButton>(choice, view.transform, new Vector3(x, 0f, -20f));
+                Set(button, "m_Id", choice);
+                Set(button, "m_CustomLock", Make<Transform>("Lock", button.transform).gameObject);
+                button.gameObject.SetActive(false);
+                x += 250f;
+            }
+            return view.gameObject;
+        });
+
+        Prefab("Views/TransitionStepView", () => Transition<TransitionStepView>().gameObject);
+        Prefab("Views/BottomTransitionStepView", () => Transition<BottomTransitionStepView>().gameObject);
+    }
+
+    /// <summary>A step view with its Next button at the bottom right, and its listener.</summary>
+    public static TView StepView<TView, TListener>(string name) where TView : View where TListener : StepListener
+    {
+        var view = Make<TView>(name);
+        Set(view, "m_NextButton", Button<UIButton>("NextButton", view.transform, new Vector3(320f, -450f, -10f)));
+        Make<TListener>("Listener", view.transform);
+        return view;
+    }
+
+    /// <summary>A button: a quad the size of its box collider.</summary>
+    public static T Button<T>(string name, Transform parent, Vector3 position) where T : ButtonComponent
+    {
+        var button = Make<T>(name, parent, position);
+        Quad(button, "_Color");
+        Box(button, 120f, 120f);
+        return button;
+    }
+
+    static T Transition<T>() where T : Component
+    {
+        var view = Make<T>(typeof(T).Name);
+        Set(view, "m_CrossFadeController", Make<CrossFadeController>("CrossFade", view.transform));
+        var flash = Make<Flash>("Flash", view.transform, new Vector3(0f, 0f, -50f));
+        flash.m_FlashAsset = Quad(flash, "_Color");
+        Set(view, "m_Flash", flash);
+        return view;
+    }
+}
