@@ -1,0 +1,241 @@
+using System.Collections.Generic;
+using Fabrik.Core;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The character and its selection parts: dress, bottom, shoes, gems, wings, hair.</summary>
+public class SelectionTests : IObserver
+{
+    readonly List<object> m_Notified = new List<object>();
+
+    public SelectionTests()
+    {
+        Scene.Boot();
+        Scene.Character();
+    }
+
+    public void OnNotify(ISubject subject, object args)
+    {
+        m_Notified.Add(args);
+    }
+
+    static RalvovikCharacter Load(Dictionary<string, object> card)
+    {
+        StepManager.Instance.LoadGameFlow("Standard", card);
+        var princess = (RalvovikCharacter)StepManager.Instance.LoadPersistentObject("Princess");
+        princess.RefreshComponentList();
+        return princess;
+    }
+
+    static RalvovikCharacter Load()
+    {
+        return Load(new Dictionary<string, object> { { "CharacterType", "STANDARD" } });
+    }
+
+    static T Part<T>(CharacterBase character, string id, int index = 0) where T : StepComponent
+    {
+        return (T)character.CharacterParts[id][index];
+    }
+
+    static GameObject Item(string folder, string id)
+    {
+        return (GameObject)GameAssetLoader.LoadAssetItem(null, id, "GameItems/" + folder);
+    }
+
+    static Color Tint(GameObject item)
+    {
+        return item.GetComponent<Renderer>().material.GetColor("_BaseColor");
+    }
+
+    /// <summary>Runs an action written as the flow file writes it.</summary>
+    static void Run(StepItem item, string action)
+    {
+        var parser = new Mono.Xml.SecurityParser();
+        parser.LoadXml(action);
+        item.ExecuteAction(new StepAction(parser.ToXml()));
+    }
+
+    [Fact]
+    public void TheCardBuildsFaceArmsTailHairWingsAndSkin()
+    {
+        RalvovikCharacter princess = Load(new Dictionary<string, object>
+        {
+            { "CharacterType", RalvovikCharacter.eCharacterType.FAIRY }, { "FaceType", RalvovikCharacter.eFaceTypes.FAIRY },
+            { "BustType", RalvovikCharacter.eBustType.POSE2 }, { "BottomType", RalvovikCharacter.eBottomType.TAIL },
+            { "HairStyle", HairCustomizationComponent.eHairType.CURLY }, { "WingsOnCharacter", "Wings_01" },
+            { "SkinType", RalvovikCharacter.eSkinType.BROWN }
+        });
+        Host.Frame();
+
+        Color skin = RalvovikCharacter.BROWN_SKIN_COLOR;
+        Assert.Equal("Fairy", princess.m_HeadAnchor.GetChild(0).name);
+        Assert.Equal(skin, Tint(princess.m_HeadAnchor.GetChild(0).gameObject));
+        Assert.Equal("Arms_Pose2", princess.m_ArmAnchor.GetChild(0).name);
+        Assert.Equal(1, princess.m_ArmAnchor.childCount);
+        Assert.Equal(RalvovikCharacter.BROWN_SKIN_OUTLINE_COLOR, princess.m_ArmObject.m_OutlineColorableObjects[0].material.GetColor("_BaseColor"));
+        Assert.Equal(skin, Tint(princess.m_BottomSelectionComponent.Item));
+        Assert.Equal("MermaidTail", princess.m_BottomSelectionComponent.ItemId);
+        Assert.Equal("Curly", princess.m_HairComponent.ItemId);
+        Assert.NotNull(princess.m_HairComponent.Item.GetComponent<Renderer>().material.GetTexture("_RampTex"));
+        Assert.True(princess.m_WingSelectionComponent.Item.activeInHierarchy);
+        Assert.Equal(skin, Tint(princess.m_SkinElements[0].gameObject));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void SettingAndRemovingAnItemRecordItOnTheStepAndTickTheAchievement()
+    {
+        RalvovikCharacter princess = Load();
+        var dress = Part<DressSelectionComponent>(princess, "Dress");
+        Step step = StepManager.Instance.GetCurrentStep();
+        AchievementRequirement requirement = StepManager.Instance.GameFlow.CurrentAchievement.Requirements[0];
+
+        dress.SetItem("Dress_02", Item("Dresses/", "Dress_02"));
+        Assert.Equal(1f, step.AddedItems["Dress_02"]);
+        Assert.True(requirement.IsCompleted);
+        Assert.Same(dress.transform, dress.Item.transform.parent);
+
+        dress.SetItem("Dress_01", Item("Dresses/", "Dress_01"));
+        Assert.False(step.AddedItems.ContainsKey("Dress_02"));
+        Assert.False(requirement.IsCompleted);
+
+        dress.RemoveItem();
+        Assert.False(step.AddedItems.ContainsKey("Dress_01"));
+        Assert.True(dress.IsAvailable);
+        Assert.Equal(string.Empty, dress.ItemId);
+    }
+
+    [Fact]
+    public void AColourChangeTintsTheItemsAndIsSharedWithTheFlow()
+    {
+        RalvovikCharacter princess = Load();
+        var dress = Part<DressSelectionComponent>(princess, "Dress");
+        dress.SetItem("Dress_01", Item("Dresses/", "Dress_01"));
+        Color blue = new Color(0.2f, 0.4f, 1f);
+
+        dress.OnColorChanged(blue);
+        Assert.Equal(blue, Tint(dress.Item));
+        Assert.Equal(blue.Lighten(0.3f), dress.Item.GetComponent<Renderer>().material.GetColor("_HighlightColor"));
+        Assert.Equal(blue, StepManager.Instance.GameFlow.FlowCustomizations["DressColor"]);
+
+        dress.SetItem("Dress_02", Item("Dresses/", "Dress_02"));
+        Assert.Equal(blue, Tint(dress.Item));
+
+        Scene.Make<FurSelectionStepComponent>("Fur").OnColorChanged(blue);
+        var mane = Scene.Make<FurColorableSelection>("Mane");
+        mane.m_ColorableObjects.Add(Scene.Quad(mane));
+        Host.Frame();
+        Assert.Equal(blue, mane.renderer.material.color);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void CopyAndCopyToCarryPartsBetweenTwoCharacters()
+    {
+        RalvovikCharacter princess = Load();
+        RalvovikCharacter twin = GameAssetLoader.LoadAssetItem<RalvovikCharacter>("Princess", "Characters/");
+        twin.RefreshComponentList();
+        var gem = Part<GemSelectionStepComponent>(princess, "Tiara", 1);
+        gem.SetItem("Gem_Ruby", Item("Gems/", "Gem_Ruby"));
+        Part<WingsSelectionStepComponent>(twin, "Wings").SetItem("Wings_01", Item("Wings/", "Wings_01"));
+
+        Run(twin, "<Action actionType=\"Copy\" itemID=\"Twin\" copyFrom=\"Princess\" copyType=\"Tiara\"/>");
+        Run(twin, "<Action actionType=\"CopyTo\" itemID=\"Twin\" copyTo=\"Princess\" copyType=\"Wings\"/>");
+        Host.Frame();
+
+        var copied = Part<GemSelectionStepComponent>(twin, "Tiara", 1);
+        Assert.Equal("Gem_Ruby", copied.ItemId);
+        Assert.NotSame(gem.Item, copied.Item);
+        Assert.Equal(gem.m_TiaraColor, Tint(copied.Item));
+        Assert.True(Part<GemSelectionStepComponent>(twin, "Tiara", 0).IsAvailable);
+        var wings = Part<WingsSelectionStepComponent>(princess, "Wings");
+        Assert.Equal("Wings_01", wings.ItemId);
+        Assert.True(wings.gameObject.activeSelf);
+        Assert.False(wings.Item.activeSelf);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AGemHintPlaysOnItsAnchorAndTellsWhenItEnds()
+    {
+        RalvovikCharacter princess = Load();
+        var gem = Part<GemSelectionStepComponent>(princess, "Tiara", 2);
+        gem.RegisterObserver(this);
+        Host.Frame();
+
+        gem.StartHint();
+        Assert.True(gem.m_Hint.gameObject.activeSelf);
+        Assert.True(gem.m_Hint.m_MainHintAnimation.isPlaying);
+        Assert.True(Host.RunUntil(() => m_Notified.Count > 0, 60));
+        Assert.Equal(new object[] { GemSelectionStepComponent.eGemSelectionEvents.OnHintEnded }, m_Notified);
+
+        gem.SetItem("Gem_Emerald", Item("Gems/", "Gem_Emerald"));
+        Assert.Equal(gem.m_TiaraColor, Tint(gem.Item));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void WingsOpenAndFoldOntoEachOtherOverTheirTransition()
+    {
+        RalvovikCharacter princess = Load();
+        var wings = Part<WingsSelectionStepComponent>(princess, "Wings");
+        wings.gameObject.SetActive(true);
+        wings.SetItem("Wings_01", Item("Wings/", "Wings_01"));
+        WingsItem item = wings.WingsItem;
+
+        wings.OpenWings();
+        Assert.True(item.m_WingAnimations.IsPlaying("OpenWings"));
+
+        item.SuperposeWings();
+        Player.Wait(WingsItem.WING_TRANSITION_IN_SECONDS / 2f);
+        float left = item.m_LeftWing.transform.localPosition.x;
+        Assert.InRange(left, -99f, -1f);
+        Assert.Equal(-left, item.m_RightWing.transform.localPosition.x, 3);
+        Assert.InRange(item.m_RightWing.transform.localScale.x, -0.9f, 0.9f);
+
+        Player.Wait(WingsItem.WING_TRANSITION_IN_SECONDS / 2f);
+        Assert.Equal(Vector3.zero, item.m_RightWing.transform.localPosition);
+        Assert.Equal(Vector3.one, item.m_RightWing.transform.localScale);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void MermaidDressesSwapTheLegsAndShoesSeatOnTheLegsShown()
+    {
+        RalvovikCharacter princess = Load();
+        var dress = Part<DressSelectionComponent>(princess, "Dress");
+        var shoes = Part<ShoeSelectionStepComponent>(princess, "Shoes");
+
+        dress.SetItem("Dress_Mermaid_01", Item("Dresses/", "Dress_Mermaid_01"));
+        Assert.True(shoes.AlternativeLegs.activeSelf);
+        Assert.False(shoes.DefaultLegs.activeSelf);
+        shoes.SetItem("Shoes_01", Item("Shoes/", "Shoes_01"));
+        Assert.NotNull(shoes.Item.transform.Find("LeftAlternativeAnchor/LeftFoot"));
+
+        dress.SetItem("SuperheroSuit02", Item("Dresses/", "SuperheroSuit02"));
+        Assert.Equal("Arms_Pose1", princess.m_ArmObject.name);
+        Assert.True(shoes.DefaultLegs.activeSelf);
+        dress.SetItem("Dress_01", Item("Dresses/", "Dress_01"));
+        Assert.Equal("Arms_Standard", princess.m_ArmObject.name);
+        Assert.Equal(RalvovikCharacter.WHITE_SKIN_COLOR, Tint(princess.m_ArmObject.gameObject));
+    }
+
+    [Fact]
+    public void ATailHidesTheSkirtAndNewLegsTakeOverTheLegSwap()
+    {
+        RalvovikCharacter princess = Load();
+        var dress = Part<DressSelectionComponent>(princess, "Dress");
+        BottomSelectionStepComponent bottom = princess.m_BottomSelectionComponent;
+        dress.SetItem("Dress_Mermaid_01", Item("Dresses/", "Dress_Mermaid_01"));
+        GameObject skirt = dress.Item.GetComponent<DressItem>().m_DressBottomItems[0];
+
+        bottom.SetItem("MermaidTail", Item("Bottom/", "MermaidTail"));
+        Assert.False(skirt.activeSelf);
+
+        bottom.SetItem("Legs", Item("Bottom/", "Legs"));
+        var shoes = bottom.Item.GetComponentInChildren<ShoeSelectionStepComponent>();
+        Assert.True(skirt.activeSelf);
+        Assert.True(shoes.AlternativeLegs.activeSelf);
+        Assert.False(shoes.DefaultLegs.activeSelf);
+    }
+}
