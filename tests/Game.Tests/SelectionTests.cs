@@ -141,6 +141,8 @@ public class SelectionTests : IObserver
 
         Run(twin, "<Action actionType=\"Copy\" itemID=\"Twin\" copyFrom=\"Princess\" copyType=\"Tiara\"/>");
         Run(twin, "<Action actionType=\"CopyTo\" itemID=\"Twin\" copyTo=\"Princess\" copyType=\"Wings\"/>");
+        // A part the source lacks is only logged.
+        Run(twin, "<Action actionType=\"Copy\" itemID=\"Twin\" copyFrom=\"Princess\" copyType=\"Fur\"/>");
         Host.Frame();
 
         var copied = Part<GemSelectionStepComponent>(twin, "Tiara", 1);
