@@ -62,19 +62,4 @@ public static partial class Scene
                 texture.SetPixel(x, y, texel(x, y));
         return texture;
     }
-
-    /// <summary>Sets a serialized field, public or not, as the inspector does.</summary>
-    public static void Set(object target, string field, object value)
-    {
-        for (Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null)
-            {
-                info.SetValue(target, value);
-                return;
-            }
-        }
-        throw new ArgumentException(field);
-    }
 }
