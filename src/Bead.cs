@@ -17,7 +17,8 @@ public class Bead : Subject, ITouchable
 	public enum eBeadState
 	{
 		IDLE,
-		DRAGGING
+		DRAGGING,
+		ENDING_DRAG
 	}
 	#endregion
 
@@ -304,7 +305,7 @@ public class Bead : Subject, ITouchable
 			}
 			m_IsDragged = false;
 			SetBeadOpacity(1f);
-			m_CurrentState = Bead.eBeadState.IDLE;
+			m_CurrentState = m_CurrentState == Bead.eBeadState.DRAGGING ? Bead.eBeadState.ENDING_DRAG : Bead.eBeadState.IDLE;
 
 			Dictionary<string, object> notification = new Dictionary<string, object>();
 			notification.Add("State", m_CurrentState);

@@ -209,11 +209,11 @@ public class NecklaceController : SubjectObserver
 			}
 			else if (args is Necklace.eBeadEvents)
 			{
-				if ((Necklace.eBeadEvents)(int)args == Necklace.eBeadEvents.REMOVED)
+				if ((Necklace.eBeadEvents)(int)args == Necklace.eBeadEvents.DELETED)
 				{
 					NotifyObservers(eNecklaceEvents.DELETED);
 				}
-				else if ((Necklace.eBeadEvents)(int)args == Necklace.eBeadEvents.SWITCHED)
+				else if ((Necklace.eBeadEvents)(int)args == Necklace.eBeadEvents.SHIFTED)
 				{
 					AudioManager.Instance.PlaySFX(BEAD_SWITCHED_SFX_PATHS[UnityEngine.Random.Range(0, BEAD_SWITCHED_SFX_PATHS.Length)], false, 0f);
 				}

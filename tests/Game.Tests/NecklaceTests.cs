@@ -1,0 +1,214 @@
+using System.Collections.Generic;
+using System.Linq;
+using Fabrik.Core;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The necklace (beads on a chain, by tap and by drag), the necklace picture, stickers and the hair change animation.</summary>
+public class NecklaceTests : IObserver
+{
+    readonly NecklaceController m_Controller;
+    readonly Necklace m_Necklace;
+    readonly List<object> m_Events = new List<object>();
+
+    public NecklaceTests()
+    {
+        Scene.Boot();
+        Scene.NecklaceItems();
+        StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", "STANDARD" } });
+        GoTo("Necklace");
+
+        // As the necklace step makes it.
+        m_Controller = Scene.NecklaceCharacter().m_NecklaceController;
+        m_Necklace = Scene.Make<Necklace>("Chain_Gold", m_Controller.m_NecklaceAnchor[2]);
+        m_Controller.AddNecklace(m_Necklace);
+        m_Necklace.SwitchChain("Chain_Gold");
+        m_Controller.RegisterObserver(this);
+    }
+
+    public void OnNotify(ISubject subject, object args)
+    {
+        m_Events.Add(args);
+    }
+
+    static void GoTo(string stepName)
+    {
+        var choices = new Dictionary<string, object> { { "Bottom", new List<string> { "Legs" } }, { "Mode", "Cape" } };
+        while (StepManager.Instance.GetCurrentStep().StepName != stepName)
+            StepManager.Instance.GoToNextStep(choices);
+    }
+
+    static float Added(string id)
+    {
+        return StepManager.Instance.GetCurrentStep().AddedItems.GetValueOrDefault(id);
+    }
+
+    /// <summary>A copy of a tray bead, made ready for the necklace controller as the bead tray does.</summary>
+    Bead NewBead(string id, Vector3 position = default(Vector3))
+    {
+        var bead = ((GameObject)Object.Instantiate(Resources.Load(Scene.NECKLACE_ITEMS + "Beads/" + id))).GetComponent<Bead>();
+        bead.transform.position = position;
+        bead.RegisterObserver(m_Controller);
+        bead.IsEnabled = true;
+        return bead;
+    }
+
+    Bead Tap(string id)
+    {
+        Bead bead = NewBead(id);
+        m_Controller.AddBead(bead);
+        return bead;
+    }
+
+    void Settle()
+    {
+        Assert.True(Host.RunUntil(() => m_Necklace.Beads.All(b => b.CurrentRatioOnNecklace == b.GoalRatioOnNecklace)));
+        Host.Frame();
+    }
+
+    [Fact]
+    public void ATappedBeadSpawnsNearTheEndAndSlidesToTheMiddleOfTheChain()
+    {
+        Bead red = Tap("Bead_Red");
+        float spawn = red.CurrentRatioOnNecklace;
+        Settle();
+
+        Assert.True(spawn > 0.7f);
+        Assert.Equal(0.5f, red.CurrentRatioOnNecklace, 3);
+        Assert.Equal(0f, red.transform.position.x, 1);
+        Assert.Equal(100f - 112.5f, red.transform.position.y, 1);
+        Assert.Equal(1f, Added("Bead_Red"));
+        Assert.Contains(NecklaceController.eNecklaceEvents.SLIDE_ENDED, m_Events);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ABeadDroppedInTheSafeZoneGoesOnTheChainAtTheDropPoint()
+    {
+        Bead blue = NewBead("Bead_Blue", new Vector3(250f, 300f));
+        Host.Frame();
+
+        Player.Drag(blue.transform.position, new Vector3(100f, 20f));
+        Settle();
+
+        Assert.Equal(new[] { blue }, m_Necklace.Beads);
+        Assert.Equal(0.5f, blue.CurrentRatioOnNecklace, 3);
+        Assert.Equal(1f, Added("Bead_Blue"));
+        Assert.Contains(NecklaceController.eNecklaceEvents.NEW, m_Events);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void DraggingABeadAlongTheChainReordersItAndOffTheChainDeletesIt()
+    {
+        Bead red = Tap("Bead_Red");
+        Bead blue = Tap("Bead_Blue");
+        Bead red2 = Tap("Bead_Red");
+        Settle();
+
+        // A move shorter than the drag threshold is a tap.
+        Player.Drag(red.transform.position, red.transform.position + new Vector3(15f, 0f));
+        Assert.Equal(new[] { red, blue, red2 }, m_Necklace.Beads);
+
+        Player.Drag(red.transform.position, new Vector3(100f, 20f));
+        Settle();
+        Assert.Equal(new[] { blue, red2, red }, m_Necklace.Beads);
+        Assert.Equal(2f, Added("Bead_Red"));
+
+        Player.Drag(blue.transform.position, new Vector3(250f, 300f));
+        Host.Frame();
+        Assert.True(blue == null);
+        Assert.Equal(new[] { red2, red }, m_Necklace.Beads);
+        Assert.Equal(0f, Added("Bead_Blue"));
+        Assert.Contains(NecklaceController.eNecklaceEvents.DELETED, m_Events);
+        Assert.NotNull(Object.FindObjectOfType<Puff>());
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AFullChainDropsItsOldestBead()
+    {
+        Bead first = Tap("Bead_Red");
+        for (int i = 0; i < 10; i++)
+            Tap("Bead_Blue");
+        Settle();
+
+        Assert.True(first == null);
+        Assert.Equal(10, m_Necklace.Beads.Count);
+        Assert.Equal(0f, Added("Bead_Red"));
+        Assert.True(m_Necklace.NecklaceFull);
+        Assert.Contains(NecklaceController.eNecklaceState.FULL, m_Events);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ABeadWithNoNecklaceToGoOnIsDestroyed()
+    {
+        m_Controller.RemoveNecklace(m_Necklace);
+        Bead red = Tap("Bead_Red");
+        Host.Frame();
+
+        Assert.True(red == null);
+        Assert.Equal(0f, Added("Bead_Red"));
+    }
+
+    [Fact]
+    public void TheNecklacePictureIsRenderedFromTheRenderLayer()
+    {
+        Bead red = Tap("Bead_Red");
+        var component = Scene.Make<NecklaceStepComponent>("NecklaceImage");
+        component.m_NecklaceImageMeshRenderer = (MeshRenderer)Scene.Quad(component, "_MainTex");
+        component.StartCoroutine(component.RenderNecklaceAtEndOfFrame(m_Controller));
+        Host.Frame();
+        Host.Frame();
+
+        var picture = (Texture2D)component.m_NecklaceImageMeshRenderer.material.mainTexture;
+        Assert.Equal(HardwareManager.Instance.IsLowEndDevice() ? 128 : 256, picture.width);
+        Assert.Equal(LayerMask.NameToLayer("Render"), red.gameObject.layer);
+        Assert.Null(GameObject.Find("RenderCamera"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void StickersPastTheCapPushTheOldestOffTheStageAndAreRecordedOnlyInTheStickerStep()
+    {
+        var stage = Scene.Make<StickerOnStageManager>("Stage", null, new Vector3(0f, 0f, 10f));
+        stage.m_MaxNbSticker = 2;
+        var component = Scene.Make<StickerStepComponent>("Stickers");
+        var star = new GameObject("Sticker_Star");
+
+        component.SetItem("Sticker_Star", stage.AddSticker(star, Vector3.zero));
+        Assert.Equal(0f, Added("Sticker_Star"));
+
+        GoTo("Sticker");
+        GameObject oldest = stage.StickersOnStage[0];
+        component.SetItem("Sticker_Star", stage.AddSticker(star, new Vector3(50f, 20f)));
+        component.SetItem("Sticker_Star", stage.AddSticker(star, new Vector3(100f, 20f)));
+        Host.Frame();
+
+        Assert.True(oldest == null);
+        Assert.Equal(2, stage.StickersOnStage.Count);
+        Assert.Equal(new Vector3(100f, 20f, 10f), stage.StickersOnStage[0].transform.position);
+        Assert.Equal(component.transform, stage.StickersOnStage[0].transform.parent);
+        Assert.Equal(2f, Added("Sticker_Star"));
+    }
+
+    [Fact]
+    public void TheHairChangePlaysItsStartSlowerThenLoopsUntilItEnds()
+    {
+        var hair = Scene.Make<HairController>("HairController");
+        Animation animation = hair.m_HairChangeAnimation = hair.gameObject.AddComponent<Animation>();
+        animation.AddClip(new AnimationClip("", 0.3f), "Start");
+        animation.AddClip(new AnimationClip("", 0.3f, WrapMode.Loop), "Loop");
+        animation.AddClip(new AnimationClip("", 0.3f), "End");
+        Host.Frame();
+
+        hair.StartAnimation();
+        Assert.Equal(0.75f, animation["Start"].speed);
+        Player.Wait(0.5f);
+        Assert.True(animation.IsPlaying("Loop"));
+
+        hair.EndAnimation();
+        Assert.True(animation.IsPlaying("End"));
+    }
+}
