@@ -106,6 +106,8 @@ namespace UnityEngine
         public int tapCount;
     }
 
+    public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+
     public static class Input
     {
         internal static Touch[] s_Touches = new Touch[0];

@@ -17,7 +17,13 @@ public class InAppStore : MonoSingleton<InAppStore>
     }
 
     /// <summary>Whether the device's owner forbids purchases.</summary>
-    public bool IsPurchaseRestricted { get; set; }
+    public bool IsPurchaseRestricted()
+    {
+        return PurchaseRestrictedOnDevice;
+    }
+
+    /// <summary>The device's setting that IsPurchaseRestricted reports; the host sets it.</summary>
+    public bool PurchaseRestrictedOnDevice { get; set; }
 
     /// <summary>A purchase made in a test: the product unlocks and the game is told.</summary>
     internal void CompletePurchaseForTest(string productId)

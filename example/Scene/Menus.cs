@@ -1,0 +1,75 @@
+using UnityEngine;
+
+public static partial class Scene
+{
+    /// <summary>The menus' views: intro, welcome screen, parents' settings, rate this app, the parents' page and the message box.</summary>
+    public static void Menus()
+    {
+        Prefab("Views/IntroView", () => new GameObject("IntroView", typeof(IntroView)));
+
+        Prefab("Views/BudgeWelcomeScreenView", () =>
+        {
+            var view = Make<BudgeWelcomeScreenView>("BudgeWelcomeScreenView");
+            view.m_UnlockAllButton = Button<UIButton>("UnlockAll", view, 0f, -300f);
+            return view.gameObject;
+        });
+
+        Prefab("Views/SettingsView", () =>
+        {
+            var view = Make<SettingsView>("SettingsView");
+            view.m_RestorePurchasesButton = Button<UIButton>("RestorePurchases", view, -250f, 400f);
+            view.m_FAQButton = Button<UIButton>("FAQ", view, -250f, 300f);
+            view.m_CreditsButton = Button<UIButton>("Credits", view, -250f, 200f);
+            view.m_RateAppButton = Button<UIButton>("RateApp", view, -250f, 100f);
+            view.m_VersionText = Make<TextMesh>("Version", view.transform, new Vector3(0f, -450f, 0f));
+            foreach (AudioToggleSetting.eSettingsAudioTypes type in System.Enum.GetValues(typeof(AudioToggleSetting.eSettingsAudioTypes)))
+                Button<UIToggleButton>(type.ToString(), view, 250f, 400f - 100f * (int)type).gameObject.AddComponent<AudioToggleSetting>().m_AudioType = type;
+            Button<ActionUIButton>("Close", view, 300f, 480f);
+            return view.gameObject;
+        });
+
+        Prefab("Views/RateThisAppView", () =>
+        {
+            var view = Make<RateThisAppView>("RateThisAppView");
+            string[] names = { "Rate", "EmailUs", "NeverRate", "Close" };
+            for (int id = 0; id < 3; id++)
+                Button<UIButton>(names[id], view, 0f, -100f * (id + 1)).m_UIButtonID = id;
+            Button<ActionUIButton>(names[3], view, -300f, 0f).m_UIButtonID = 3;
+            return view.gameObject;
+        });
+
+        Prefab("Views/ParentPageView", () =>
+        {
+            var view = Make<ParentPageView>("ParentPageView");
+            Transform keypad = Make<Transform>("Keypad", view.transform);
+            view.m_Keypad = keypad.gameObject;
+            view.m_Question = Make<TextMesh>("Question", keypad, new Vector3(0f, -300f, 0f));
+            view.m_Digits = new UIButton[10];
+            for (int digit = 0; digit < 10; digit++)
+                view.m_Digits[digit] = Button<UIButton>(digit.ToString(), keypad, -270f + 60f * digit, -400f);
+            view.m_Page = Make<TextMesh>("Page", view.transform);
+            view.m_Page.gameObject.SetActive(false);
+            Button<ActionUIButton>("Close", view, -300f, -480f);
+            return view.gameObject;
+        });
+
+        Prefab("Views/MessageBoxPopup", () =>
+        {
+            var view = Make<MessageBoxPopup>("MessageBoxPopup");
+            view.m_MessageText = Make<TextMesh>("Message", view.transform).gameObject.AddComponent<BoundedText>();
+            view.m_OKButton = Button<ActionUIButton>("OK", view, 0f, 250f);
+            ActionUIButton cancel = Button<ActionUIButton>("Cancel", view, 150f, 250f);
+            cancel.m_Action = "CANCEL";
+            view.m_CancelButton = cancel;
+            return view.gameObject;
+        });
+    }
+
+    /// <summary>A button of the given type with a 50x50 collider, under a parent, at a local position.</summary>
+    static T Button<T>(string name, Component parent, float x, float y) where T : UIButton
+    {
+        T button = Make<T>(name, parent.transform, new Vector3(x, y, 0f));
+        Box(button, 50f, 50f);
+        return button;
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>Calls to the device: the app's version and its native alert.</summary>
+public static class Utils
+{
+    /// <summary>The version the app is built as.</summary>
+    public static string GetNativeApplicationVersion()
+    {
+        return typeof(Utils).Assembly.GetName().Version.ToString(3);
+    }
+
+    /// <summary>The device's alert with its buttons; here it is written to the log.</summary>
+    public static void ShowNativePopup(string title, string message, string cancelButton, string otherButton, System.Action<int> onClosed)
+    {
+        Debug.Log("[Native popup] " + title + ": " + message + " [" + cancelButton + "]");
+    }
+}

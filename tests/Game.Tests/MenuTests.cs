@@ -1,0 +1,184 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The menus: intro, welcome screen, parents' settings, rate this app, the age gate and the label input.</summary>
+public class MenuTests
+{
+    public MenuTests()
+    {
+        Scene.Boot();
+        Scene.Hub();
+        Scene.Menus();
+    }
+
+    static T Current<T>() where T : View
+    {
+        return Assert.IsType<T>(FlowManager.Instance.CurrentView);
+    }
+
+    static T Open<T>(string action) where T : View
+    {
+        FlowManager.Instance.TriggerAction(action);
+        Host.Frame();
+        return Current<T>();
+    }
+
+    /// <summary>Works out the gate's product and types it, or a wrong number of as many digits.</summary>
+    static void AnswerGate(bool right)
+    {
+        ParentPageView gate = Current<ParentPageView>();
+        string[] factors = gate.m_Question.text.Split(" x ");
+        string answer = (int.Parse(factors[0]) * int.Parse(factors[1])).ToString();
+
+        foreach (char digit in right ? answer : new string('1', answer.Length))
+            Player.Tap(gate.m_Digits[digit - '0']);
+    }
+
+    [Fact]
+    public void TheIntroMoviePlaysThenCharacterSelectionOpens()
+    {
+        FlowManager.Instance.TriggerAction("GO_TO_INTRO");
+        Current<IntroView>();
+
+        Assert.True(Host.RunUntil(() => FlowManager.Instance.CurrentView.name.StartsWith("CharacterSelection"), 5));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void UnlockAllAsksTheStoreAndOnlyAPurchaseShowsTheMessageBoxWhoseCloseGoesToTheMainMenu()
+    {
+        var welcome = Open<BudgeWelcomeScreenView>("GO_TO_WELCOME_SCREEN");
+        Player.Tap(welcome.m_UnlockAllButton);
+        Assert.False(InAppStore.Instance.IsProductUnlocked("3PackBundle"));
+        Assert.Same(welcome, FlowManager.Instance.CurrentView);
+
+        InAppStore.Instance.CompletePurchaseForTest("3PackBundle");
+        var box = Current<MessageBoxPopup>();
+        Assert.StartsWith("Thank you!", box.m_MessageText.GetComponent<TextMesh>().text);
+
+        Player.Tap(box.m_OKButton);
+        Host.Frame();
+        Assert.StartsWith("CharacterSelection", FlowManager.Instance.CurrentView.name);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheAudioTogglesAreSavedAndReadBackAndTheVoiceOverPlayerReadsTheVOOne()
+    {
+        AudioToggleSetting[] toggles = Open<SettingsView>("GO_TO_SETTINGS").GetComponentsInChildren<AudioToggleSetting>();
+        foreach (AudioToggleSetting toggle in toggles)
+            Player.Tap(toggle);
+
+        Assert.False(SaveManager.Instance.IsMusicOn || SaveManager.Instance.IsSFXOn || SaveManager.Instance.IsVOSFXOn);
+        Assert.All(toggles, toggle => Assert.False(toggle.GetComponent<UIToggleButton>().m_IsToggled));
+        VOController.Instance.PlayVO(new VOController.sVOInfo("Hello", false, true));
+        Assert.False(AudioManager.Instance.IsVOSFXPlaying());
+
+        Player.Tap(toggles[(int)AudioToggleSetting.eSettingsAudioTypes.VO]);
+        VOController.Instance.PlayVO(new VOController.sVOInfo("Hello", false, true));
+        Assert.True(AudioManager.Instance.IsVOSFXPlaying());
+
+        // The next start reads the settings back.
+        Object.DestroyImmediate(AudioManager.Instance.gameObject);
+        Assert.True(AudioManager.Instance.IsMusicMuted && AudioManager.Instance.IsSFXMuted && AudioManager.Instance.IsVOEnabled);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void RestoreIsRefusedWhenPurchasesAreRestrictedAndTheCreditsShowBehindTheGate()
+    {
+        var settings = Open<SettingsView>("GO_TO_SETTINGS");
+        Player.Tap(settings.m_RestorePurchasesButton);
+        Assert.Same(settings, FlowManager.Instance.CurrentView);
+
+        InAppStore.Instance.PurchaseRestrictedOnDevice = true;
+        Player.Tap(settings.m_RestorePurchasesButton);
+        Player.Tap(Current<MessageBoxPopup>().m_OKButton);
+
+        Player.Tap(settings.m_CreditsButton);
+        ParentPageView page = Current<ParentPageView>();
+        AnswerGate(true);
+        Assert.False(page.m_Keypad.activeSelf);
+        Assert.Equal("Made by the game's team.", page.m_Page.text);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void RateThisAppsButtonsActOnlyBehindTheAgeGate()
+    {
+        var settings = Open<SettingsView>("GO_TO_SETTINGS");
+        Player.Tap(settings.m_RateAppButton);
+        var rate = Current<RateThisAppView>();
+        UIButton[] buttons = rate.GetComponentsInChildren<UIButton>();
+
+        Player.Tap(buttons[0]);
+        AnswerGate(false);
+        Assert.Same(rate, FlowManager.Instance.CurrentView);
+        Assert.Equal(0, SaveManager.Instance.Load(RateThisAppManager.ANSWERED_KEY, 0));
+
+        Player.Tap(buttons[0]);
+        AnswerGate(true);
+        Assert.Equal(1, SaveManager.Instance.Load(RateThisAppManager.ANSWERED_KEY, 0));
+        // Back from the store's rating page.
+        rate.SendMessage("OnApplicationPause", false);
+        Assert.Same(settings, FlowManager.Instance.CurrentView);
+
+        Player.Tap(settings.m_RateAppButton);
+        Player.Tap(Current<RateThisAppView>().GetComponentsInChildren<UIButton>()[1]);
+        AnswerGate(true);
+        Assert.Same(settings, FlowManager.Instance.CurrentView);
+
+        Player.Tap(settings.m_RateAppButton);
+        Player.Tap(Current<RateThisAppView>().GetComponentsInChildren<UIButton>()[2]);
+        Assert.Same(settings, FlowManager.Instance.CurrentView);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheAgeGateHandsBackItsParameterOnlyForTheRightAnswer()
+    {
+        Open<BudgeWelcomeScreenView>("GO_TO_WELCOME_SCREEN");
+        int passed = 0;
+        var parameters = new Dictionary<string, object> { { "PARAMETER", new BudgeWelcomeScreenView.AgeGateSuccess(() => passed++) } };
+
+        FlowManager.Instance.TriggerAction("GO_TO_RATE_VERIFICATION", new Dictionary<string, object>(parameters));
+        AnswerGate(false);
+        FlowManager.Instance.TriggerAction("GO_TO_RATE_VERIFICATION", new Dictionary<string, object>(parameters));
+        Player.Tap(Current<ParentPageView>().GetComponentInChildren<ActionUIButton>());
+        Assert.Equal(0, passed);
+
+        FlowManager.Instance.TriggerAction("GO_TO_RATE_VERIFICATION", parameters);
+        AnswerGate(true);
+        Assert.Equal(1, passed);
+        Current<BudgeWelcomeScreenView>();
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheLabelInputKeepsTheTypedTextOnDoneAndRestoresItOnCancel()
+    {
+        var label = Scene.Make<TextMesh>("Name").gameObject.AddComponent<UILabelInput>();
+        label.m_MaxLength = 5;
+        int ended = 0;
+        label.m_OnEndInput = () => ended++;
+
+        label.BeginInput();
+        BaseKeyboard.Shown.Type("Bellatrix");
+        Host.Frame();
+        Assert.Equal("Bella", label.Text);
+        BaseKeyboard.Shown.Press(false);
+        Host.Frame();
+        Assert.Equal(1, ended);
+        Assert.Null(BaseKeyboard.Shown);
+
+        label.BeginInput();
+        BaseKeyboard.Shown.Type("Zed");
+        Host.Frame();
+        BaseKeyboard.Shown.Press(true);
+        Host.Frame();
+        Assert.False(label.IsEditing);
+        Assert.Equal("Bella", label.GetComponent<TextMesh>().text);
+        Assert.Empty(Host.Exceptions);
+    }
+}
