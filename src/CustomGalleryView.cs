@@ -13,6 +13,7 @@ using Fabrik.Core.Flow;
 using Fabrik.Core.Modules;
 using Fabrik.Core.Popup;
 using Fabrik.Core.Sharing;
+using TelraTia.Extensions;
 
 /// <summary>
 /// Gallery screen that can open with a reveal: a copy of a newly added picture scales and fades in

@@ -12,6 +12,7 @@ using Fabrik.Core.Popup;
 using Fabrik.Core.Sharing;
 using Fabrik.Core.UI;
 using Fabrik.Core.Flow;
+using TelraTia.Extensions;
 
 /// <summary>
 /// Full-screen view of one picture, with delete and sharing actions. The actions offered depend on

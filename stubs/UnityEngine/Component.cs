@@ -60,7 +60,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool m_Enabled = true;
+        [SerializeField] bool m_Enabled = true;
         internal bool m_Awoken;
         internal bool m_IsEnabledState;
 

@@ -1,0 +1,203 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The gallery, the photo view and the hub's gallery card.</summary>
+public class GalleryTests
+{
+    public GalleryTests()
+    {
+        Scene.Boot();
+        Scene.Gallery();
+    }
+
+    static Texture2D Solid(Color color)
+    {
+        var texture = new Texture2D(4, 3);
+        texture.SetPixels(Enumerable.Repeat(color, 12).ToArray());
+        return texture;
+    }
+
+    /// <summary>Adds a photo of one colour as the payoff does.</summary>
+    static GalleryItemData AddPhoto(Color color)
+    {
+        var parameters = new Dictionary<string, object> { { GalleryItemManager.FULL_RESOLUTION_PARAM, Solid(color) } };
+        GalleryItemManager.Instance.AddToGallery(Solid(color), parameters);
+        GalleryItemData item = GalleryItemManager.Instance.GalleryItems.Last();
+        item.SaveFullResImage();
+        return item;
+    }
+
+    static T Open<T>(string action, string key = null, object value = null) where T : View
+    {
+        FlowManager.Instance.TriggerAction(action, key == null ? null : new Dictionary<string, object> { { key, value } });
+        Host.Frame();
+        return (T)FlowManager.Instance.CurrentView;
+    }
+
+    static GalleryScrollDataCellItem Slot(CustomGalleryView gallery, int cell, int item)
+    {
+        return gallery.m_ScrollData.Cells[cell].CellItems[item];
+    }
+
+    static string Message()
+    {
+        return ((MessageBoxPopup)FlowManager.Instance.CurrentView).m_MessageText.GetComponent<TextMesh>().text.Replace('\n', ' ');
+    }
+
+    [Fact]
+    public void TheGalleryListsThePhotosNewestFirstAndHomeClosesIt()
+    {
+        GalleryItemData older = AddPhoto(Color.red), newer = AddPhoto(Color.blue);
+        var gallery = Open<CustomGalleryView>("GO_TO_GALLERY");
+
+        Assert.Same(newer, Slot(gallery, 0, 0).GalleryItem);
+        Assert.Same(older.Image, Slot(gallery, 0, 1).m_PhotoRenderer.material.mainTexture);
+        Assert.False(Slot(gallery, 0, 2).gameObject.activeSelf);
+
+        Player.Tap(gallery.m_HomeButton);
+        Assert.Null(FlowManager.Instance.CurrentView);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AfterAPayoffTheNewPhotoShowsLargeThenGoesIntoItsCell()
+    {
+        AddPhoto(Color.red);
+        GalleryItemData item = AddPhoto(Color.blue);
+        var gallery = Open<CustomGalleryView>("GO_TO_GALLERY", CustomGalleryView.PAYOFF_PARAM, item.ItemIndex);
+        var copy = gallery.GetComponentsInChildren<CustomGalleryScrollDataCellItem>().Single(c => c.transform.parent == gallery.transform);
+
+        Assert.Same(item.FullResolution, copy.m_PhotoRenderer.material.mainTexture);
+        Assert.False(Slot(gallery, 0, 0).gameObject.activeSelf);
+        Assert.False(gallery.m_HomeButton.gameObject.activeSelf);
+
+        Player.Wait(7f);
+        Assert.True(copy == null);
+        Assert.True(Slot(gallery, 0, 0).gameObject.activeSelf);
+        Assert.True(gallery.m_HomeButton.gameObject.activeSelf);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ATapOpensThePhotoAndTheViewDeletesItOnceConfirmed()
+    {
+        AddPhoto(Color.red);
+        GalleryItemData item = AddPhoto(Color.blue);
+        var gallery = Open<CustomGalleryView>("GO_TO_GALLERY");
+
+        Player.Tap(Slot(gallery, 0, 0));
+        var view = (GalleryPhotoView)FlowManager.Instance.CurrentView;
+        Assert.Same(item.FullResolution, view.m_Photo.m_PhotoRenderer.material.mainTexture);
+
+        Player.Tap(view.m_DeleteButton);
+        Assert.Equal("Delete this photo?", Message());
+        Player.Tap(((MessageBoxPopup)FlowManager.Instance.CurrentView).m_OKButton);
+        Assert.Equal("The photo was deleted.", Message());
+        Player.Tap(((MessageBoxPopup)FlowManager.Instance.CurrentView).m_OKButton);
+
+        Assert.Same(gallery, FlowManager.Instance.CurrentView);
+        Assert.DoesNotContain(item, GalleryItemManager.Instance.GalleryItems);
+        Assert.Equal(2, Directory.GetFiles(GalleryItemManager.Folder).Length);
+        Assert.False(Slot(gallery, 0, 1).gameObject.activeSelf);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void CancellingTheDeletionKeepsThePhoto()
+    {
+        GalleryItemData item = AddPhoto(Color.blue);
+        var view = Open<GalleryPhotoView>("GO_TO_GALLERY_PHOTO_VIEW", GalleryPhotoView.ITEM_PARAM, item);
+
+        Player.Tap(view.m_DeleteButton);
+        Player.Tap(((MessageBoxPopup)FlowManager.Instance.CurrentView).m_CancelButton);
+
+        Assert.Same(view, FlowManager.Instance.CurrentView);
+        Assert.Single(GalleryItemManager.Instance.GalleryItems);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ThePhotoViewSavesToTheLibraryUnlessItIsRestricted()
+    {
+        GalleryItemData item = AddPhoto(Color.blue);
+        var view = Open<GalleryPhotoView>("GO_TO_GALLERY_PHOTO_VIEW", GalleryPhotoView.ITEM_PARAM, item);
+        string album = Path.Combine(SharingManager.LibraryFolder, "Ralvovik");
+
+        Player.Tap(view.m_DownloadButton);
+        Host.Frame();
+        Assert.Single(Directory.GetFiles(album));
+        Assert.Equal("The photo was saved.", Message());
+
+        Player.Tap(((MessageBoxPopup)FlowManager.Instance.CurrentView).m_OKButton);
+        SharingManager.Instance.m_IsLibraryRestricted = true;
+        Player.Tap(view.m_DownloadButton);
+        Assert.Equal("Saving photos is not allowed on this device.", Message());
+        Assert.Single(Directory.GetFiles(album));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheHubCardShowsTheNewestPhotoAndOpensTheGallery()
+    {
+        AddPhoto(Color.red);
+        GalleryItemData newest = AddPhoto(Color.blue);
+        newest.SaveSignature(Solid(Color.green));
+        var card = Scene.GalleryCard(null);
+        Host.Frame();
+
+        Assert.Same(newest.FullResolution, card.transform.Find("Photo").renderer.material.mainTexture);
+        Assert.Same(newest.Signature, card.transform.Find("Signature").renderer.material.mainTexture);
+        Assert.False(card.transform.Find("Logo").gameObject.activeSelf);
+
+        Player.Tap(card.GetComponentInChildren<UIButton>());
+        Assert.IsType<CustomGalleryView>(FlowManager.Instance.CurrentView);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void WithNoPhotoTheHubCardShowsTheLogo()
+    {
+        var card = Scene.GalleryCard(null);
+        Host.Frame();
+
+        Assert.False(card.transform.Find("Photo").gameObject.activeSelf);
+        Assert.Equal("LogoEnglish", card.GetComponentInChildren<BudgeSprite>().m_SpriteName);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void PhotosAreReadBackFromTheirFilesAfterARestart()
+    {
+        AddPhoto(Color.red);
+        AddPhoto(Color.blue).SaveSignature(Solid(Color.green));
+
+        Object.DestroyImmediate(GalleryItemManager.Instance.gameObject);
+        List<GalleryItemData> items = GalleryItemManager.Instance.GalleryItems;
+
+        Assert.Equal(2, items.Count);
+        Assert.Equal(Color.red, items[0].Image.GetPixel(1, 1));
+        Assert.Null(items[0].Signature);
+        Assert.Equal(Color.blue, items[1].FullResolution.GetPixel(0, 0));
+        Assert.Equal(Color.green, items[1].Signature.GetPixel(3, 2));
+    }
+
+    [Fact]
+    public void ADragTurnsThePageInsteadOfOpeningAPhoto()
+    {
+        for (int i = 0; i < 7; i++)
+            AddPhoto(Color.blue);
+        var gallery = Open<CustomGalleryView>("GO_TO_GALLERY");
+        Assert.Equal(2, gallery.m_ScrollData.Cells.Count);
+
+        Player.Drag(new Vector3(300f, 0f, 0f), new Vector3(-200f, 0f, 0f));
+        Assert.Same(gallery, FlowManager.Instance.CurrentView);
+        Assert.Equal(-768f, gallery.m_ScrollData.transform.localPosition.x);
+
+        Player.Tap(Slot(gallery, 1, 0));
+        Assert.Same(GalleryItemManager.Instance.GalleryItems[0], ((GalleryPhotoView)FlowManager.Instance.CurrentView).GalleryItem);
+        Assert.Empty(Host.Exceptions);
+    }
+}
