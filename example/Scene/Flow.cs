@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static partial class Scene
 {
-    /// <summary>The flow's own views: the pause strip and popup, the choice popup, the transitions.</summary>
+    /// <summary>The flow's own views: the pause strip and popup, the choice popup, the message box, the transitions.</summary>
     public static void Flow()
     {
         Prefab("Prefabs/GameScene/PauseButtonContainer", () =>
@@ -41,8 +41,36 @@ public static partial class Scene
             return view.gameObject;
         });
 
+        Prefab("Views/MessageBoxPopup", () =>
+        {
+            var box = Popup<MessageBoxPopup>("MessageBoxPopup", -30f);
+            box.m_MessageText = Make<BoundedText>("Text", box.transform, new Vector3(0f, 80f, -1f));
+            box.m_MessageText.gameObject.AddComponent<TextMesh>();
+            box.m_OKButton = PopupButton<ActionUIButton>("OK", box.transform, new Vector3(-120f, -80f, -1f));
+            var cancel = PopupButton<ActionUIButton>("Cancel", box.transform, new Vector3(120f, -80f, -1f));
+            cancel.m_Action = "CANCEL";
+            box.m_CancelButton = cancel;
+            return box.gameObject;
+        });
+
         Prefab("Views/TransitionStepView", () => Transition<TransitionStepView>().gameObject);
         Prefab("Views/BottomTransitionStepView", () => Transition<BottomTransitionStepView>().gameObject);
+    }
+
+    /// <summary>A popup view at depth z, over what is behind it: a blocker behind its parts takes the touches they miss.</summary>
+    static T Popup<T>(string name, float z) where T : View
+    {
+        var view = Make<T>(name, null, new Vector3(0f, 0f, z));
+        Box(Make<TouchBlocker>("Blocker", view.transform, new Vector3(0f, 0f, 1f)), 768f, 1024f);
+        return view;
+    }
+
+    /// <summary>A popup's button, served before the popup's blocker.</summary>
+    static T PopupButton<T>(string name, Transform parent, Vector3 position) where T : UIButton
+    {
+        var button = Button<T>(name, parent, position);
+        button.m_TouchPriority = TouchHandler.Priority.Interface1;
+        return button;
     }
 
     /// <summary>A step view with its Next button at the bottom right, and its listener.</summary>

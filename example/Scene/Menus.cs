@@ -52,17 +52,6 @@ public static partial class Scene
             Button<ActionUIButton>("Close", view, -300f, -480f);
             return view.gameObject;
         });
-
-        Prefab("Views/MessageBoxPopup", () =>
-        {
-            var view = Make<MessageBoxPopup>("MessageBoxPopup");
-            view.m_MessageText = Make<TextMesh>("Message", view.transform).gameObject.AddComponent<BoundedText>();
-            view.m_OKButton = Button<ActionUIButton>("OK", view, 0f, 250f);
-            ActionUIButton cancel = Button<ActionUIButton>("Cancel", view, 150f, 250f);
-            cancel.m_Action = "CANCEL";
-            view.m_CancelButton = cancel;
-            return view.gameObject;
-        });
     }
 
     /// <summary>A button of the given type with a 50x50 collider, under a parent, at a local position.</summary>

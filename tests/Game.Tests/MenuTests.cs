@@ -9,6 +9,7 @@ public class MenuTests
     {
         Scene.Boot();
         Scene.Hub();
+        Scene.Flow();
         Scene.Menus();
     }
 

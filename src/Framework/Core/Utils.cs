@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>Calls to the device: its Android level, the app's version and its native alert.</summary>
+/// <summary>Calls to the device: its Android level, the app's version, its native alert and spinner.</summary>
 public static class Utils
 {
     /// <summary>The Android API level; off Android every feature is there, as from level 11.</summary>
@@ -19,5 +19,11 @@ public static class Utils
     public static void ShowNativePopup(string title, string message, string cancelButton, string otherButton, System.Action<int> onClosed)
     {
         Debug.Log("[Native popup] " + title + ": " + message + " [" + cancelButton + "]");
+    }
+
+    /// <summary>Shows or hides the busy spinner over the screen (its art is not shipped: the state is logged).</summary>
+    public static void ShowSpinner(bool show, bool blockTouches)
+    {
+        Debug.Log("[Spinner] " + (show ? "shown" : "hidden"));
     }
 }

@@ -147,7 +147,7 @@ public class FlowManager : MonoSingleton<FlowManager>
             }
         }
 
-        if (m_OpenViews.Count == 0)
+        if (m_OpenViews.Count == 0 && m_PendingAction != null)
             OpenPending();
     }
 
