@@ -5,10 +5,12 @@ using UnityEngine;
 /// <summary>
 /// The start: does Unity's part and no more. It boots the engine stand-in, creates what the scenes
 /// hold, runs frames, feeds a scripted player's touches and prints what happens. It ends with 0
-/// once the makeover has come back to the hub.
+/// once the makeover has come back to the hub and the gallery has shown its photo.
 /// </summary>
 public static class Program
 {
+    static readonly Monitor s_Monitor = new Monitor();
+
     public static int Main()
     {
         return Run() ? 0 : 1;
@@ -16,28 +18,46 @@ public static class Program
 
     public static bool Run()
     {
-        Scene.Boot();
-        Scene.Hub();
-        FlowManager.Instance.TriggerAction("GO_TO_CHARACTER_SELECTION");
+        Scene.Game();
+        FlowManager.Instance.TriggerAction("GO_TO_INTRO");
+        if (!Host.RunUntil(AtHub, 300))
+            return Fail("the intro did not lead to the hub");
 
-        var card = new Dictionary<string, object> { { "CharacterType", "STANDARD" } };
-        StepManager.Instance.LoadGameFlow("Standard", card);
+        Play.View(FlowManager.Instance.CurrentView, "Hub");
 
-        for (int frame = 0; frame < 10000; frame++)
+        View played = null;
+        for (int frame = 0; frame < 20000 && !AtHub(); frame++)
         {
             Host.Frame();
-
-            if (FlowManager.Instance.CurrentView != null && FlowManager.Instance.CurrentView.name.StartsWith("CharacterSelection"))
-            {
-                Console.WriteLine("Back at the hub.");
-                return Host.Exceptions.Count == 0;
-            }
-
-            Step step = StepManager.Instance.GetCurrentStep();
-            Console.WriteLine("Step " + StepManager.Instance.CurrentStepIndex + ": " + step.StepName);
-            StepManager.Instance.GoToNextStep(step.StepParameters);
+            s_Monitor.Frame();
+            View view = FlowManager.Instance.CurrentView;
+            if (view == null || view == played || PauseManager.Instance.IsPaused || StepManager.Instance.GetCurrentStep() == null)
+                continue;
+            played = view;
+            Console.WriteLine("== Step " + StepManager.Instance.CurrentStepIndex + ": " + StepManager.Instance.GetCurrentStep().StepName + " (" + view.GetType().Name + ")");
+            if (!Play.View(view))
+                Play.Next(view);
         }
+        if (!AtHub())
+            return Fail("the makeover did not come back to the hub");
+        Console.WriteLine("== Back at the hub");
 
+        Play.View(FlowManager.Instance.CurrentView, "Gallery");
+        if (Host.Exceptions.Count > 0)
+            return Fail(Host.Exceptions.Count + " exceptions in the scripts");
+        Console.WriteLine("== Done");
+        return true;
+    }
+
+    static bool AtHub()
+    {
+        View view = FlowManager.Instance.CurrentView;
+        return view != null && view.name.StartsWith("CharacterSelection");
+    }
+
+    static bool Fail(string why)
+    {
+        Console.WriteLine("FAILED: " + why);
         return false;
     }
 }

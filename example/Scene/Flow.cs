@@ -53,6 +53,8 @@ public static partial class Scene
             return box.gameObject;
         });
 
+        Prefab("Views/SelectionStepView", () => StepView<SelectionStepView, SelectionStepListener>("SelectionStepView").gameObject);
+
         Prefab("Views/TransitionStepView", () => Transition<TransitionStepView>().gameObject);
         Prefab("Views/BottomTransitionStepView", () => Transition<BottomTransitionStepView>().gameObject);
     }

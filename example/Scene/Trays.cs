@@ -15,7 +15,14 @@ public static partial class Scene
             item.m_HighLightItem = Quad(Make<Transform>("Highlight", item.transform), "_Color").gameObject;
             return item.gameObject;
         });
-        Prefab("Prefabs/GameScene/Tray/ScrollDataItem/GameRewardItem", () => Make<GameRewardItem>("GameRewardItem").gameObject);
+        Prefab("Prefabs/GameScene/GameItems/Reward/GameRewardItem", () =>
+        {
+            var gift = Make<GameRewardItem>("GameRewardItem");
+            gift.m_GiftIcon = Quad(Make<Transform>("Gift", gift.transform), "_Color").gameObject;
+            gift.m_GiftAnimation = gift.gameObject.AddComponent<Animation>();
+            gift.m_GiftAnimation.AddClip(new AnimationClip("Open", 0.5f), "Open");
+            return gift.gameObject;
+        });
     }
 
     /// <summary>

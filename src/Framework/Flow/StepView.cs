@@ -107,9 +107,9 @@ public class StepView<T, U> : View, ITrayListener, IWheelListener where T : Step
             m_NextButton.RegisterObserver(this);
         }
 
+        StepManager.Instance.StepLoaded();
         PlayVOGroup(m_Step.IntroVOs);
         ExecuteActions(StepAction.eActionTime.START);
-        StepManager.Instance.StepLoaded();
 
         if (m_Step.ShowPausePanel())
             PausePanelController.Instance.Show();

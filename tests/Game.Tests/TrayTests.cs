@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Trays and wheels: listing a step's items, tap, drag, wheel spin.</summary>
+public class TrayTests
+{
+    public TrayTests()
+    {
+        Scene.Boot();
+        Scene.Hub();
+        Scene.Flow();
+        Scene.Trays();
+        Scene.Character();
+        StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", RalvovikCharacter.eCharacterType.STANDARD } });
+        Player.Wait(1f);
+    }
+
+    static TrayController SelectionTray()
+    {
+        return FlowManager.Instance.CurrentView.GetComponentsInChildren<TrayController>().First(t => t.TrayID == "SelectionTray");
+    }
+
+    static List<string> Items(TrayController tray)
+    {
+        return tray.TrayDataController.m_ScrollItemController.ScrollItemContainers.Select(c => c.GetComponent<ItemContainer>().m_ItemId).ToList();
+    }
+
+    [Fact]
+    public void AStepsTrayListsItsItemsWithTheRewardAsAGiftFirst()
+    {
+        TrayController tray = SelectionTray();
+        Assert.Equal(new[] { "Dress_Gold", "Dress_01", "Dress_02" }, Items(tray));
+        Assert.NotNull(tray.TrayDataController.m_ScrollItemController.ScrollItemContainers[0].GetComponentInChildren<GameRewardItem>());
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TappingAnItemPutsItOnTheCharacter()
+    {
+        TrayController tray = SelectionTray();
+        GameObject dress = tray.TrayDataController.m_ScrollItemController.ScrollItemContainers[1];
+        Player.Wait(0.5f);
+        Player.Tap(dress.transform.position);
+        Player.Wait(1f);
+        var princess = (RalvovikCharacter)StepManager.Instance.LoadPersistentObject("Princess");
+        var dressPart = princess.CharacterParts["Dress"][0] as SelectionStepComponent;
+        Assert.Equal("Dress_01", dressPart.ItemId);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    static SelectionStepComponent Dress()
+    {
+        return (SelectionStepComponent)((RalvovikCharacter)StepManager.Instance.LoadPersistentObject("Princess")).CharacterParts["Dress"][0];
+    }
+
+    [Fact]
+    public void DraggingAnItemOntoItsZonePlacesItAndElsewhereNot()
+    {
+        GameObject tile = SelectionTray().TrayDataController.m_ScrollItemController.ScrollItemContainers[2];
+        Player.Drag(tile.transform.position, new Vector3(0f, 400f, 0f));
+        Player.Wait(0.5f);
+        Assert.True(string.IsNullOrEmpty(Dress().ItemId));
+
+        tile = SelectionTray().TrayDataController.m_ScrollItemController.ScrollItemContainers[2];
+        Player.Drag(tile.transform.position, Dress().transform.position);
+        Player.Wait(0.5f);
+        Assert.Equal("Dress_02", Dress().ItemId);
+        Assert.Equal(3, SelectionTray().TrayDataController.m_ScrollItemController.ScrollItemContainers.Count);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void SpinningTheWheelRecoloursTheItemsAndTheTray()
+    {
+        Player.Tap(SelectionTray().TrayDataController.m_ScrollItemController.ScrollItemContainers[1].transform.position);
+        Player.Wait(1f);
+        WheelController wheel = FlowManager.Instance.CurrentView.GetComponentInChildren<WheelController>();
+        Vector3 pivot = wheel.m_PivotController.transform.position;
+        Player.Drag(pivot + new Vector3(150f, 10f, 0f), pivot + new Vector3(10f, 150f, 0f));
+        Player.Wait(2f);
+        Assert.Equal(1, wheel.m_PivotController.GetCurrentIndex());
+        Color chosen = ((ColorWheelDataItem)wheel.m_PivotController.GetCurrentDataItem()).ItemColor;
+        Assert.Equal(chosen, Dress().SelectedColor);
+        var tile = (ColorScrollDataItem)SelectionTray().TrayDataController.m_ScrollData.m_ComponentList[1];
+        Assert.Equal(chosen, tile.Color);
+        Assert.Empty(Host.Exceptions);
+    }
+}
