@@ -120,4 +120,54 @@ public class FlowTests
         dress.AddItem("Dress_02");
         Assert.True(achievement.AreAllRequirementsMet());
     }
+
+    [Fact]
+    public void APersistentObjectLoadsOnceUnderTheManagerCustomisedFromTheCardAndUnloads()
+    {
+        Scene.Character();
+        var card = new Dictionary<string, object> { { "CharacterType", "STANDARD" }, { "BottomType", RalvovikCharacter.eBottomType.TAIL } };
+        StepManager.Instance.LoadGameFlow("Standard", card);
+
+        StepItem princess = StepManager.Instance.LoadPersistentObject("Princess");
+        Assert.Same(princess, StepManager.Instance.LoadPersistentObject("Princess"));
+        Assert.Same(StepManager.Instance.transform, princess.transform.parent);
+        Assert.Contains(princess.GetComponentsInChildren<ColorableSelection>(true), c => c.name.StartsWith("MermaidTail"));
+        Assert.Null(StepManager.Instance.LoadPersistentObject("Nobody"));
+
+        var unload = new System.Security.SecurityElement("Action");
+        unload.AddAttribute("actionType", "Unload");
+        princess.ExecuteAction(new StepAction(unload));
+        Host.Frame();
+        Assert.True(princess == null);
+        Assert.Empty(StepManager.Instance.PersistentObjects);
+    }
+
+    [Fact]
+    public void VoiceOversPlayAtOnceQueueOrDropAndALimitedOneIsHeldBack()
+    {
+        AudioSource voice = AudioManager.Instance.GetComponent<AudioSource>();
+        VOController vo = VOController.Instance;
+        System.Func<string> playing = () => voice.isPlaying ? voice.clip.name : null;
+
+        vo.PlayVO(new VOController.sVOInfo("A", true, false));
+        vo.PlayVO(new VOController.sVOInfo("B", true, false));
+        vo.PlayVO(new VOController.sVOInfo("Dropped", false, false));
+        Assert.Equal("A", playing());
+        Player.Wait(1.1f);
+        Assert.Equal("B", playing());
+
+        vo.PlayVO(new VOController.sVOInfo("Forced", false, true, true));
+        Assert.Equal("Forced", playing());
+        Player.Wait(1.1f);
+        Assert.Null(playing());
+
+        vo.PlayVO(new VOController.sVOInfo("Forced", false, true, true));
+        Assert.Null(playing());
+
+        SaveManager.Instance.IsVOSFXOn = false;
+        Player.Wait(0.2f);
+        vo.PlayVO(new VOController.sVOInfo("Muted", false, true));
+        Assert.Null(playing());
+        Assert.Empty(Host.Exceptions);
+    }
 }

@@ -31,7 +31,7 @@ public class TrayTests
     public void AStepsTrayListsItsItemsWithTheRewardAsAGiftFirst()
     {
         TrayController tray = SelectionTray();
-        Assert.Equal(new[] { "Dress_Gold", "Dress_01", "Dress_02" }, Items(tray));
+        Assert.Equal(new[] { "Dress_Gold", "Dress_01", "Dress_02", "Dress_Unicorn" }, Items(tray));
         Assert.NotNull(tray.TrayDataController.m_ScrollItemController.ScrollItemContainers[0].GetComponentInChildren<GameRewardItem>());
         Assert.Empty(Host.Exceptions);
     }
@@ -67,7 +67,7 @@ public class TrayTests
         Player.Drag(tile.transform.position, Dress().transform.position);
         Player.Wait(0.5f);
         Assert.Equal("Dress_02", Dress().ItemId);
-        Assert.Equal(3, SelectionTray().TrayDataController.m_ScrollItemController.ScrollItemContainers.Count);
+        Assert.Equal(4, SelectionTray().TrayDataController.m_ScrollItemController.ScrollItemContainers.Count);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -86,5 +86,33 @@ public class TrayTests
         var tile = (ColorScrollDataItem)SelectionTray().TrayDataController.m_ScrollData.m_ComponentList[1];
         Assert.Equal(chosen, tile.Color);
         Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ALockedItemGoesToTheStoreWhichAnswersUnpaidAndAnInactiveItemIsLeftOut()
+    {
+        Player.Tap(Play.Tile(FlowManager.Instance.CurrentView, "Dress_Unicorn"));
+        Player.Wait(1f);
+        Assert.True(string.IsNullOrEmpty(Dress().ItemId));
+        Assert.False(GenericFunctions.IsItemUnlocked("Dress_Unicorn"));
+
+        ActiveItemManager.Instance.m_InactiveItemIds.Add("Dress_02");
+        StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object>());
+        Player.Wait(0.5f);
+        Assert.DoesNotContain("Dress_02", Items(SelectionTray()));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheItemTheAchievementAsksForPulsesEveryThreeSecondsUntilChosen()
+    {
+        GameObject wanted = Play.Tile(FlowManager.Instance.CurrentView, "Dress_02").gameObject;
+        Assert.Equal(1f, wanted.transform.localScale.x);
+        Assert.True(Host.RunUntil(() => wanted.transform.localScale.x > 1.1f, 90));
+        Assert.True(Time.time >= 3f);
+
+        SelectionTray().StopPulsingItems();
+        Player.Wait(3.5f);
+        Assert.Equal(1f, wanted.transform.localScale.x);
     }
 }

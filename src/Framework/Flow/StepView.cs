@@ -201,6 +201,7 @@ public class StepView<T, U> : View, ITrayListener, IWheelListener where T : Step
     {
     }
 
+    /// <summary>Opens the trays; the selection tray keeps pulsing the item the current achievement asks of this step.</summary>
     public void OpenTrays()
     {
         foreach (TrayController tray in m_TrayControllers.Values)
@@ -208,6 +209,18 @@ public class StepView<T, U> : View, ITrayListener, IWheelListener where T : Step
 
         foreach (WheelController wheel in m_WheelControllers.Values)
             wheel.OpenTray();
+
+        Achievement achievement = StepManager.Instance.GameFlow.CurrentAchievement;
+        TrayController selectionTray = RetrieveSelectionTray();
+
+        if (achievement == null || selectionTray == null)
+            return;
+
+        foreach (AchievementRequirement requirement in achievement.Requirements)
+        {
+            if (requirement.Type == m_Step.AchievementRequirementType && !requirement.IsCompleted && selectionTray.TrayDataController.m_ScrollItemController.GetItemIndexByItemId(requirement.Item) >= 0)
+                selectionTray.StartConstantPulse(requirement.Item);
+        }
     }
 
     public TrayController RetrieveSelectionTray()

@@ -147,7 +147,7 @@ public class ItemContainer : MonoBehaviour, ITouchable
 
         Vector2 move = position - m_TouchStart;
         float along = Mathf.Abs(m_ScrollController.AlongList(move));
-        return move.magnitude - along > along;
+        return Mathf.Sqrt(Mathf.Max(0f, move.sqrMagnitude - along * along)) > along;
     }
 
     private void Report(eItemEvent itemEvent)

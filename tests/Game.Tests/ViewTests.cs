@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Views through the flow: Next, the transitions.</summary>
+public class ViewTests
+{
+    public ViewTests()
+    {
+        Scene.Game();
+        StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", RalvovikCharacter.eCharacterType.STANDARD } });
+        Player.Wait(0.5f);
+    }
+
+    static T Current<T>() where T : View
+    {
+        return Assert.IsType<T>(FlowManager.Instance.CurrentView);
+    }
+
+    [Fact]
+    public void NextEndsTheStepOnceAndOpensTheNextStepsView()
+    {
+        var dress = Current<SelectionStepView>();
+        Assert.False(dress.m_NextButton.gameObject.activeSelf);
+        Player.Tap(Play.Tile(dress, "Dress_01"));
+        Player.Wait(0.5f);
+        Assert.True(dress.m_NextButton.gameObject.activeSelf);
+
+        Player.Tap(dress.m_NextButton);
+        Player.Tap(dress.m_NextButton);
+        Player.Wait(0.5f);
+        Assert.Equal(1, StepManager.Instance.CurrentStepIndex);
+        Assert.True(dress == null);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ATransitionZoomsToTheChosenBottomWaitsAndGoesOnAfterZoomingBackIn()
+    {
+        var parameters = new Dictionary<string, object> { { "Bottom", new List<string> { "MermaidTail" } } };
+        StepManager.Instance.GoToNextStep(parameters);
+        StepManager.Instance.GoToNextStep(parameters);
+        Player.Wait(0.1f);
+        Current<BottomTransitionStepView>();
+
+        StepItem princess = StepManager.Instance.LoadPersistentObject("Princess");
+        Player.Wait(0.6f);
+        Assert.Equal(350f, princess.DynamicObject.transform.position.y, 1);
+        Assert.True(PausePanelController.Instance.IsHidden());
+
+        Player.Wait(1f);
+        Assert.Equal("GemSelection", StepManager.Instance.GetCurrentStep().StepName);
+        Assert.IsType<BottomTransitionStepView>(FlowManager.Instance.CurrentView);
+        Player.Wait(0.6f);
+        Assert.Equal(1.5f, princess.DynamicObject.transform.localScale.x, 2);
+        Assert.IsNotType<BottomTransitionStepView>(FlowManager.Instance.CurrentView);
+        Assert.Empty(Host.Exceptions);
+    }
+}
