@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Security;
-using Mono.Xml;
 using UnityEngine;
 
 /// <summary>
@@ -16,15 +15,7 @@ public class AchievementManager : MonoSingleton<AchievementManager>
 
     protected void Awake()
     {
-        TextAsset text = Resources.Load(ACHIEVEMENTS_PATH) as TextAsset;
-
-        if (text == null)
-            return;
-
-        SecurityParser parser = new SecurityParser();
-        parser.LoadXml(text.text);
-
-        foreach (SecurityElement element in parser.ToXml().GetElementsByTagName("Achievement"))
+        foreach (SecurityElement element in SecurityElementExtensions.LoadElements(ACHIEVEMENTS_PATH, "Achievement"))
         {
             Achievement achievement = new Achievement(element);
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Security;
-using Mono.Xml;
 using UnityEngine;
 
 /// <summary>
@@ -37,15 +36,7 @@ public class FlowManager : MonoSingleton<FlowManager>
 
     protected void Awake()
     {
-        TextAsset text = Resources.Load(VIEWS_PATH) as TextAsset;
-
-        if (text == null)
-            return;
-
-        SecurityParser parser = new SecurityParser();
-        parser.LoadXml(text.text);
-
-        foreach (SecurityElement element in parser.ToXml().GetElementsByTagName("View"))
+        foreach (SecurityElement element in SecurityElementExtensions.LoadElements(VIEWS_PATH, "View"))
             m_ViewsByAction[element.Attribute("action")] = element;
     }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Security;
-using Mono.Xml;
 using UnityEngine;
 
 /// <summary>
@@ -19,21 +18,11 @@ public class LocalizationManager : MonoSingleton<LocalizationManager>
     protected void Awake()
     {
         Language = Application.systemLanguage.ToString();
-        TextAsset text = Resources.Load(LOCALIZATION_PATH + Language) as TextAsset;
 
-        if (text == null)
-        {
+        if (Resources.Load(LOCALIZATION_PATH + Language) == null)
             Language = DEFAULT_LANGUAGE;
-            text = Resources.Load(LOCALIZATION_PATH + Language) as TextAsset;
-        }
 
-        if (text == null)
-            return;
-
-        SecurityParser parser = new SecurityParser();
-        parser.LoadXml(text.text);
-
-        foreach (SecurityElement element in parser.ToXml().GetElementsByTagName("String"))
+        foreach (SecurityElement element in SecurityElementExtensions.LoadElements(LOCALIZATION_PATH + Language, "String"))
             m_Strings[element.Attribute("key")] = element.Attribute("value") ?? string.Empty;
     }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Security;
-using Mono.Xml;
 using UnityEngine;
 
 /// <summary>The packs sold in the store and the items each holds, read from Resources/XML/Packs.</summary>
@@ -32,15 +31,7 @@ public class PackDefinition
 
     private PackDefinition()
     {
-        TextAsset text = Resources.Load(PACKS_PATH) as TextAsset;
-
-        if (text == null)
-            return;
-
-        SecurityParser parser = new SecurityParser();
-        parser.LoadXml(text.text);
-
-        foreach (SecurityElement element in parser.ToXml().GetElementsByTagName("Pack"))
+        foreach (SecurityElement element in SecurityElementExtensions.LoadElements(PACKS_PATH, "Pack"))
         {
             Pack pack = new Pack { m_Name = element.Attribute("name") };
 
