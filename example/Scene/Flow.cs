@@ -54,6 +54,7 @@ public static partial class Scene
         });
 
         Prefab("Views/SelectionStepView", () => StepView<SelectionStepView, SelectionStepListener>("SelectionStepView").gameObject);
+        StepBanner();
 
         Prefab("Views/TransitionStepView", () => Transition<TransitionStepView>().gameObject);
         Prefab("Views/BottomTransitionStepView", () => Transition<BottomTransitionStepView>().gameObject);
@@ -81,6 +82,7 @@ public static partial class Scene
         var view = Make<TView>(name);
         Set(view, "m_NextButton", Button<UIButton>("NextButton", view.transform, new Vector3(320f, -450f, -10f)));
         Make<TListener>("Listener", view.transform);
+        Make<BannerViewComponent>("Banner", view.transform);
         return view;
     }
 

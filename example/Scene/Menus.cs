@@ -54,6 +54,38 @@ public static partial class Scene
         });
     }
 
+    /// <summary>The banner that the Standard flow's dress step names; it waits above the screen until shown.</summary>
+    static void StepBanner()
+    {
+        Prefab("Prefabs/GameScene/Banner/UnicornPackBanner", () =>
+        {
+            var banner = Make<BannerController>("UnicornPackBanner", null, new Vector3(0f, 440f, -5f));
+            banner.m_UIPanel = banner.gameObject.AddComponent<UIPanel>();
+            banner.m_UIPanel.m_HideOnStart = true;
+            banner.m_UIPanel.m_HiddenOffset = new Vector3(0f, 200f, 0f);
+            banner.m_BannerButton = Button<UIButton>("Button", banner, 0f, 0f);
+            return banner.gameObject;
+        });
+    }
+
+    /// <summary>
+    /// A side panel closed at the left edge, its open button sticking out, and its touch blocker, off
+    /// until a move, over the screen behind it (its collider on a child: EnableButtons leaves it on).
+    /// </summary>
+    public static SidePanel SidePanel()
+    {
+        var panel = Make<SidePanel>("SidePanel", null, new Vector3(-484f, 0f, -10f));
+        panel.m_ClosedPosition = new Vector2(-484f, 0f);
+        panel.m_OpenedPosition = new Vector2(-234f, 0f);
+        panel.m_OpenButton = Button<UIButton>("OpenButton", panel, 150f, 0f);
+        panel.m_TouchBlocker = Make<UIButton>("TouchBlocker", null, new Vector3(0f, 0f, -5f));
+        Box(Make<Transform>("Area", panel.m_TouchBlocker.transform), 768f, 1024f);
+        panel.m_TouchBlocker.gameObject.SetActive(false);
+        panel.m_SubjectsList.Add(panel.m_OpenButton);
+        panel.m_SubjectsList.Add(panel.m_TouchBlocker);
+        return panel;
+    }
+
     /// <summary>A button of the given type with a 50x50 collider, under a parent, at a local position.</summary>
     static T Button<T>(string name, Component parent, float x, float y) where T : UIButton
     {

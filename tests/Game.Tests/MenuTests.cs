@@ -1,16 +1,14 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The menus: intro, welcome screen, parents' settings, rate this app, the age gate and the label input.</summary>
+/// <summary>The menus: intro, welcome screen, parents' settings, rate this app, the age gate, the label input, the step banner and the side panel.</summary>
 public class MenuTests
 {
     public MenuTests()
     {
-        Scene.Boot();
-        Scene.Hub();
-        Scene.Flow();
-        Scene.Menus();
+        Scene.Game();
     }
 
     static T Current<T>() where T : View
@@ -180,6 +178,73 @@ public class MenuTests
         Host.Frame();
         Assert.False(label.IsEditing);
         Assert.Equal("Bella", label.GetComponent<TextMesh>().text);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    /// <summary>The Standard flow's first step, which names the unicorn pack's banner.</summary>
+    static BannerController DressStepBanner()
+    {
+        StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", RalvovikCharacter.eCharacterType.STANDARD } });
+        Player.Wait(0.4f);
+        return FlowManager.Instance.CurrentView.GetComponentInChildren<BannerController>();
+    }
+
+    [Fact]
+    public void AStepsBannerShowsATapOpensTheStoreBannerWhichLeavesThePackUnpaidAndAPurchaseHidesIt()
+    {
+        BannerController banner = DressStepBanner();
+        Assert.False(banner.m_UIPanel.IsHidden);
+        Assert.Equal(440f, banner.transform.position.y);
+
+        TextWriter console = System.Console.Out;
+        var log = new StringWriter();
+        System.Console.SetOut(log);
+        Player.Tap(banner.m_BannerButton);
+        System.Console.SetOut(console);
+        Assert.Contains("[Flow] store banner for UnicornPack", log.ToString());
+        Assert.False(InAppStore.Instance.IsProductUnlocked("UnicornPack"));
+        Assert.False(banner.m_UIPanel.IsHidden);
+
+        InAppStore.Instance.CompletePurchaseForTest("UnicornPack");
+        Assert.True(banner.m_UIPanel.IsHidden);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Theory]
+    [InlineData("UnicornPack")]
+    [InlineData("3PackBundle")]
+    public void AnOwnedPackOrBundleKeepsTheBannerHidden(string product)
+    {
+        InAppStore.Instance.CompletePurchaseForTest(product);
+        BannerController banner = DressStepBanner();
+        Assert.True(banner.m_UIPanel.IsHidden);
+        Assert.Equal(640f, banner.transform.position.y);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheSidePanelOpensAndClosesFromItsButtonAndItsBlockerAndDropsARequestDuringAMove()
+    {
+        SidePanel panel = Scene.SidePanel();
+        Player.Tap(panel.m_OpenButton);
+        Assert.Equal(SidePanel.eState.OPENING, panel.m_State);
+        // The blocker covers the screen during the move and its tap is dropped.
+        Player.Tap(Vector3.zero);
+        Player.Wait(0.5f);
+        Assert.Equal(SidePanel.eState.OPENED, panel.m_State);
+        Assert.Equal(-234f, panel.transform.position.x);
+
+        Player.Tap(new Vector3(200f, 0f, 0f));
+        Player.Wait(0.5f);
+        Assert.Equal(SidePanel.eState.CLOSED, panel.m_State);
+        Assert.False(panel.m_TouchBlocker.gameObject.activeSelf);
+
+        Player.Tap(panel.m_OpenButton);
+        Player.Wait(0.5f);
+        Player.Tap(panel.m_OpenButton);
+        Player.Wait(0.5f);
+        Assert.Equal(SidePanel.eState.CLOSED, panel.m_State);
+        Assert.Equal(-484f, panel.transform.position.x);
         Assert.Empty(Host.Exceptions);
     }
 }

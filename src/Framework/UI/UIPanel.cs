@@ -25,6 +25,13 @@ public class UIPanel : MonoBehaviour
     protected void Awake()
     {
         m_ShownPosition = transform.localPosition;
+
+        // Hidden on start: it waits at its hidden place until it is shown.
+        if (m_HideOnStart)
+        {
+            m_IsHidden = true;
+            transform.localPosition = m_ShownPosition + m_HiddenOffset;
+        }
     }
 
     public void Show()
