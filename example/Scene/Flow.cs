@@ -16,7 +16,9 @@ public static partial class Scene
         {
             var view = Make<PausePopupView>("PausePopupView");
             var panel = Make<PausePanel>("Panel", view.transform, new Vector3(0f, 0f, -20f));
-            panel.gameObject.AddComponent<UIPanel>().m_HiddenOffset = new Vector3(0f, 1000f, 0f);
+            var slide = panel.gameObject.AddComponent<UIPanel>();
+            slide.m_HiddenOffset = new Vector3(0f, 1000f, 0f);
+            slide.m_HideOnStart = true;
             panel.m_PreviousButton = Button<UIButton>("Previous", panel.transform, new Vector3(-200f, 0f, 0f));
             panel.m_HomeButton = Button<UIButton>("Home", panel.transform, new Vector3(0f, 0f, 0f));
             panel.m_ResumeButton = Button<UIButton>("Resume", panel.transform, new Vector3(200f, 0f, 0f));
