@@ -1,10 +1,14 @@
-using System.Collections.Generic;
+using System;
+using UnityEngine;
 
 public static partial class Play
 {
-    /// <summary>The hub: the makeover of the standard character starts.</summary>
-    public static void Hub()
+    /// <summary>The hub: the selected card's play button starts its makeover.</summary>
+    public static void Hub(View hub)
     {
-        StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", RalvovikCharacter.eCharacterType.STANDARD } });
+        Host.Frame();
+        ScrollDataItem card = hub.GetComponentInChildren<ScrollItemController>().GetSelectedComponent();
+        Console.WriteLine("   card: " + card.m_ItemId);
+        Player.Tap(card.m_ToBeDisplayed.GetComponentInChildren<CharacterPlayButton>());
     }
 }

@@ -97,9 +97,15 @@ public static partial class Scene
     {
         var view = Make<T>(typeof(T).Name);
         Set(view, "m_CrossFadeController", Make<CrossFadeController>("CrossFade", view.transform));
-        var flash = Make<Flash>("Flash", view.transform, new Vector3(0f, 0f, -50f));
-        flash.m_FlashAsset = Quad(flash, "_Color");
-        Set(view, "m_Flash", flash);
+        Set(view, "m_Flash", WhiteFlash(view.transform));
         return view;
+    }
+
+    /// <summary>A white flash over the whole view.</summary>
+    static Flash WhiteFlash(Transform view)
+    {
+        var flash = Make<Flash>("Flash", view, new Vector3(0f, 0f, -50f));
+        flash.m_FlashAsset = Quad(flash, "_Color");
+        return flash;
     }
 }

@@ -4,14 +4,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The gallery, the photo view and the hub's gallery card.</summary>
+/// <summary>The payoff photo and signature, the gallery, the photo view and the hub's gallery card.</summary>
 public class GalleryTests
 {
     public GalleryTests()
     {
-        Scene.Boot();
-        Scene.Flow();
-        Scene.Gallery();
+        Scene.Game();
     }
 
     static Texture2D Solid(Color color)
@@ -22,7 +20,7 @@ public class GalleryTests
     }
 
     /// <summary>Adds a photo of one colour as the payoff does.</summary>
-    static GalleryItemData AddPhoto(Color color)
+    internal static GalleryItemData AddPhoto(Color color)
     {
         var parameters = new Dictionary<string, object> { { GalleryItemManager.FULL_RESOLUTION_PARAM, Solid(color) } };
         GalleryItemManager.Instance.AddToGallery(Solid(color), parameters);
@@ -36,6 +34,23 @@ public class GalleryTests
         FlowManager.Instance.TriggerAction(action, key == null ? null : new Dictionary<string, object> { { key, value } });
         Host.Frame();
         return (T)FlowManager.Instance.CurrentView;
+    }
+
+    /// <summary>
+    /// The standard flow run from its transition to the payoff, the princess in Dress_02 and the
+    /// achievement's other requirements met or not, until the signature panel is in.
+    /// </summary>
+    static PayoffStepView Payoff(bool allRequirementsMet)
+    {
+        StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", "STANDARD" } });
+        Player.Wait(1f);
+        Player.Tap(Play.Tile(FlowManager.Instance.CurrentView, "Dress_02"));
+        foreach (AchievementRequirement requirement in StepManager.Instance.GameFlow.CurrentAchievement.Requirements)
+            requirement.IsCompleted |= allRequirementsMet;
+        Scene.Set(StepManager.Instance, "m_CurrentStepIndex", 11);
+        StepManager.Instance.GoToNextStep();
+        Assert.True(Host.RunUntil(() => FlowManager.Instance.CurrentView is PayoffStepView view && view.transform.Find("Signature/Confirm").gameObject.activeSelf, 300));
+        return (PayoffStepView)FlowManager.Instance.CurrentView;
     }
 
     static GalleryScrollDataCellItem Slot(CustomGalleryView gallery, int cell, int item)
@@ -199,6 +214,69 @@ public class GalleryTests
 
         Player.Tap(Slot(gallery, 1, 0));
         Assert.Same(GalleryItemManager.Instance.GalleryItems[0], ((GalleryPhotoView)FlowManager.Instance.CurrentView).GalleryItem);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ThePayoffPhotographsTheDressedFullViewIntoTheGalleryAndTheAchievementEarnsItsReward()
+    {
+        Payoff(true);
+        GalleryItemData photo = GalleryItemManager.Instance.GalleryItems.Single();
+        StepItem fullView = StepManager.Instance.PersistentObjects["FullView"];
+
+        Assert.Equal(290, photo.Image.height);
+        Assert.Equal(1024, photo.FullResolution.height);
+        Assert.True(File.Exists(Path.Combine(GalleryItemManager.Folder, photo.Id + "_Full.png")));
+        Assert.Equal(LayerMask.NameToLayer("Character"), fullView.gameObject.layer);
+        Assert.Equal("Dress_02", ((SelectionStepComponent)((CharacterBase)fullView).CharacterParts["Dress"][0]).ItemId);
+        Assert.False(StepManager.Instance.PersistentObjects["Princess"].gameObject.activeSelf);
+        Assert.True(StepManager.Instance.GameFlow.CurrentAchievement.IsCompleted);
+        Assert.True(AchievementManager.Instance.IsRewardEarned("Dress_Gold"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AnAchievementWithARequirementLeftIsNotCompletedByThePayoff()
+    {
+        Payoff(false);
+        Assert.False(StepManager.Instance.GameFlow.CurrentAchievement.IsCompleted);
+        Assert.False(AchievementManager.Instance.IsRewardEarned("Dress_Gold"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheChildSignsInTheChosenInkWithThePenFollowing()
+    {
+        PayoffStepView view = Payoff(false);
+        var canvas = view.GetComponentInChildren<ColoringCanvas>();
+        Player.Tap(Play.Tile(view, "Ink_Gold"));
+        Assert.Equal(0.25f, canvas.BrushScale);
+        Player.Tap(Play.Tile(view, "Ink_Purple"));
+        Assert.Equal(0.5f, canvas.BrushScale);
+
+        Vector3 at = canvas.transform.position;
+        Player.Drag(at + new Vector3(-100f, 0f), at + new Vector3(100f, 0f));
+        Color purple = new Color(128f / 255f, 0f, 128f / 255f);
+        Assert.Contains(((Texture2D)canvas.m_Renderer.material.mainTexture).GetPixels(), c => c == purple);
+        Transform pen = view.transform.Find("Signature/Pen");
+        Assert.Equal(at.x + 100f, pen.position.x, 3);
+        Assert.False(pen.gameObject.activeSelf);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ConfirmSavesTheSignatureThenAFlashEndsTheFlowAtTheHub()
+    {
+        PayoffStepView view = Payoff(false);
+        Player.Tap(view.transform.Find("Signature/Confirm"));
+        GalleryItemData photo = GalleryItemManager.Instance.GalleryItems.Single();
+        Assert.Equal(200, photo.Signature.height);
+        Assert.True(File.Exists(Path.Combine(GalleryItemManager.Folder, photo.Id + "_Signature.png")));
+
+        Assert.True(Host.RunUntil(() => view.m_Flash.m_FlashAsset.enabled, 60));
+        Assert.Same(view, FlowManager.Instance.CurrentView);
+        Assert.True(Host.RunUntil(() => FlowManager.Instance.CurrentView is CharacterSelectionView, 60));
+        Assert.Equal("true", FlowManager.Instance.CurrentView.Parameters[CharacterSelectionView.SHOW_LAST_IMAGE_KEY]);
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -10,7 +10,8 @@ public static class GameEnums
     {
         UNICORN_PACK,
         FAIRY_PACK,
-        MERMAID_PACK
+        MERMAID_PACK,
+        NO_PACK
     }
 
     /// <summary>"SelectionStep" gives "SELECTION_STEP"; a capital after a small letter or digit starts a word.</summary>

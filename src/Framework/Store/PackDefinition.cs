@@ -8,6 +8,7 @@ using UnityEngine;
 public class PackDefinition
 {
     private const string PACKS_PATH = "XML/Packs";
+    private const string NO_PACK_NAME = "NoPack";
 
     public class Pack
     {
@@ -57,8 +58,9 @@ public class PackDefinition
         return m_Packs.FirstOrDefault(p => p.m_Items.Contains(itemId));
     }
 
+    /// <summary>The pack's name; a free item's (no pack) is that of GameEnums.ePack.NO_PACK.</summary>
     public static string GetPackName(Pack pack)
     {
-        return pack == null ? string.Empty : pack.m_Name;
+        return pack == null ? NO_PACK_NAME : pack.m_Name;
     }
 }
