@@ -46,7 +46,7 @@ public class BeadTrayController : TrayController
 
 	protected override void OnItemTouchDrag(ItemContainer itemContainer)
 	{
-		base.OnItemTouchDrop(itemContainer);
+		base.OnItemTouchDrag(itemContainer);
 		// The dragged bead is registered only on the first drag event of a gesture; the flag is
 		// cleared on drop.
 		if(!m_RegisteredBeadOnce)

@@ -9,6 +9,7 @@ public static partial class Scene
         Trays();
         Character();
         NecklaceItems();
+        NecklaceSteps();
         Menus();
         Gallery();
     }

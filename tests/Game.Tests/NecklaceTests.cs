@@ -212,3 +212,149 @@ public class NecklaceTests : IObserver
         Assert.True(animation.IsPlaying("End"));
     }
 }
+
+/// <summary>The hair, necklace and sticker steps through their views, as the flow opens them.</summary>
+public class NecklaceStepViewTests
+{
+    public NecklaceStepViewTests()
+    {
+        Scene.Game();
+        StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", RalvovikCharacter.eCharacterType.STANDARD } });
+    }
+
+    /// <summary>The flow walked on to the step, its view open and its trays in.</summary>
+    static T Open<T>() where T : View
+    {
+        var choices = new Dictionary<string, object> { { "Bottom", new List<string> { "Legs" } }, { "Mode", "Cape" } };
+        while (!(FlowManager.Instance.CurrentView is T))
+        {
+            StepManager.Instance.GoToNextStep(choices);
+            Player.Wait(0.5f);
+        }
+        return (T)FlowManager.Instance.CurrentView;
+    }
+
+    static float Added(string id)
+    {
+        return StepManager.Instance.GetCurrentStep().AddedItems.GetValueOrDefault(id);
+    }
+
+    static StepComponent Part(string stepItem, string id)
+    {
+        return ((CharacterBase)StepManager.Instance.LoadPersistentObject(stepItem)).CharacterParts[id][0];
+    }
+
+    static HairCustomizationComponent Hair()
+    {
+        return (HairCustomizationComponent)Part("Princess", "Hair");
+    }
+
+    [Fact]
+    public void ATrayToolRubbedOnTheHairForTwoSecondsLoadsItsHairstyleRecolouredAndRecordsIt()
+    {
+        var view = Open<HairCustomizationStepView>();
+        Assert.Equal(1f, Added("CURLY"));
+
+        Player.Tap(Play.Tile(view, "Braider"));
+        Vector3 hair = view.GetComponentInChildren<TouchableObject>().transform.position;
+        Player.Drag(hair, hair + new Vector3(60f, 0f), 62);
+
+        Assert.Equal(HairCustomizationComponent.eHairType.BRAIDED, Hair().HairType);
+        Assert.Equal("Braided", Hair().ItemId);
+        Assert.Equal("Standard", Hair().Item.GetComponent<Renderer>().material.GetTexture("_RampTex").name);
+        Assert.Equal(new[] { "BRAIDED" }, StepManager.Instance.GetCurrentStep().AddedItems.Keys);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheHairChangesTwoSecondsAfterTheTouchNotCountingPausesAndKeepsItsToolMeanwhile()
+    {
+        var view = Open<HairCustomizationStepView>();
+        Player.Tap(view.GetComponentInChildren<TouchableObject>());
+        PauseManager.Instance.IsPaused = true;
+        Player.Wait(3f);
+        PauseManager.Instance.IsPaused = false;
+        Player.Tap(Play.Tile(view, "Braider"));
+        Assert.Equal("Straight", Hair().ItemId);
+
+        Player.Wait(2f);
+        Assert.Equal("Curly", Hair().ItemId);
+        Assert.Equal("Curler", view.GetComponentInChildren<HairTool>(true).name);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TappedBeadsSlideOnADraggedOneGoesInBetweenAndNextPutsTheNecklacePictureOnThePrincess()
+    {
+        var view = Open<NecklaceStepView>();
+        var stand = (NecklaceCharacterBase)StepManager.Instance.LoadPersistentObject("NecklaceStand");
+        Necklace necklace = stand.m_NecklaceController.Necklaces.Single();
+        Player.Tap(Play.Tile(view, "Bead_Red"));
+        Player.Tap(Play.Tile(view, "Bead_Red"));
+        Player.Wait(1.5f);
+        Bead[] red = necklace.Beads.ToArray();
+        Assert.Equal(2f, Added("Bead_Red"));
+
+        Player.Drag(Play.Tile(view, "Bead_Blue").transform.position, new Vector3(0f, -10f));
+        Player.Wait(1.5f);
+        Assert.Equal(new[] { "Bead_Red", "Bead_Blue", "Bead_Red" }, necklace.Beads.Select(b => b.m_Id));
+        Assert.Equal(red, necklace.Beads.Where(b => b.m_Id == "Bead_Red"));
+        Assert.Equal(1f, Added("Bead_Blue"));
+        Assert.Equal(3, view.GetComponentsInChildren<ItemContainer>().Length);
+
+        Play.Next(view);
+        Player.Wait(0.5f);
+        var picture = (SelectionStepComponent)Part("Princess", "Necklace");
+        Assert.True(picture.Item.activeInHierarchy);
+        Assert.Equal(HardwareManager.Instance.IsLowEndDevice() ? 128 : 256, picture.Item.GetComponent<Renderer>().material.mainTexture.width);
+        Assert.IsType<StickerStepView>(FlowManager.Instance.CurrentView);
+        Assert.True(stand == null);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ALockedBeadIsNeitherTappedNorDraggedOnUntilItsPackIsBought()
+    {
+        var view = Open<NecklaceStepView>();
+        Necklace necklace = ((NecklaceCharacterBase)StepManager.Instance.LoadPersistentObject("NecklaceStand")).m_NecklaceController.Necklaces[0];
+        Player.Tap(Play.Tile(view, "Bead_Gold"));
+        Player.Drag(Play.Tile(view, "Bead_Gold").transform.position, new Vector3(0f, -10f));
+        Player.Wait(1f);
+        Assert.Empty(necklace.Beads);
+
+        InAppStore.Instance.CompletePurchaseForTest("FairyPack");
+        Player.Tap(Play.Tile(view, "Bead_Gold"));
+        Assert.Equal("Bead_Gold", necklace.Beads.Single().m_Id);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ThirtySecondsIntoTheNecklaceStepThePromptPlays()
+    {
+        Open<NecklaceStepView>();
+        Player.Wait(30.5f);
+        Assert.Equal("RalvovikFF_InGame_NecklaceInactivity", AudioManager.Instance.GetComponent<AudioSource>().clip.name);
+    }
+
+    [Fact]
+    public void StickersTappedOrDroppedOnThePrincessGoOnStageAndAreRecordedUpToTheCap()
+    {
+        var view = Open<StickerStepView>();
+        var component = (StickerStepComponent)Part("Princess", "Sticker");
+        Player.Tap(Play.Tile(view, "Sticker_Star"));
+        Player.Drag(Play.Tile(view, "Sticker_Heart").transform.position, new Vector3(-100f, 200f));
+        Player.Drag(Play.Tile(view, "Sticker_Heart").transform.position, new Vector3(-100f, component.StickerCollider.bounds.min.y - 50f));
+
+        Assert.Equal(new[] { "Sticker_Star", "Sticker_Heart" }, component.ItemIds);
+        Assert.True((Vector2)component.Items[1].transform.position == new Vector2(-100f, 200f));
+        Assert.Equal(1f, Added("Sticker_Heart"));
+
+        GameObject first = component.Items[0];
+        for (int i = 0; i < StickerStepView.MAX_STICKERS; i++)
+            Player.Tap(Play.Tile(view, "Sticker_Star"));
+        Assert.True(first == null);
+        Assert.Equal(StickerStepView.MAX_STICKERS, view.m_OnStageManager.StickersOnStage.Count);
+        Assert.Equal(26f, Added("Sticker_Star"));
+        Assert.Empty(Host.Exceptions);
+    }
+}

@@ -30,7 +30,7 @@ public class View : MonoBehaviour, IObserver
     {
     }
 
-    /// <summary>Keeps the parameters and starts hearing the view's buttons and panels, hidden ones too.</summary>
+    /// <summary>Keeps the parameters and starts hearing the view's buttons, panels and touchable objects, hidden ones too.</summary>
     public virtual void OnViewLoaded(Dictionary<string, object> parameters)
     {
         m_Parameters = parameters ?? new Dictionary<string, object>();
@@ -40,6 +40,9 @@ public class View : MonoBehaviour, IObserver
 
         foreach (PausePanel panel in GetComponentsInChildren<PausePanel>(true))
             panel.RegisterObserver(this);
+
+        foreach (TouchableObject touchable in GetComponentsInChildren<TouchableObject>(true))
+            touchable.RegisterObserver(this);
     }
 
     protected virtual void StartOpeningSequence()

@@ -17,6 +17,18 @@ public class StickerOnStageManager : MonoBehaviour
         get { return m_StickersOnStage; }
     }
 
+    /// <summary>A tapped tray sticker: a copy goes to the middle of the stage.</summary>
+    public void AddStickerFromTap(ItemContainer itemContainer)
+    {
+        AddSticker(itemContainer.Item, transform.position);
+    }
+
+    /// <summary>A sticker dragged out of the tray: a copy stays where the finger left it.</summary>
+    public void AddStickerDragged(ItemContainer itemContainer)
+    {
+        AddSticker(itemContainer.Item, itemContainer.CurrentTouchedPosition);
+    }
+
     /// <summary>Puts a copy of the sticker on the stage at the world point (x, y).</summary>
     public GameObject AddSticker(GameObject sticker, Vector3 position)
     {

@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Holds one item of a scroll list (its display is the container's first child) and reads the
 /// gestures on it: a touch lifted where it began is a tap; a move across the list drags a
-/// draggable item out of it (the list keeps a copy), and the drag ends in a drop; a move along the
-/// list scrolls it. Its scroll controller tells the item managers.
+/// draggable item out of it (the list keeps a copy), and the drag ends in a drop (the touchables
+/// on the item shown hear the drag too); a move along the list scrolls it. Its scroll controller
+/// tells the item managers.
 /// </summary>
 public class ItemContainer : MonoBehaviour, ITouchable
 {
@@ -111,6 +112,7 @@ public class ItemContainer : MonoBehaviour, ITouchable
             CurrentTouchedPosition = new Vector3(world.x, world.y, transform.position.z);
             transform.position = CurrentTouchedPosition;
             Report(eItemEvent.DRAG);
+            PassToItem(evt, false);
         }
         else if (m_Gesture == eGesture.SCROLL)
         {
@@ -127,6 +129,7 @@ public class ItemContainer : MonoBehaviour, ITouchable
         else if (m_Gesture == eGesture.DRAG)
         {
             Report(eItemEvent.DROP);
+            PassToItem(evt, true);
 
             // The list kept a copy of the item; the dragged one is done with.
             Destroy(gameObject);
@@ -148,6 +151,21 @@ public class ItemContainer : MonoBehaviour, ITouchable
         Vector2 move = position - m_TouchStart;
         float along = Mathf.Abs(m_ScrollController.AlongList(move));
         return move.magnitude - along > along;
+    }
+
+    /// <summary>The dragged item takes the finger along: the touchables on the object shown hear the drag's moves and its end.</summary>
+    private void PassToItem(TouchEvent evt, bool ended)
+    {
+        if (Item == null)
+            return;
+
+        foreach (ITouchable touchable in Item.GetComponents<ITouchable>())
+        {
+            if (ended)
+                touchable.OnTouchEnded(evt);
+            else
+                touchable.OnTouchMoved(evt);
+        }
     }
 
     private void Report(eItemEvent itemEvent)
