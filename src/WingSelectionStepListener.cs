@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using TelraTia.Extensions;
 using UnityEngine;
 
 /// <summary>

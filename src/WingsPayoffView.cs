@@ -1,3 +1,4 @@
+using TelraTia.Extensions;
 using UnityEngine;
 
 /// <summary>

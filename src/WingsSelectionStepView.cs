@@ -60,7 +60,7 @@ public class WingsSelectionStepView : SelectionStepView<WingsSelectionStep, Wing
 		// The surprise voice line plays only when the current achievement's name contains "Wings".
 		if(StepManager.Instance.GameFlow.CurrentAchievement != null && StepManager.Instance.GameFlow.CurrentAchievement.Name.Contains("Wings"))
 		{
-			VOController.Instance.PlayVO(new VOController.sVOInfo(WINGS_GIFTBOX_VO_PATH,true));
+			VOController.Instance.PlayVO(new VOController.sVOInfo(WINGS_GIFTBOX_VO_PATH,true,false));
 		}
 	}
 	

@@ -13,7 +13,8 @@ public static partial class Scene
     /// </summary>
     public static void Character()
     {
-        Prefab("Prefabs/GameScene/Characters/Princess", Princess);
+        foreach (string id in new[] { "Princess", "WingsPayoff" })
+            Prefab("Prefabs/GameScene/Characters/" + id, () => Princess(id));
         foreach (string id in new[] { "Dress_01", "Dress_02", "Dress_Gold", "Dress_Mermaid_01", "SuperheroSuit02" })
             Prefab(GAME_ITEMS + "Dresses/" + id, () => Dress(id));
         Prefab(GAME_ITEMS + "Bottom/Legs", () => Legs(null).transform.parent.gameObject);
@@ -37,9 +38,9 @@ public static partial class Scene
     /// (Dress; Bottom holding the Legs, whose Shoes part is nested; three Tiara anchors; Wings;
     /// Hair), under the Dynamic parent with the zoom targets.
     /// </summary>
-    static GameObject Princess()
+    static GameObject Princess(string id)
     {
-        var princess = Set(Make<RalvovikCharacter>("Princess"), "m_ItemID", "Princess");
+        var princess = Set(Make<RalvovikCharacter>(id), "m_ItemID", id);
         Transform dynamic = Make<Transform>("Dynamic", princess.transform);
         Set(princess, "m_DynamicObjectParent", dynamic.gameObject);
         Set(princess, "m_StaticObjectParent", Make<Transform>("Static", princess.transform).gameObject);

@@ -8,6 +8,7 @@ public static partial class Scene
         Flow();
         Trays();
         Character();
+        Selection();
         NecklaceItems();
         Menus();
         Gallery();

@@ -22,17 +22,21 @@ public static class Player
         Host.Frame();
     }
 
-    /// <summary>Presses at from, moves to to in steps, and lifts there.</summary>
-    public static void Drag(Vector3 from, Vector3 to, int steps = 8)
+    /// <summary>Presses at the first point, moves through the others in steps, and lifts at the last.</summary>
+    public static void Drag(params Vector3[] path)
     {
-        Host.Touch(0, TouchPhase.Began, ToScreen(from));
+        const int steps = 8;
+        Host.Touch(0, TouchPhase.Began, ToScreen(path[0]));
         Host.Frame();
-        for (int i = 1; i <= steps; i++)
+        for (int leg = 1; leg < path.Length; leg++)
         {
-            Host.Touch(0, TouchPhase.Moved, ToScreen(Vector3.Lerp(from, to, (float)i / steps)));
-            Host.Frame();
+            for (int i = 1; i <= steps; i++)
+            {
+                Host.Touch(0, TouchPhase.Moved, ToScreen(Vector3.Lerp(path[leg - 1], path[leg], (float)i / steps)));
+                Host.Frame();
+            }
         }
-        Host.Touch(0, TouchPhase.Ended, ToScreen(to));
+        Host.Touch(0, TouchPhase.Ended, ToScreen(path[path.Length - 1]));
         Host.Frame();
     }
 

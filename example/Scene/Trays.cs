@@ -6,7 +6,7 @@ public static partial class Scene
     public static void Trays()
     {
         Prefab("Prefabs/GameScene/Tray/DefaultTray", () => Tray<RalvovikTrayController>("DefaultTray"));
-        Prefab("Prefabs/GameScene/Tray/ColorWheel", ColorWheel);
+        Prefab("Prefabs/GameScene/Tray/ColorWheel", ColorWheel<WheelController>);
         Prefab("Prefabs/GameScene/Tray/ScrollDataItem/ItemTile", () => Tile<ColorScrollDataItem>("ItemTile").gameObject);
         Prefab("Prefabs/GameScene/Tray/ScrollDataItem/ColorWheelDataItem", () =>
         {
@@ -55,9 +55,9 @@ public static partial class Scene
     }
 
     /// <summary>A colour wheel at the bottom left: its pivot turns the colours, a touch area turns the pivot.</summary>
-    static GameObject ColorWheel()
+    static GameObject ColorWheel<T>() where T : WheelController
     {
-        var wheel = Make<WheelController>("ColorWheel");
+        var wheel = Make<T>("ColorWheel");
         wheel.m_UIPanel = Make<UIPanel>("Panel", wheel.transform, new Vector3(-250f, -400f, 0f));
         wheel.m_UIPanel.m_HiddenOffset = new Vector3(-300f, 0f, 0f);
         wheel.m_PivotController = Make<PivotController>("Pivot", wheel.m_UIPanel.transform);

@@ -11,7 +11,10 @@ public class SelectionTests : IObserver
     public SelectionTests()
     {
         Scene.Boot();
+        Scene.Flow();
+        Scene.Trays();
         Scene.Character();
+        Scene.Selection();
     }
 
     public void OnNotify(ISubject subject, object args)
@@ -239,5 +242,246 @@ public class SelectionTests : IObserver
         Assert.True(skirt.activeSelf);
         Assert.True(shoes.AlternativeLegs.activeSelf);
         Assert.False(shoes.DefaultLegs.activeSelf);
+    }
+}
+
+/// <summary>The selection steps through their views and trays, as the flow opens them.</summary>
+public class SelectionStepTests
+{
+    static readonly Color BLUE = new Color(70f / 255f, 130f / 255f, 1f);
+
+    public SelectionStepTests()
+    {
+        Scene.Boot();
+        Scene.Flow();
+        Scene.Trays();
+        Scene.Character();
+        Scene.Selection();
+        StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", "STANDARD" } });
+        // The colour a dress put on leaves for the tail wheel.
+        Parts<DressSelectionComponent>("Dress")[0].OnColorChanged(Color.white);
+    }
+
+    static List<T> Parts<T>(string id, string character = "Princess") where T : StepComponent
+    {
+        return ((CharacterBase)StepManager.Instance.LoadPersistentObject(character)).CharacterParts[id].ConvertAll(p => (T)p);
+    }
+
+    static Step Current()
+    {
+        return StepManager.Instance.GetCurrentStep();
+    }
+
+    /// <summary>
+    /// The flow walked on with these choices (the bottom, the wings mode) to the step at this
+    /// index, a transition left to end by itself; the step's view once its trays are in.
+    /// </summary>
+    static T Open<T>(int step, string bottom = "MermaidTail", string mode = null, float wait = 0.5f) where T : View
+    {
+        var choices = new Dictionary<string, object> { { "Bottom", new List<string> { bottom } } };
+        if (mode != null)
+            choices["Mode"] = mode;
+        for (int index = 0; index < step; index = StepManager.Instance.CurrentStepIndex)
+        {
+            if (Current() is TransitionStep)
+                Host.RunUntil(() => StepManager.Instance.CurrentStepIndex != index, 300);
+            else
+                StepManager.Instance.GoToNextStep(choices);
+        }
+        T view = null;
+        Assert.True(Host.RunUntil(() => (view = FlowManager.Instance.CurrentView as T) != null, 120));
+        Player.Wait(wait);
+        return view;
+    }
+
+    static Transform Popup()
+    {
+        Assert.True(Host.RunUntil(() => FlowManager.Instance.CurrentView is MultipleChoicePopup, 30));
+        return FlowManager.Instance.CurrentView.transform;
+    }
+
+    [Fact]
+    public void ATappedDressIsRecordedTicksTheAchievementShowsNextAndStaysOnInTheNextStep()
+    {
+        var view = Open<SelectionStepView>(0);
+        Assert.False(view.m_NextButton.gameObject.activeSelf);
+
+        Player.Tap(Play.Tile(view, "Dress_02"));
+        var dress = Parts<DressSelectionComponent>("Dress")[0];
+        Assert.Equal("Dress_02", dress.ItemId);
+        Assert.Equal(1f, Current().AddedItems["Dress_02"]);
+        Assert.True(StepManager.Instance.GameFlow.CurrentAchievement.Requirements[0].IsCompleted);
+        Assert.Equal(new List<string> { "Dress_02" }, Current().StepParameters["Dress"]);
+        Assert.True(view.m_NextButton.gameObject.activeSelf);
+
+        Player.Tap(view.m_NextButton);
+        Assert.True(Host.RunUntil(() => FlowManager.Instance.CurrentView is BottomSelectionStepView, 60));
+        Player.Wait(0.5f);
+        Assert.Equal("Dress_02", dress.ItemId);
+        Assert.Equal(new List<string> { "Dress_02" }, Current().StepParameters["Dress"]);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheTailWheelStartsAtTheDressColourAndTintsTheTailOnly()
+    {
+        Parts<DressSelectionComponent>("Dress")[0].OnColorChanged(BLUE);
+        var view = Open<BottomSelectionStepView>(1);
+        WheelController wheel = view.GetComponentInChildren<WheelController>();
+        Assert.Equal(BLUE, ((ColorWheelDataItem)wheel.m_PivotController.GetCurrentDataItem()).ItemColor);
+        var bottom = Parts<BottomSelectionStepComponent>("Bottom")[0];
+        Color skin = bottom.SelectedColor;
+
+        Player.Tap(Play.Tile(view, "MermaidTail"));
+        Assert.Equal("MermaidTail", bottom.ItemId);
+        Assert.Equal(BLUE, bottom.SelectedColor);
+        Play.Spin(wheel);
+        Color spun = ((ColorWheelDataItem)wheel.m_PivotController.GetCurrentDataItem()).ItemColor;
+        Assert.NotEqual(BLUE, spun);
+        Assert.Equal(spun, bottom.SelectedColor);
+
+        Player.Tap(Play.Tile(view, "Legs"));
+        Play.Spin(wheel);
+        Assert.Equal(skin, bottom.SelectedColor);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void GemsHintOnEmptyAnchorsAndTapsFillTheAnchorsInTurnAfterTheTwirl()
+    {
+        var view = Open<GemSelectionStepView>(4);
+        List<GemSelectionStepComponent> gems = Parts<GemSelectionStepComponent>("Tiara");
+        Assert.All(gems, gem => Assert.True(gem.m_Hint.gameObject.activeSelf));
+
+        Player.Tap(Play.Tile(view, "Gem_Ruby"));
+        Assert.True(gems[0].IsAvailable);
+        Assert.True(view.transform.Find("MagicTwirl(Clone)").animation.isPlaying);
+        Player.Wait(1f);
+        Assert.Equal("Gem_Ruby", gems[0].ItemId);
+        Assert.True(Host.RunUntil(() => !Hinting(gems[1]), 60) && Host.RunUntil(() => Hinting(gems[1]), 60));
+        Assert.False(Hinting(gems[0]));
+        Assert.True(Hinting(gems[2]));
+
+        Player.Tap(Play.Tile(view, "Gem_Emerald"));
+        Player.Wait(1f);
+        Assert.False(view.m_NextButton.gameObject.activeSelf);
+        Player.Tap(Play.Tile(view, "Gem_Ruby"));
+        Player.Wait(1f);
+        Assert.True(view.m_NextButton.gameObject.activeSelf);
+        Player.Tap(Play.Tile(view, "Gem_Emerald"));
+        Player.Wait(1f);
+        Assert.Equal(new List<string> { "Gem_Emerald", "Gem_Emerald", "Gem_Ruby" }, gems.ConvertAll(g => g.ItemId));
+        Assert.Equal(gems.ConvertAll(g => g.ItemId), Current().StepParameters["Tiara"]);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AGemDroppedOnAnAnchorLandsThereAndOnTheDressIsTheWrongPlace()
+    {
+        var view = Open<GemSelectionStepView>(4);
+        List<GemSelectionStepComponent> gems = Parts<GemSelectionStepComponent>("Tiara");
+
+        Play.DragOnto(Play.Tile(view, "Gem_Ruby"), gems[2]);
+        Player.Wait(1f);
+        Play.DragOnto(Play.Tile(view, "Gem_Emerald"), Parts<DressSelectionComponent>("Dress")[0]);
+        Assert.Equal("RalvovikFF_InGame_GemWrongLocation", Voice());
+        Player.Wait(1f);
+        Assert.Equal(new List<string> { "", "", "Gem_Ruby" }, gems.ConvertAll(g => g.ItemId));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ClearTakesTheShoesOffAndEmptiesTheirSlot()
+    {
+        var view = Open<SelectionStepView>(3, "Legs");
+        var shoes = Parts<ShoeSelectionStepComponent>("Shoes")[0];
+        Player.Tap(Play.Tile(view, "Shoes_01"));
+        Assert.Equal("Shoes_01", shoes.ItemId);
+
+        Player.Tap(Play.Tile(view, "Clear"));
+        Assert.True(shoes.IsAvailable);
+        Assert.Null(shoes.Item);
+        Assert.False(Current().AddedItems.ContainsKey("Shoes_01"));
+        Assert.Equal(new List<string> { "" }, Current().StepParameters["Shoes"]);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheChoicePopupSetsTheWingsModeAndALockedCapeOnlyOpensTheStore()
+    {
+        var view = Open<WingsSelectionStepView>(6);
+        Transform popup = Popup();
+        Assert.True(popup.Find("Cape/Lock").gameObject.activeSelf);
+        Assert.False(popup.Find("Wings/Lock").gameObject.activeSelf);
+
+        Player.Tap(popup.Find("Cape"));
+        Assert.Same(popup, FlowManager.Instance.CurrentView.transform);
+        Assert.False(GenericFunctions.IsItemUnlocked("Cape"));
+        Assert.False(Current().StepParameters.ContainsKey("Mode"));
+
+        Player.Tap(popup.Find("Wings"));
+        Assert.Same(view, FlowManager.Instance.CurrentView);
+        Assert.Equal("Wings", Current().StepParameters["Mode"]);
+        Assert.Equal("RalvovikFF_InGame_WingsIntro", Voice());
+
+        Player.Tap(Play.Tile(view, "Wings_01"));
+        var wings = Parts<WingsSelectionStepComponent>("Wings")[0];
+        Assert.Equal("Wings_01", wings.ItemId);
+        Assert.True(wings.Item.activeInHierarchy);
+        Assert.True(view.m_NextButton.gameObject.activeSelf);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void NoWingsEndsTheStepAndSkipsTheWingsStepsAfterIt()
+    {
+        Open<WingsSelectionStepView>(6);
+        Player.Tap(Popup().Find("NoWings"));
+        Assert.Equal("NoWings", StepManager.Instance.GameFlow.GetStep(6).StepParameters["Mode"]);
+        Assert.Equal("HairCustomization", Current().StepName);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void WingsOrCapeSetTheModeOnlyWhenSelectedAndASkipEndsTheStep()
+    {
+        var view = Open<WingsSelectionStepView>(6);
+        view.GainFocus(new Dictionary<string, object> { { "MultipleChoiceChosenId", "Wings" }, { "MultipleChoiceAction", MultipleChoice.eActionType.NOTHING } });
+        Assert.Equal(6, StepManager.Instance.CurrentStepIndex);
+        view.GainFocus(new Dictionary<string, object> { { "MultipleChoiceChosenId", "Cape" }, { "MultipleChoiceAction", MultipleChoice.eActionType.SKIP_STEP } });
+        Assert.False(StepManager.Instance.GameFlow.GetStep(6).StepParameters.ContainsKey("Mode"));
+        Assert.Equal("WingsColoring", Current().StepName);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheWingsPayoffOpensACopyOfTheWingsAndGoesOnAfterItsWait()
+    {
+        Parts<WingsSelectionStepComponent>("Wings")[0].SetItem("Wings_01", (GameObject)GameAssetLoader.LoadAssetItem(null, "Wings_01", "GameItems/Wings/"));
+        var view = Open<WingsPayoffView>(8, mode: "Wings", wait: 0f);
+        var wings = Parts<WingsSelectionStepComponent>("Wings", "WingsPayoff")[0];
+        Assert.Equal("Wings_01", wings.ItemId);
+        Assert.True(wings.Item.activeInHierarchy);
+        Assert.True(wings.WingsItem.m_WingAnimations.IsPlaying("OpenWings"));
+        Assert.False(StepManager.Instance.LoadPersistentObject("Princess").gameObject.activeSelf);
+        Assert.True(view.m_VFXs[0].isPlaying);
+
+        Player.Wait(0.9f);
+        Assert.Same(view, FlowManager.Instance.CurrentView);
+        Player.Wait(0.2f);
+        Assert.Equal("HairCustomization", Current().StepName);
+        Assert.True(wings == null);
+        Assert.False(StepManager.Instance.PersistentObjects.ContainsKey("WingsPayoff"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    static string Voice()
+    {
+        return AudioManager.Instance.GetComponent<AudioSource>().clip.name;
+    }
+
+    static bool Hinting(GemSelectionStepComponent gem)
+    {
+        return gem.m_Hint.m_MainHintAnimation.isPlaying;
     }
 }
