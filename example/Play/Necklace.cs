@@ -8,7 +8,7 @@ public static partial class Play
         Player.Wait(0.5f);
         Player.Tap(Tile(view, "Braider"));
         Vector3 hair = view.GetComponentInChildren<TouchableObject>().transform.position;
-        Player.Drag(hair, hair + new Vector3(60f, 0f), 70);
+        Player.Drag(70, hair, hair + new Vector3(60f, 0f));
         Next(view);
     }
 

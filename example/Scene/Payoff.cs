@@ -10,12 +10,6 @@ public static partial class Scene
     /// </summary>
     public static void Payoff()
     {
-        Prefab("Prefabs/GameScene/Characters/FullView", () =>
-        {
-            GameObject fullView = Princess();
-            fullView.name = "FullView";
-            return Set(fullView.GetComponent<RalvovikCharacter>(), "m_ItemID", "FullView").gameObject;
-        });
         Prefab("Prefabs/GameScene/SigningTools/Pen", () => Colorable<ColorableSelection>("Pen", null, "_Color").gameObject);
         foreach (var ink in new[] { ("Ink_Purple", ColoringCanvas.eBrushType.LINE), ("Ink_Gold", ColoringCanvas.eBrushType.GLITTER) })
             Prefab("Prefabs/GameScene/Tray/ScrollDataItem/" + ink.Item1, () => Set(Set(Tile<ColoringStepScrollDataItem>(ink.Item1), "m_BrushType", ink.Item2), "m_BrushTexture", Brush(1f)).gameObject);

@@ -35,7 +35,7 @@ public class NecklaceTests : IObserver
     {
         var choices = new Dictionary<string, object> { { "Bottom", new List<string> { "Legs" } }, { "Mode", "Cape" } };
         while (StepManager.Instance.GetCurrentStep().StepName != stepName)
-            StepManager.Instance.GoToNextStep(choices);
+            Walk.Next(choices);
     }
 
     static float Added(string id)
@@ -228,7 +228,7 @@ public class NecklaceStepViewTests
         var choices = new Dictionary<string, object> { { "Bottom", new List<string> { "Legs" } }, { "Mode", "Cape" } };
         while (!(FlowManager.Instance.CurrentView is T))
         {
-            StepManager.Instance.GoToNextStep(choices);
+            Walk.Next(choices);
             Player.Wait(0.5f);
         }
         return (T)FlowManager.Instance.CurrentView;
@@ -257,7 +257,7 @@ public class NecklaceStepViewTests
 
         Player.Tap(Play.Tile(view, "Braider"));
         Vector3 hair = view.GetComponentInChildren<TouchableObject>().transform.position;
-        Player.Drag(hair, hair + new Vector3(60f, 0f), 62);
+        Player.Drag(62, hair, hair + new Vector3(60f, 0f));
 
         Assert.Equal(HairCustomizationComponent.eHairType.BRAIDED, Hair().HairType);
         Assert.Equal("Braided", Hair().ItemId);

@@ -28,8 +28,8 @@ public class PauseTests
         Assert.False(PausePanelController.Instance.IsHidden());
 
         var legs = new Dictionary<string, object> { { "Bottom", new List<string> { "Legs" } } };
-        StepManager.Instance.GoToNextStep(legs);
-        StepManager.Instance.GoToNextStep(legs);
+        Walk.Next(legs);
+        Walk.Next(legs);
         Assert.IsType<BottomTransitionStepView>(FlowManager.Instance.CurrentView);
         Player.Wait(1f);
         Assert.True(PausePanelController.Instance.IsHidden());

@@ -38,8 +38,8 @@ public class ViewTests
     public void ATransitionZoomsToTheChosenBottomWaitsAndGoesOnAfterZoomingBackIn()
     {
         var parameters = new Dictionary<string, object> { { "Bottom", new List<string> { "MermaidTail" } } };
-        StepManager.Instance.GoToNextStep(parameters);
-        StepManager.Instance.GoToNextStep(parameters);
+        Walk.Next(parameters);
+        Walk.Next(parameters);
         Player.Wait(0.1f);
         Current<BottomTransitionStepView>();
 
