@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using TelraTia.Extensions;
 
 /// <summary>
 /// Plays the wand sounds and sends analytics for whichever coloring step is current, picked by the
@@ -47,7 +48,7 @@ public class ColoringStepListener : StepListener
         {
             // Wings steps with Mode set to Cape are reported as cape coloring; any other mode or a
             // missing one counts as wings.
-            string mode = StepManager.Instance.GetCurrentStep().StepParameters.GetOrNull("Mode");
+            string mode = StepManager.Instance.GetCurrentStep().StepParameters.GetOrNull<string>("Mode");
             if(mode == "Cape")
             {
                 RalvovikTelemetry.InGameTime15_CapeColour_Start();
@@ -77,7 +78,7 @@ public class ColoringStepListener : StepListener
         }
         else if(StepManager.Instance.GetCurrentStep().ComponentType == StepPanel.MAKEUP_ELEMENT.WingsColoring.ToString())
         {
-            string mode = StepManager.Instance.GetCurrentStep().StepParameters.GetOrNull("Mode");
+            string mode = StepManager.Instance.GetCurrentStep().StepParameters.GetOrNull<string>("Mode");
             if(mode == "Cape")
             {
                 RalvovikTelemetry.InGameTime15_CapeColour_End();
@@ -141,7 +142,7 @@ public class ColoringStepListener : StepListener
         }
         else if(StepManager.Instance.GetCurrentStep().ComponentType == StepPanel.MAKEUP_ELEMENT.WingsColoring.ToString())
         {
-            string mode = StepManager.Instance.GetCurrentStep().StepParameters.GetOrNull("Mode");
+            string mode = StepManager.Instance.GetCurrentStep().StepParameters.GetOrNull<string>("Mode");
             if(flowName == MinigameFlowNames.UNICORN)
             {
                 foreach(string item in addedItems)
@@ -234,7 +235,7 @@ public class ColoringStepListener : StepListener
             // made in a hair coloring step.
             if(m_ColorSelectionNumber == 2 && StepManager.Instance.GetCurrentStep().ComponentType == StepPanel.MAKEUP_ELEMENT.HairColoring.ToString())
             {
-                VOController.Instance.PlayVO(new VOController.sVOInfo(COLOR_SELECTED_VO_PATH, true));
+                VOController.Instance.PlayVO(new VOController.sVOInfo(COLOR_SELECTED_VO_PATH, true, false));
             }
         }
 

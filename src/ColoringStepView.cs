@@ -193,7 +193,7 @@ public class ColoringStepView<T, U> : StepView<T, U>
         // Only touch states coming from a coloring canvas move the tool.
         if (subject is ColoringCanvas && args is TouchableComponent.TouchableComponentState)
         {
-            if ((TouchableComponent.TouchableComponentState)args == TouchableComponent.TouchableComponentState.TOUCH_BEGAN)
+            if ((TouchableComponent.TouchableComponentState)args == TouchableComponent.TouchableComponentState.TouchBegan)
             {
                 m_ColoringTool.transform.position = CalculateToolPositionOnScreen(((ColoringCanvas)subject).TouchPosition);
                 SendEvent(COLORING_STARTED_EVENT);
@@ -203,12 +203,12 @@ public class ColoringStepView<T, U> : StepView<T, U>
                 m_ToolReturningToAnchor = false;
             }
 
-            if ((TouchableComponent.TouchableComponentState)args == TouchableComponent.TouchableComponentState.TOUCH_MOVED && m_ColoringTool != null)
+            if ((TouchableComponent.TouchableComponentState)args == TouchableComponent.TouchableComponentState.TouchMoved && m_ColoringTool != null)
             {
                 m_ColoringTool.transform.position = CalculateToolPositionOnScreen(((ColoringCanvas)subject).TouchPosition);
             }
 
-            if ((TouchableComponent.TouchableComponentState)args == TouchableComponent.TouchableComponentState.TOUCH_ENDED && m_ColoringTool != null)
+            if ((TouchableComponent.TouchableComponentState)args == TouchableComponent.TouchableComponentState.TouchEnded && m_ColoringTool != null)
             {
                 SendEvent(COLORING_ENDED_EVENT);
 

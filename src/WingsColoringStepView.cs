@@ -1,4 +1,5 @@
 using UnityEngine;
+using TelraTia.Extensions;
 
 public class WingsColoringStepView : ColoringStepView<WingsColoringStep, ColoringStepComponent>
 {

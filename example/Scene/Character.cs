@@ -78,6 +78,7 @@ public static partial class Scene
         princess.m_WingSelectionComponent.VisibleOnStart = false;
         princess.m_HairComponent = Set(Part<HairCustomizationComponent>("Hair", dynamic, new Vector3(0f, 280f), 0f), "m_CopyPath", "GameItems/Hair/");
         princess.m_HairComponent.m_HairSparkles = new ParticleSystem[0];
+        ColoringParts(dynamic, princess.m_WingSelectionComponent.transform);
         return princess.gameObject;
     }
 

@@ -4,14 +4,66 @@ using UnityEngine;
 
 public static partial class Scene
 {
-    /// <summary>
-    /// A colouring step component (m_ID = id) holding its canvas: 256 world units square at the
-    /// origin, painted at one texel per unit, masked by _SrcTex to its left half.
-    /// </summary>
-    public static TComponent Coloring<TComponent, TCanvas>(string id = "Face") where TComponent : ColoringStepComponent where TCanvas : ColoringCanvas
+    /// <summary>The colouring steps' views, the wand they load, the pastille tiles and the Makeup face.</summary>
+    public static void ColoringSteps()
     {
-        TComponent component = Make<TComponent>(id);
+        Prefab("Views/ColoringStepView", () => ColoringView<ColoringStepView>().gameObject.AddComponent<MakeupViewComponent>().gameObject);
+        Prefab("Views/WingsColoringStepView", () => ColoringView<WingsColoringStepView>().gameObject);
+        Prefab(GAME_ITEMS + "MagicWand", () => Wand().gameObject);
+        Prefab("Prefabs/GameScene/Tray/ScrollDataItem/ColoringStepScrollDataItem", () => PastilleTile("ColoringStepScrollDataItem", ColoringCanvas.eBrushType.LINE, 2f));
+        Prefab("Prefabs/GameScene/Tray/ScrollDataItem/Eraser", () => PastilleTile("Eraser", ColoringCanvas.eBrushType.ERASER, 3f));
+        Prefab("Prefabs/GameScene/Characters/Makeup", () =>
+        {
+            var makeup = Set(Make<CharacterBase>("Makeup"), "m_ItemID", "Makeup");
+            Coloring<ColoringStepComponent, ColoringCanvas>("Face", makeup.transform, 400f);
+            return makeup.gameObject;
+        });
+    }
+
+    /// <summary>
+    /// The Princess's parts that the colouring steps paint, each masked to a disc: her Face at the
+    /// head, and a WingsColoring part on her wings.
+    /// </summary>
+    public static void ColoringParts(Transform body, Transform wings)
+    {
+        Coloring<ColoringStepComponent, ColoringCanvas>("Face", body, 120f, new Vector3(0f, 250f)).ColoringCanvas.m_Renderer.material.SetTexture("_SrcTex", Brush(1f));
+        Coloring<WingsColoringStepComponent, ColoringCanvas>("WingsColoring", wings, 400f).ColoringCanvas.m_Renderer.material.SetTexture("_SrcTex", Brush(1f));
+    }
+
+    /// <summary>A colouring step view with its listener, Next button and the tool's anchor at the bottom left.</summary>
+    static T ColoringView<T>() where T : View
+    {
+        T view = StepView<T, ColoringStepListener>(typeof(T).Name);
+        return Set(view, "m_ColoringToolAnchor", Make<Transform>("ToolAnchor", view.transform, new Vector3(-280f, -380f, -10f)));
+    }
+
+    /// <summary>The magic wand: a stick coloured as the pastille, and a bead (sparkle or plain) with a highlight.</summary>
+    public static WandColoringTool Wand()
+    {
+        WandColoringTool wand = Make<WandColoringTool>("MagicWand");
+        wand.m_ColorableObjects.Add(Quad(wand, "_Color"));
+        BudgeSprite bead = Make<BudgeSprite>("Bead", wand.transform, new Vector3(0f, 40f));
+        bead.m_Collection = new BudgeSpriteAtlasData { m_SpriteNames = { "Sparkle", "Plain" } };
+        Quad(bead, "_HighlightColor");
+        return Set(wand, "m_Bead", bead);
+    }
+
+    /// <summary>A pastille tile of the tray: its brush is round, of the given type and scale.</summary>
+    static GameObject PastilleTile(string name, ColoringCanvas.eBrushType type, float scale)
+    {
+        return Set(Set(Set(Tile<ColoringStepScrollDataItem>(name), "m_BrushType", type), "m_BrushTexture", Brush(1f)), "m_BrushScale", scale).gameObject;
+    }
+
+    /// <summary>
+    /// A colouring step component (m_ID = id, shown on start) holding its canvas: size world units
+    /// square at the position, painted by 256 texels a side, masked by _SrcTex to its left half.
+    /// </summary>
+    public static TComponent Coloring<TComponent, TCanvas>(string id = "Face", Transform parent = null, float size = 256f, Vector3 position = default(Vector3)) where TComponent : ColoringStepComponent where TCanvas : ColoringCanvas
+    {
+        TComponent component = Make<TComponent>(id, parent, position);
+        component.VisibleOnStart = true;
         TCanvas canvas = PaintCanvas<TCanvas>(component.transform);
+        canvas.transform.localScale = new Vector3(size, size, 1f);
         canvas.m_Renderer.material.SetTexture("_SrcTex", Texture(4, 4, (x, y) => new Color(1f, 1f, 1f, x < 2 ? 1f : 0f)));
         Set(component, "m_ColoringCanvas", canvas);
         Set(component, "m_ID", id);

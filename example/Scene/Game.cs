@@ -11,5 +11,6 @@ public static partial class Scene
         NecklaceItems();
         Menus();
         Gallery();
+        ColoringSteps();
     }
 }

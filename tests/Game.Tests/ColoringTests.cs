@@ -1,8 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Colouring: canvases painted through the touch layer, brushes, masks, hints, tools and copies.</summary>
+/// <summary>Colouring: canvases painted through the touch layer, brushes, masks, hints, tools, copies, and the colouring steps' views.</summary>
 public class ColoringTests
 {
     public ColoringTests()
@@ -217,12 +218,9 @@ public class ColoringTests
     [Fact]
     public void TheWandTakesThePastillesColourAndBead()
     {
-        WandColoringTool wand = Scene.Make<WandColoringTool>("Wand");
-        wand.m_ColorableObjects.Add(Scene.Quad(wand, "_Color"));
-        BudgeSprite bead = Scene.Make<BudgeSprite>("Bead", wand.transform);
-        bead.m_Collection = new BudgeSpriteAtlasData { m_SpriteNames = { "Sparkle", "Plain" } };
-        Renderer beadRenderer = Scene.Quad(bead, "_HighlightColor");
-        Scene.Set(wand, "m_Bead", bead);
+        WandColoringTool wand = Scene.Wand();
+        BudgeSprite bead = wand.GetComponentInChildren<BudgeSprite>();
+        Renderer beadRenderer = bead.renderer;
 
         wand.SetToolProperties(Scene.Pastille(Color.red, ColoringCanvas.eBrushType.LINE, null));
         Same(Color.red, wand.m_ColorableObjects[0].material.color);
@@ -251,6 +249,148 @@ public class ColoringTests
         Assert.Same(top, sparkles.transform.parent);
         Assert.Equal(new Vector3(10f, 20f, 0f), sparkles.transform.position);
         Assert.False(particles.enableEmission);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    /// <summary>
+    /// The standard flow walked to the named step, its view opened: the audio manager there, the
+    /// Princess shown first (her face canvas started, as the earlier steps show her), wings chosen,
+    /// the face step ended by its Next.
+    /// </summary>
+    static View Reach(string stepName)
+    {
+        Scene.Trays();
+        Scene.Character();
+        Scene.ColoringSteps();
+        _ = AudioManager.Instance;
+        StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", "STANDARD" }, { "WingsOnCharacter", "Wings_01" } });
+        StepManager.Instance.LoadPersistentObject("Princess");
+        Host.Frame();
+        while (StepManager.Instance.GetCurrentStep().StepName != stepName)
+        {
+            if (StepManager.Instance.GetCurrentStep().StepName == "Coloring")
+                Assert.True(Play.Next(FlowManager.Instance.CurrentView));
+            else
+                StepManager.Instance.GoToNextStep(new Dictionary<string, object> { { "Mode", "Wings" } });
+        }
+        Player.Wait(0.5f);
+        return FlowManager.Instance.CurrentView;
+    }
+
+    static ColoringCanvas Part(string character, string id)
+    {
+        return ((ColoringStepComponent)((CharacterBase)StepManager.Instance.LoadPersistentObject(character)).CharacterParts[id][0]).ColoringCanvas;
+    }
+
+    static string Voice()
+    {
+        return AudioManager.Instance.GetComponent<AudioSource>().clip.name;
+    }
+
+    static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True((expected - actual).magnitude < 0.01f, expected + " != " + actual);
+    }
+
+    static void Touch(TouchPhase phase, Vector3 world)
+    {
+        Host.Touch(0, phase, Player.ToScreen(world));
+        Host.Frame();
+    }
+
+    [Fact]
+    public void APastilleOrTheEraserTappedInTheTrayGoesToTheWandAndTheCanvasAfterTheMakeupIntro()
+    {
+        View view = Reach("Coloring");
+        Assert.Equal("RalvovikFF_InGame_MakeupIntro", Voice());
+        ColoringCanvas canvas = Part("Makeup", "Face");
+
+        Player.Tap(Play.Tile(view, "Face_Blue"));
+        Color blue = new Color(70f / 255f, 130f / 255f, 1f);
+        Same(blue, view.GetComponentInChildren<WandColoringTool>().m_ColorableObjects[0].material.color);
+        Same(blue, canvas.BrushColor);
+        Player.Tap(Play.Tile(view, "Eraser"));
+        Assert.Equal(ColoringCanvas.eBrushType.ERASER, canvas.BrushType);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheWandFollowsTheStrokeWithItsSoundThenGoesBackAndTheColourTicksTheAchievement()
+    {
+        View view = Reach("Coloring");
+        Player.Tap(Play.Tile(view, "Face_Pink"));
+        Transform wand = view.GetComponentInChildren<ColoringTool>().transform;
+
+        Touch(TouchPhase.Began, new Vector3(-50f, 0f, 0f));
+        Touch(TouchPhase.Moved, new Vector3(50f, 20f, 0f));
+        Near(new Vector3(50f, 20f, -10f), wand.position);
+        Assert.Contains(AudioManager.Instance.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name.EndsWith("Loop_Start"));
+        Touch(TouchPhase.Ended, new Vector3(50f, 20f, 0f));
+        Player.Wait(1.1f);
+
+        Near(view.transform.Find("ToolAnchor").position, wand.position);
+        Assert.DoesNotContain(AudioManager.Instance.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name.Contains("Colouring"));
+        Assert.Equal(1f, StepManager.Instance.GetCurrentStep().AddedItems["Face_Pink"]);
+        Assert.True(StepManager.Instance.GameFlow.CurrentAchievement.Requirements.Single(r => r.Item == "Face_Pink").IsCompleted);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheFaceStepPaintsThePrincesssFaceThroughTheMakeupItCopiesAndThenUnloads()
+    {
+        View view = Reach("Coloring");
+        ColoringCanvas princess = Part("Princess", "Face"), makeup = Part("Makeup", "Face");
+        Texture painting = princess.m_Renderer.material.mainTexture;
+        Assert.Same(painting, makeup.m_Renderer.material.mainTexture);
+        Assert.Same(princess.m_Renderer.material.GetTexture("_SrcTex"), makeup.m_Renderer.material.GetTexture("_SrcTex"));
+        Player.Tap(Play.Tile(view, "Face_Pink"));
+        Stroke();
+
+        Play.Next(view);
+        Host.Frame();
+
+        Assert.True(makeup == null);
+        Assert.Same(painting, princess.m_Renderer.material.mainTexture);
+        Same(new Color(1f, 105f / 255f, 180f / 255f), Texel(princess, 128));
+        Assert.Equal("WingsSelection", StepManager.Instance.GetCurrentStep().StepName);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheWingsStepFoldsTheWingsPlaysTheColouringIntroAndItsNextStopsThePainting()
+    {
+        View view = Reach("WingsColoring");
+        WingsItem wings = StepManager.Instance.LoadPersistentObject("Princess").GetComponentInChildren<WingsItem>();
+        Assert.Equal("RalvovikFF_InGame_ColouringIntro", Voice());
+        Player.Wait(0.5f);
+        Assert.Equal(0f, wings.m_LeftWing.transform.localPosition.x);
+        Assert.Equal(1f, wings.m_RightWing.transform.localScale.x);
+
+        Player.Tap(Play.Tile(view, "Wings_Blue"));
+        Play.Next(view);
+        ColoringCanvas canvas = Part("Princess", "WingsColoring");
+        Player.Drag(new Vector3(-100f, 100f, 0f), new Vector3(100f, 100f, 0f));
+        Assert.Equal(0f, Texel(canvas, 128).a);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void WithTheSuperheroPackTheWingsStepPlaysTheCapeIntro()
+    {
+        InAppStore.Instance.CompletePurchaseForTest("SuperheroPack");
+        Reach("WingsColoring");
+        Assert.Equal("RalvovikFF_InGame_CapeIntro", Voice());
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AStrokeBeforeAnyColourPaintsAndRecordsNothing()
+    {
+        Reach("Coloring");
+        Stroke();
+        Player.Wait(0.5f);
+        Assert.Equal(0f, Texel(Part("Makeup", "Face"), 128).a);
+        Assert.Empty(StepManager.Instance.GetCurrentStep().AddedItems);
         Assert.Empty(Host.Exceptions);
     }
 }

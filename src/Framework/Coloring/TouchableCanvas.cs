@@ -66,15 +66,23 @@ public class TouchableCanvas : SubjectObserver, ITouchable
         set { m_IsEnabled = value; }
     }
 
-    /// <summary>Makes a transparent _MainTex, sets the shaders up unless a brush did, and takes touches.</summary>
+    /// <summary>
+    /// Makes a transparent _MainTex unless a painting was copied in before, sets the shaders up
+    /// unless a brush did, and takes touches.
+    /// </summary>
     protected override void Start()
     {
         base.Start();
 
-        m_CanvasTexture = new Texture2D(m_CanvasSize, m_CanvasSize);
-        m_CanvasTexture.SetPixels(new Color[m_CanvasSize * m_CanvasSize]);
-        m_CanvasTexture.Apply();
-        m_Renderer.material.mainTexture = m_CanvasTexture;
+        m_CanvasTexture = m_Renderer.material.mainTexture as Texture2D;
+
+        if (m_CanvasTexture == null)
+        {
+            m_CanvasTexture = new Texture2D(m_CanvasSize, m_CanvasSize);
+            m_CanvasTexture.SetPixels(new Color[m_CanvasSize * m_CanvasSize]);
+            m_CanvasTexture.Apply();
+            m_Renderer.material.mainTexture = m_CanvasTexture;
+        }
 
         if (!m_IsOpenGLInitialized)
         {
