@@ -80,6 +80,7 @@ public static partial class Scene
         princess.m_HairComponent = Set(Part<HairCustomizationComponent>("Hair", dynamic, new Vector3(0f, 280f), 0f), "m_CopyPath", "GameItems/Hair/");
         princess.m_HairComponent.m_HairSparkles = new ParticleSystem[0];
         NecklaceParts(dynamic);
+        ColoringParts(dynamic, princess.m_WingSelectionComponent.transform);
         return princess.gameObject;
     }
 

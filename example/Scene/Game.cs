@@ -14,5 +14,6 @@ public static partial class Scene
         Menus();
         Gallery();
         Payoff();
+        ColoringSteps();
     }
 }
