@@ -3,14 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-/// <summary>Prints what changes from frame to frame: the step's items, the achievement's requirements, the voice-over.</summary>
-public class Monitor
+/// <summary>
+/// Prints what changes from frame to frame: the step's items, the achievement's requirements, the
+/// voice-over. An object of the host's, looking on from the scene.
+/// </summary>
+public class Monitor : MonoBehaviour
 {
     string m_Items = "";
     string m_Requirements = "";
     string m_Voice = "";
 
-    public void Frame()
+    void LateUpdate()
     {
         Step step = StepManager.IsInstanceNull ? null : StepManager.Instance.GetCurrentStep();
         if (step != null)

@@ -9,8 +9,6 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-    static readonly Monitor s_Monitor = new Monitor();
-
     public static int Main()
     {
         return Run() ? 0 : 1;
@@ -19,6 +17,7 @@ public static class Program
     public static bool Run()
     {
         Scene.Game();
+        new GameObject("Monitor", typeof(Monitor));
         FlowManager.Instance.TriggerAction("GO_TO_INTRO");
         if (!Host.RunUntil(AtHub, 300))
             return Fail("the intro did not lead to the hub");
@@ -29,9 +28,8 @@ public static class Program
         for (int frame = 0; frame < 20000 && !AtHub(); frame++)
         {
             Host.Frame();
-            s_Monitor.Frame();
             View view = FlowManager.Instance.CurrentView;
-            if (view == null || view == played || PauseManager.Instance.IsPaused || StepManager.Instance.GetCurrentStep() == null)
+            if (view == null || view == played || PauseManager.Instance.IsPaused || AtHub())
                 continue;
             played = view;
             Console.WriteLine("== Step " + StepManager.Instance.CurrentStepIndex + ": " + StepManager.Instance.GetCurrentStep().StepName + " (" + view.GetType().Name + ")");
