@@ -29,10 +29,13 @@ public static class Program
         {
             Host.Frame();
             View view = FlowManager.Instance.CurrentView;
-            if (view == null || view == played || PauseManager.Instance.IsPaused || AtHub())
+            if (view == null || view == played || AtHub())
                 continue;
             played = view;
-            Console.WriteLine("== Step " + StepManager.Instance.CurrentStepIndex + ": " + StepManager.Instance.GetCurrentStep().StepName + " (" + view.GetType().Name + ")");
+            if (PauseManager.Instance.IsPaused)
+                Console.WriteLine("== Popup " + view.GetType().Name);
+            else
+                Console.WriteLine("== Step " + StepManager.Instance.CurrentStepIndex + ": " + StepManager.Instance.GetCurrentStep().StepName + " (" + view.GetType().Name + ")");
             if (!Play.View(view))
                 Play.Next(view);
         }

@@ -38,13 +38,16 @@ public static partial class Play
         Next(view);
     }
 
-    /// <summary>The locked cape is tried in the popup (the store answers unpaid), then wings; the locked cape tile, then wings put on.</summary>
+    /// <summary>The wings step's popup: the locked cape is tried (the store answers unpaid), then wings.</summary>
+    public static void MultipleChoicePopup(MultipleChoicePopup popup)
+    {
+        Player.Tap(popup.transform.Find("Cape"));
+        Player.Tap(popup.transform.Find("Wings"));
+    }
+
+    /// <summary>The locked cape tile is tried, then the wings are put on.</summary>
     public static void WingsSelectionStepView(WingsSelectionStepView view)
     {
-        Host.RunUntil(() => FlowManager.Instance.CurrentView is MultipleChoicePopup, 60);
-        Transform popup = FlowManager.Instance.CurrentView.transform;
-        Player.Tap(popup.Find("Cape"));
-        Player.Tap(popup.Find("Wings"));
         Player.Wait(0.5f);
         Player.Tap(Tile(view, "SuperheroCape_01"));
         Player.Tap(Tile(view, "Wings_01"));

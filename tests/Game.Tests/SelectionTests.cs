@@ -289,7 +289,7 @@ public class SelectionStepTests
                 Walk.Next(choices);
         }
         T view = null;
-        Assert.True(Host.RunUntil(() => (view = FlowManager.Instance.CurrentView as T) != null, 120));
+        Assert.True(Host.RunUntil(() => (view = UnityEngine.Object.FindObjectOfType<T>()) != null, 120));
         Player.Wait(wait);
         return view;
     }

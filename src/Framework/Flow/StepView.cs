@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,8 +13,6 @@ public class StepView<T, U> : View, ITrayListener, IWheelListener where T : Step
     public const string END_STEP_EVENT = "END_STEP";
     public const string MULTIPLE_CHOICE_POPUP_ACTION = "GO_TO_MULTIPLE_CHOICE_POPUP";
     protected const string TRAY_PREFAB_FOLDER = "Tray/";
-    private const float MULTIPLE_CHOICE_POPUP_DELAY = 0.3f;
-
     public UIButton m_NextButton;
 
     protected T m_Step;
@@ -119,14 +116,7 @@ public class StepView<T, U> : View, ITrayListener, IWheelListener where T : Step
             PausePanelController.Instance.Hide();
 
         if (m_Step.MultipleChoices.Count > 0)
-            StartCoroutine(OpenMultipleChoicePopup());
-    }
-
-    /// <summary>The step's choice popup opens over the view once its panels have slid in.</summary>
-    private IEnumerator OpenMultipleChoicePopup()
-    {
-        yield return new WaitForSeconds(MULTIPLE_CHOICE_POPUP_DELAY);
-        FlowManager.Instance.TriggerAction(MULTIPLE_CHOICE_POPUP_ACTION, new Dictionary<string, object> { { "MultipleChoices", m_Step.MultipleChoices } });
+            FlowManager.Instance.TriggerAction(MULTIPLE_CHOICE_POPUP_ACTION, new Dictionary<string, object> { { "MultipleChoices", m_Step.MultipleChoices } });
     }
 
     public override void OnNotify(ISubject subject, object args)
