@@ -114,6 +114,7 @@ public class TransitionStepView<T, U> : StepView<T,U>
 	{
 		UpdateToNextState();
 
+		m_OpeningFlashTime = m_Step.OpeningFlashTime;
 		if(m_Flash != null && m_OpeningFlashTime > 0f)
 		{
 			m_Flash.FadeOut(m_OpeningFlashTime, null);

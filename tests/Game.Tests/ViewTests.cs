@@ -56,4 +56,21 @@ public class ViewTests
         Assert.IsNotType<BottomTransitionStepView>(FlowManager.Instance.CurrentView);
         Assert.Empty(Host.Exceptions);
     }
+
+    [Fact]
+    public void ATransitionOpensOutOfAFlash()
+    {
+        var choices = new Dictionary<string, object> { { "Bottom", new List<string> { "MermaidTail" } }, { "Mode", "Cape" } };
+        while (StepManager.Instance.GetCurrentStep().StepName != "Sticker")
+        {
+            Walk.Next(choices);
+            Player.Wait(1f);
+        }
+        Walk.Next(choices);
+        Assert.True(Host.RunUntil(() => FlowManager.Instance.CurrentView is TransitionStepView, 60));
+        Renderer flash = Current<TransitionStepView>().GetComponentInChildren<Flash>().m_FlashAsset;
+        Assert.True(flash.enabled && flash.material.color.a > 0f);
+        Player.Wait(0.4f);
+        Assert.False(flash.enabled);
+    }
 }
