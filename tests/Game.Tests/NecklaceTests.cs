@@ -190,7 +190,7 @@ public class NecklaceTests : IObserver
         Assert.Equal(2, stage.StickersOnStage.Count);
         Assert.Equal(new Vector3(100f, 20f, 10f), stage.StickersOnStage[0].transform.position);
         Assert.Equal(component.transform, stage.StickersOnStage[0].transform.parent);
-        Assert.Equal(2f, Added("Sticker_Star"));
+        Assert.Equal(1f, Added("Sticker_Star"));
     }
 
     [Fact]
@@ -354,7 +354,9 @@ public class NecklaceStepViewTests
             Player.Tap(Play.Tile(view, "Sticker_Star"));
         Assert.True(first == null);
         Assert.Equal(StickerStepView.MAX_STICKERS, view.m_OnStageManager.StickersOnStage.Count);
-        Assert.Equal(26f, Added("Sticker_Star"));
+        Assert.Equal(StickerStepView.MAX_STICKERS, component.Items.Count);
+        Assert.Equal(25f, Added("Sticker_Star"));
+        Assert.Equal(0f, Added("Sticker_Heart"));
         Assert.Empty(Host.Exceptions);
     }
 }

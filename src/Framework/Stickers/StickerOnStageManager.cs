@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The stage the stickers are put on: each one is a copy of the sticker shown in the tray, the
-/// newest first. Past m_MaxNbSticker the oldest leaves the stage.
+/// newest first. Past m_MaxNbSticker the oldest leaves the stage, and the step component that holds
+/// it lets it go.
 /// </summary>
 public class StickerOnStageManager : MonoBehaviour
 {
@@ -39,8 +40,14 @@ public class StickerOnStageManager : MonoBehaviour
 
         while (m_StickersOnStage.Count > m_MaxNbSticker)
         {
-            Destroy(m_StickersOnStage[m_StickersOnStage.Count - 1]);
+            GameObject oldest = m_StickersOnStage[m_StickersOnStage.Count - 1];
             m_StickersOnStage.RemoveAt(m_StickersOnStage.Count - 1);
+            StickerStepComponent owner = oldest.GetComponentInParent<StickerStepComponent>();
+
+            if (owner != null)
+                owner.RemoveItem(owner.ItemIds[owner.Items.IndexOf(oldest)], oldest);
+            else
+                Destroy(oldest);
         }
 
         return copy;
