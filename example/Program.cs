@@ -23,6 +23,8 @@ public static class Program
             return Fail("the intro did not lead to the hub");
 
         Play.View(FlowManager.Instance.CurrentView, "Hub");
+        if (AtHub())
+            return Fail("the hub did not start a makeover");
 
         View played = null;
         for (int frame = 0; frame < 20000 && !AtHub(); frame++)
@@ -43,7 +45,8 @@ public static class Program
             return Fail("the makeover did not come back to the hub");
         Console.WriteLine("== Back at the hub");
 
-        Play.View(FlowManager.Instance.CurrentView, "Gallery");
+        if (!Play.Gallery())
+            return Fail("the gallery did not show the new photo");
         if (Host.Exceptions.Count > 0)
             return Fail(Host.Exceptions.Count + " exceptions in the scripts");
         Console.WriteLine("== Done");

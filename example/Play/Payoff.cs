@@ -21,13 +21,14 @@ public static partial class Play
         Console.WriteLine("   signature: " + photo.Signature.width + "x" + photo.Signature.height);
     }
 
-    /// <summary>Back at the hub: the gallery card shows the new photo, the gallery opens on it, then the photo opens.</summary>
-    public static void Gallery()
+    /// <summary>Back at the hub: the gallery card shows the new photo, the gallery opens on it, then the photo opens; true if each showed the new photo.</summary>
+    public static bool Gallery()
     {
         GalleryItemData newest = GalleryItemManager.Instance.GalleryItems.Last();
         Host.Frame();
         var card = UnityEngine.Object.FindObjectOfType<CharacterSelectionGalleryController>();
-        Console.WriteLine("   gallery card: " + (card.transform.Find("Photo").renderer.material.mainTexture == newest.FullResolution ? "the new photo" : "not the new photo"));
+        bool onCard = card.transform.Find("Photo").renderer.material.mainTexture == newest.FullResolution;
+        Console.WriteLine("   gallery card: " + (onCard ? "the new photo" : "not the new photo"));
 
         var gallery = (CustomGalleryView)FlowManager.Instance.CurrentView;
         bool reveal = gallery.GetComponentsInChildren<CustomGalleryScrollDataCellItem>().Any(c => c.transform.parent == gallery.transform);
@@ -36,6 +37,8 @@ public static partial class Play
         Player.Tap(gallery.m_ScrollData.Cells[0].CellItems[0]);
         var view = (GalleryPhotoView)FlowManager.Instance.CurrentView;
         Texture shown = view.m_Photo.m_PhotoRenderer.material.mainTexture;
-        Console.WriteLine("   photo view: " + (shown == newest.FullResolution ? "the new photo" : "another photo") + ", " + shown.width + "x" + shown.height + ", signed " + (view.m_Photo.m_SignatureRenderer.material.mainTexture == newest.Signature));
+        bool signed = view.m_Photo.m_SignatureRenderer.material.mainTexture == newest.Signature;
+        Console.WriteLine("   photo view: " + (shown == newest.FullResolution ? "the new photo" : "another photo") + ", " + shown.width + "x" + shown.height + ", signed " + signed);
+        return onCard && reveal && shown == newest.FullResolution && signed;
     }
 }

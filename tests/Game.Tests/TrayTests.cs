@@ -111,8 +111,8 @@ public class TrayTests
         Assert.True(Host.RunUntil(() => wanted.transform.localScale.x > 1.1f, 90));
         Assert.True(Time.time >= 3f);
 
-        SelectionTray().StopPulsingItems();
-        Player.Wait(3.5f);
-        Assert.Equal(1f, wanted.transform.localScale.x);
+        Player.Wait(0.5f);
+        Player.Tap(wanted.transform.position);
+        Assert.False(Host.RunUntil(() => wanted.transform.localScale.x > 1.01f, 120));
     }
 }

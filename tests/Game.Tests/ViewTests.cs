@@ -68,9 +68,10 @@ public class ViewTests
         }
         Walk.Next(choices);
         Assert.True(Host.RunUntil(() => FlowManager.Instance.CurrentView is TransitionStepView, 60));
+        Player.Wait(0.1f);
         Renderer flash = Current<TransitionStepView>().GetComponentInChildren<Flash>().m_FlashAsset;
         Assert.True(flash.enabled && flash.material.color.a > 0f);
-        Player.Wait(0.4f);
+        Player.Wait(0.3f);
         Assert.False(flash.enabled);
     }
 }

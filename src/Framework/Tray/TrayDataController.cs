@@ -23,6 +23,7 @@ public class TrayDataController : MonoBehaviour
     private SortedDictionary<string, StepScrollData> m_ScrollDatas = new SortedDictionary<string, StepScrollData>();
     private Coroutine m_Pulse;
     private GameObject m_PulsingItem;
+    private string m_SelectedItemId;
 
     public void InitTrayData(SortedDictionary<string, StepScrollData> scrollDatas)
     {
@@ -75,19 +76,21 @@ public class TrayDataController : MonoBehaviour
         m_ScrollData.HighlightItem(itemId);
     }
 
-    /// <summary>The chosen item needs no more hint.</summary>
+    /// <summary>The chosen item needs no more hint, as long as it stays the chosen one.</summary>
     public void OnItemSelected(string itemId)
     {
+        m_SelectedItemId = itemId;
+
         if (m_PulsingItem != null && Container(itemId) == m_PulsingItem)
             StopPulsingItems(true);
     }
 
-    /// <summary>Swells the item's tile once, as a hint.</summary>
+    /// <summary>Swells the item's tile once, as a hint, unless it is the chosen item.</summary>
     public void PulseItem(string itemId)
     {
         GameObject container = Container(itemId);
 
-        if (container == null)
+        if (container == null || itemId == m_SelectedItemId)
             return;
 
         StopPulsingItems(true);
