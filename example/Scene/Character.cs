@@ -161,11 +161,12 @@ public static partial class Scene
     }
 
     /// <summary>An Animation holding half-second clips of the given names, the last one its default clip.</summary>
+    /// <summary>Half-second clips; the idle and loop ones loop.</summary>
     static Animation Clips(Component owner, params string[] names)
     {
         var animation = owner.gameObject.AddComponent<Animation>();
         foreach (string name in names)
-            animation.AddClip(animation.clip = new AnimationClip(name, 0.5f), name);
+            animation.AddClip(animation.clip = new AnimationClip(name, 0.5f, name == "Loop" || name.IndexOf("idle", StringComparison.OrdinalIgnoreCase) >= 0 ? WrapMode.Loop : WrapMode.Once), name);
         return animation;
     }
 

@@ -21,6 +21,7 @@ public static partial class Scene
             Set(manager, "m_ScrollItemController", list);
             Card(list, RalvovikCharacter.eCharacterType.STANDARD, RalvovikCharacter.eFaceTypes.STANDARD, RalvovikCharacter.eSkinType.WHITE, "StandardBallGown");
             Card(list, RalvovikCharacter.eCharacterType.ASIAN, RalvovikCharacter.eFaceTypes.ASIAN, RalvovikCharacter.eSkinType.ASIAN, string.Empty);
+            Announcement(list);
             GalleryCard(hub.transform).transform.localPosition = new Vector3(0f, 300f, 0f);
             return hub.gameObject;
         });
@@ -49,5 +50,16 @@ public static partial class Scene
         Set(Set(gift, "m_AchievementCategory", name), "m_AchievementID", achievement);
         card.m_RewardContainer = gift;
         Button<CharacterPlayButton>("Play", card.transform, new Vector3(0f, -130f, -1f)).m_Character = card;
+    }
+
+    /// <summary>The card announcing another app: its button passes the tap to the announcement, which asks the age gate first.</summary>
+    static void Announcement(ScrollItemController list)
+    {
+        var item = Make<ScrollDataItem>("BudgeAnnouncement", list.ScrollData.transform);
+        item.m_ItemId = "BudgeAnnouncement";
+        var card = Make<Transform>("AnnouncementCard", list.transform.parent);
+        item.m_ToBeDisplayed = card.gameObject;
+        var button = Button<RalvovikAnnouncementButton>("Play", card, new Vector3(0f, -130f, -1f));
+        Set(button, "m_AnnoucementButton", Make<BudgeAnnoucementTelemetry>("Announcement", card));
     }
 }

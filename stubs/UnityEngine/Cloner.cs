@@ -13,10 +13,7 @@ namespace UnityEngine
     {
         internal static GameObject CloneHierarchy(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            bool wasBuilding = Host.BuildingAssets;
-            Host.BuildingAssets = false;
             var clone = new GameObject(source.name) { layer = source.layer, tag = source.tag };
-            Host.BuildingAssets = wasBuilding;
             clone.SetActiveSilently(source.activeSelf);
             map[source] = clone;
             map[source.transform] = clone.transform;

@@ -178,6 +178,7 @@ namespace UnityEngine
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         object m_Waiting;
         float m_WaitUntil;
+        int m_YieldFrame;
         internal bool IsDone { get; private set; }
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -192,15 +193,15 @@ namespace UnityEngine
             m_Owner.m_Coroutines.Remove(this);
         }
 
+        /// <summary>What waits for a frame goes on in a later frame than the one it yielded in, as in Unity.</summary>
         bool Ready(Moment moment)
         {
             switch (m_Waiting)
             {
-                case null: return moment != Moment.EndOfFrame;
                 case WaitForEndOfFrame _: return moment == Moment.EndOfFrame;
-                case WaitForSeconds _: return moment == Moment.Frame && Time.time >= m_WaitUntil;
-                case Coroutine c: return c.IsDone && moment != Moment.EndOfFrame;
-                default: return moment != Moment.EndOfFrame;
+                case Coroutine c: return c.IsDone && moment == Moment.Frame;
+                case WaitForSeconds _: return moment == Moment.Frame && Time.frameCount > m_YieldFrame && Time.time >= m_WaitUntil;
+                default: return moment == Moment.Frame && Time.frameCount > m_YieldFrame;
             }
         }
 
@@ -222,6 +223,7 @@ namespace UnityEngine
                 object current = top.Current;
                 if (current is IEnumerator nested) { m_Stack.Push(nested); continue; }
                 m_Waiting = current;
+                m_YieldFrame = Time.frameCount;
                 if (current is WaitForSeconds w) m_WaitUntil = Time.time + w.m_Seconds;
                 if (current is Coroutine c && c.IsDone) continue;
                 return;

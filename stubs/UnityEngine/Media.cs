@@ -36,7 +36,10 @@ namespace UnityEngine
         public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
     }
 
-    /// <summary>Named clips with a length; a playing clip's time advances each frame until its end (or loops).</summary>
+    /// <summary>
+    /// Named clips with a length. Play starts a clip from the time it is at (a clip that ended was
+    /// rewound), and its time advances each frame until its end, or loops.
+    /// </summary>
     public class Animation : Behaviour, ITimed, IEnumerable
     {
         public List<AnimationClip> m_Clips = new List<AnimationClip>();
@@ -74,7 +77,6 @@ namespace UnityEngine
             if (state == null) return false;
             foreach (AnimationState other in m_States.Values) other.m_Playing = false;
             m_Queue.Clear();
-            state.time = state.speed < 0f ? state.length : 0f;
             state.m_Playing = true;
             return true;
         }
@@ -106,6 +108,7 @@ namespace UnityEngine
                 state.time = Mathf.Clamp(state.time, 0f, state.length);
                 if (state.wrapMode == WrapMode.ClampForever) continue;
                 state.m_Playing = false;
+                state.time = 0f;
                 if (m_Queue.Count > 0) Play(m_Queue.Dequeue());
             }
         }

@@ -154,8 +154,9 @@ public class TouchableCanvas : SubjectObserver, ITouchable
             float size = m_BrushTexture.width * m_BrushScale;
             int stamps = Mathf.CeilToInt(Vector2.Distance(from, texel) / Mathf.Max(1f, size / 4f));
 
+            // A move starts after the last texel, which its previous event stamped.
             Color[] ink = Ink();
-            for (int i = 0; i <= stamps; i++)
+            for (int i = began ? 0 : 1; i <= stamps; i++)
                 Stamp(texture, Vector2.Lerp(from, texel, stamps == 0 ? 1f : (float)i / stamps), size, ink);
 
             m_LastTexel = texel;

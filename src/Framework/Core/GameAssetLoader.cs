@@ -9,7 +9,7 @@ public static class GameAssetLoader
 {
     public const string ASSET_ROOT = "Prefabs/GameScene/";
 
-    /// <summary>A new instance of the prefab, as its T component; null when there is no such prefab.</summary>
+    /// <summary>A new instance of the prefab, as its T component; null when there is no such prefab, or it has no T.</summary>
     public static T LoadAssetItem<T>(string name, string folder = "") where T : Component
     {
         return LoadAssetItem(typeof(T), name, folder) as T;
@@ -32,6 +32,11 @@ public static class GameAssetLoader
         if (type == null || type == typeof(GameObject))
             return item;
 
-        return item.GetComponent(type);
+        Component component = item.GetComponent(type);
+
+        if (component == null)
+            UnityEngine.Object.Destroy(item);
+
+        return component;
     }
 }

@@ -101,10 +101,7 @@ public class StepView<T, U> : View, ITrayListener, IWheelListener where T : Step
         base.OnViewOpened();
 
         if (m_NextButton != null)
-        {
             m_NextButton.gameObject.SetActive(m_Step.IsStepOptional);
-            m_NextButton.RegisterObserver(this);
-        }
 
         StepManager.Instance.StepLoaded();
         PlayVOGroup(m_Step.IntroVOs);

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Security;
 using UnityEngine;
@@ -18,11 +19,15 @@ public class LocalizationManager : MonoSingleton<LocalizationManager>
     protected void Awake()
     {
         Language = Application.systemLanguage.ToString();
+        ArrayList strings = SecurityElementExtensions.LoadElements(LOCALIZATION_PATH + Language, "String");
 
-        if (Resources.Load(LOCALIZATION_PATH + Language) == null)
+        if (strings.Count == 0)
+        {
             Language = DEFAULT_LANGUAGE;
+            strings = SecurityElementExtensions.LoadElements(LOCALIZATION_PATH + Language, "String");
+        }
 
-        foreach (SecurityElement element in SecurityElementExtensions.LoadElements(LOCALIZATION_PATH + Language, "String"))
+        foreach (SecurityElement element in strings)
             m_Strings[element.Attribute("key")] = element.Attribute("value") ?? string.Empty;
     }
 

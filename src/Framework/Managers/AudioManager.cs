@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Plays the game's sounds on its own AudioSources: one voice-over at a time, sound effects side by
 /// side, looping effects by key, and the music channels. Clips load from Resources/Audio/VO/ and
-/// Resources/Audio/SFX/. The voice-over pauses while the game is paused.
+/// Resources/Audio/SFX/. A voice-over playing when the game pauses waits until it goes on.
 /// </summary>
 public class AudioManager : MonoSingleton<AudioManager>
 {
@@ -25,6 +25,8 @@ public class AudioManager : MonoSingleton<AudioManager>
 
     public bool IsPausedVOSFX { get; private set; }
 
+    private bool m_WasPaused;
+
     protected void Awake()
     {
         m_VOSource = gameObject.AddComponent<AudioSource>();
@@ -40,7 +42,7 @@ public class AudioManager : MonoSingleton<AudioManager>
     {
         bool isPaused = !PauseManager.IsInstanceNull && PauseManager.Instance.IsPaused;
 
-        if (isPaused && m_VOSource.isPlaying)
+        if (isPaused && !m_WasPaused && m_VOSource.isPlaying)
         {
             m_VOSource.Pause();
             IsPausedVOSFX = true;
@@ -50,6 +52,8 @@ public class AudioManager : MonoSingleton<AudioManager>
             m_VOSource.UnPause();
             IsPausedVOSFX = false;
         }
+
+        m_WasPaused = isPaused;
 
         // A looping effect moves from its start clip to its loop clip once the start is over.
         foreach (KeyValuePair<string, AudioSource> looping in m_LoopingSFXSources)

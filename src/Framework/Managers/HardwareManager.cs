@@ -1,7 +1,7 @@
 /// <summary>What the device can do.</summary>
 public class HardwareManager : MonoSingleton<HardwareManager>
 {
-    /// <summary>A device short of memory gets smaller pictures; this one is not.</summary>
+    /// <summary>A device with less than a gigabyte of memory is low-end: it gets smaller pictures.</summary>
     public bool IsLowEndDevice()
     {
         return SystemMemoryMegabytes < LOW_END_MEMORY_MEGABYTES;

@@ -4,7 +4,8 @@ using TelraTia.Extensions;
 /// <summary>
 /// The character-selection hub, the screen a flow starts from and comes back to. Back from a flow,
 /// it lets go of the flow's objects; asked to show the last image (the end of a flow), it opens the
-/// gallery on the newest photo once its own objects have started.
+/// gallery on the newest photo once its own objects have started. The focus it takes back from a
+/// popup goes on to its announcements, which wait for the age gate's answer.
 /// </summary>
 public class CharacterSelectionView : View
 {
@@ -16,6 +17,14 @@ public class CharacterSelectionView : View
 
         if (!StepManager.IsInstanceNull)
             StepManager.Instance.EndCustomization();
+    }
+
+    public override void GainFocus(Dictionary<string, object> parameters)
+    {
+        base.GainFocus(parameters);
+
+        foreach (BudgeAnnouncement announcement in GetComponentsInChildren<BudgeAnnouncement>(true))
+            announcement.GainFocus(m_Parameters);
     }
 
     protected override void Start()

@@ -3,8 +3,11 @@ using System.Linq;
 using System.Security;
 using UnityEngine;
 
-/// <summary>The packs sold in the store and the items each holds, read from Resources/XML/Packs.</summary>
-public class PackDefinition
+/// <summary>
+/// The packs sold in the store and the items each holds, read from Resources/XML/Packs; without
+/// that file no item could be told locked, so it must be there.
+/// </summary>
+public class PackDefinition : MonoSingleton<PackDefinition>
 {
     private const string PACKS_PATH = "XML/Packs";
     private const string NO_PACK_NAME = "NoPack";
@@ -15,23 +18,15 @@ public class PackDefinition
         public List<string> m_Items = new List<string>();
     }
 
-    private static PackDefinition m_Instance;
+    private List<Pack> m_Packs;
 
-    private readonly List<Pack> m_Packs = new List<Pack>();
-
-    public static PackDefinition Instance
+    protected void Awake()
     {
-        get
-        {
-            if (m_Instance == null)
-                m_Instance = new PackDefinition();
+        if (Resources.Load(PACKS_PATH) == null)
+            return;
 
-            return m_Instance;
-        }
-    }
+        m_Packs = new List<Pack>();
 
-    private PackDefinition()
-    {
         foreach (SecurityElement element in SecurityElementExtensions.LoadElements(PACKS_PATH, "Pack"))
         {
             Pack pack = new Pack { m_Name = element.Attribute("name") };
@@ -46,6 +41,9 @@ public class PackDefinition
     /// <summary>The pack that holds the item; null for a free item.</summary>
     public Pack GetPackForItem(string itemId)
     {
+        if (m_Packs == null)
+            throw new System.InvalidOperationException("Resources/" + PACKS_PATH + " is missing: no item can be told free.");
+
         return m_Packs.FirstOrDefault(p => p.m_Items.Contains(itemId));
     }
 

@@ -16,8 +16,9 @@ public class TouchEvent
 }
 
 /// <summary>
-/// What the touch layer calls. A touch begins only on the object's collider; returning true from
-/// OnTouchBegan claims it, and the moves and the end (or cancel) of that touch follow.
+/// What the touch layer calls. A touch begins only on a collider of the object or below it;
+/// returning true from OnTouchBegan claims it, and the moves and the end (or cancel) of that touch
+/// follow.
 /// </summary>
 public interface ITouchable
 {

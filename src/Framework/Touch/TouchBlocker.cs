@@ -1,6 +1,6 @@
 /// <summary>
-/// Swallows the touches that hit its collider, so that nothing behind it takes them while the
-/// collider is enabled.
+/// Swallows the touches that hit its collider while it is enabled. It is served first
+/// (Interface1): only first-priority handlers nearer the camera take a touch before it.
 /// </summary>
 public class TouchBlocker : BaseTouchable, ITouchable
 {

@@ -137,14 +137,9 @@ public class TrayDataController : MonoBehaviour
         StartCoroutine(ScrollThrough(m_ScrollItemController.SelectedIndex));
     }
 
-    /// <summary>An unclipped item (one dragged out) is drawn whole; clipping to the tray is the renderer's work.</summary>
+    /// <summary>Clipping the tiles to the tray, or a dragged one not, is the renderer's work: nothing is clipped here.</summary>
     public void RefreshAssetClipping(GameObject item, bool isClipped)
     {
-        if (isClipped)
-            return;
-
-        foreach (Renderer itemRenderer in item.GetComponentsInChildren<Renderer>(true))
-            itemRenderer.enabled = true;
     }
 
     public bool HasRewardItem()

@@ -8,7 +8,6 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType
     {
-        linear,
         easeInOutQuad
     }
 
@@ -44,7 +43,7 @@ public class iTween : MonoBehaviour
         m_Elapsed += Time.deltaTime;
         float t = m_Duration > 0f ? Mathf.Clamp01(m_Elapsed / m_Duration) : 1f;
 
-        if (m_Arguments.ContainsKey("easetype") && (EaseType)m_Arguments["easetype"] == EaseType.easeInOutQuad)
+        if (m_Arguments.ContainsKey("easetype"))
             t = t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
 
         Vector3 value = Vector3.Lerp(m_From, m_To, t);

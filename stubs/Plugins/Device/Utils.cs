@@ -1,3 +1,5 @@
+// Stand-in for the native device plug-in: the device's Android level and the app's version are
+// read here; the native alert and the busy spinner are written to the log.
 using UnityEngine;
 
 /// <summary>Calls to the device: its Android level, the app's version, its native alert and spinner.</summary>
