@@ -112,10 +112,6 @@ namespace UnityEngine
         internal bool m_Started;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
-
-        public static void print(object message) { Debug.Log(message); }
-
         /// <summary>Runs the routine at once up to its first yield, then from the frame loop.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {

@@ -34,7 +34,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_Transform; } }
         public bool activeSelf { get { return m_ActiveSelf; } }
-        public bool isStatic { get; set; }
 
         public bool activeInHierarchy
         {

@@ -50,7 +50,7 @@ namespace UnityEngine
         /// <summary>A touch that Input reports during the next frame.</summary>
         public static void Touch(int fingerId, TouchPhase phase, Vector2 position)
         {
-            PendingTouches.Add(new Touch { fingerId = fingerId, phase = phase, position = position, tapCount = 1 });
+            PendingTouches.Add(new Touch { fingerId = fingerId, phase = phase, position = position });
         }
 
         /// <summary>Destroys every object and forgets prefabs, time and input: a fresh player.</summary>

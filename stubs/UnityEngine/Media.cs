@@ -31,9 +31,7 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public float length { get { return m_Clip.length; } }
         public bool enabled { get { return m_Playing; } set { m_Playing = value; } }
-        public float weight { get; set; } = 1f;
         public WrapMode wrapMode { get { return m_Clip.wrapMode; } set { m_Clip.wrapMode = value; } }
-        public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
     }
 
     /// <summary>
@@ -44,7 +42,6 @@ namespace UnityEngine
     {
         public List<AnimationClip> m_Clips = new List<AnimationClip>();
         public AnimationClip clip;
-        public bool playAutomatically = true;
         readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         readonly Queue<string> m_Queue = new Queue<string>();
 
@@ -64,7 +61,6 @@ namespace UnityEngine
         }
 
         public void AddClip(AnimationClip newClip, string newName) { newClip.name = newName; m_Clips.Add(newClip); }
-        public int GetClipCount() { return m_Clips.Count; }
 
         public bool isPlaying { get { return m_States.Values.Any(s => s.m_Playing); } }
         public bool IsPlaying(string name) { AnimationState s = State(name); return s != null && s.m_Playing; }
@@ -89,10 +85,6 @@ namespace UnityEngine
 
         public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }
 
-        public void Stop() { foreach (AnimationState s in m_States.Values) s.m_Playing = false; m_Queue.Clear(); }
-        public void Stop(string name) { AnimationState s = State(name); if (s != null) s.m_Playing = false; }
-        public void Rewind(string name) { AnimationState s = State(name); if (s != null) s.time = 0f; }
-        public void Sample() { }
 
         public IEnumerator GetEnumerator() { return m_Clips.Select(c => State(c.name)).ToList().GetEnumerator(); }
 
@@ -133,7 +125,6 @@ namespace UnityEngine
         bool m_Paused;
 
         public void Play() { time = 0f; isPlaying = clip != null; m_Paused = false; }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
         public void Stop() { isPlaying = false; m_Paused = false; }
         public void Pause() { if (isPlaying) { isPlaying = false; m_Paused = true; } }
         public void UnPause() { if (m_Paused) { isPlaying = true; m_Paused = false; } }
@@ -154,7 +145,6 @@ namespace UnityEngine
         public Color startColor = Color.white;
         public float emissionRate = 10f;
         public bool enableEmission = true;
-        public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
         public int particleCount { get; private set; }
 

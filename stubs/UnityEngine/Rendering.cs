@@ -90,13 +90,6 @@ namespace UnityEngine
         public void Apply() { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 
-        public void Resize(int newWidth, int newHeight)
-        {
-            width = newWidth;
-            height = newHeight;
-            m_Pixels = Enumerable.Repeat(Color.white, width * height).ToArray();
-        }
-
         /// <summary>Copies from the active RenderTexture.</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = false)
         {
@@ -240,30 +233,17 @@ namespace UnityEngine
         }
 
         public static void ReleaseTemporary(RenderTexture temp) { }
-        public bool Create() { return true; }
-        public void Release() { }
 
         internal void Fill(Color color) { for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = color; }
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> m_Properties = new Dictionary<string, object>();
 
-        public Shader shader { get; set; }
-        public int renderQueue { get; set; }
-
-        public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
-
         /// <summary>A copy of the source material; the properties are its own from then on.</summary>
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             foreach (var p in source.m_Properties) m_Properties[p.Key] = p.Value;
         }
@@ -284,9 +264,6 @@ namespace UnityEngine
         public Color GetColor(string propertyName) { object v; return m_Properties.TryGetValue(propertyName, out v) && v is Color c ? c : Color.white; }
         public void SetTexture(string propertyName, Texture value) { m_Properties[propertyName] = value; }
         public Texture GetTexture(string propertyName) { object v; return m_Properties.TryGetValue(propertyName, out v) ? v as Texture : null; }
-        public void SetFloat(string propertyName, float value) { m_Properties[propertyName] = value; }
-        public float GetFloat(string propertyName) { object v; return m_Properties.TryGetValue(propertyName, out v) && v is float f ? f : 0f; }
-        public void SetVector(string propertyName, Vector4 value) { m_Properties[propertyName] = value; }
     }
 
     public class Renderer : Component
@@ -331,11 +308,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class SpriteRenderer : Renderer
-    {
-        public Color color { get; set; } = Color.white;
-    }
-
     public class LineRenderer : Renderer
     {
         readonly List<Vector3> m_Positions = new List<Vector3>();
@@ -349,18 +321,12 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-        public int positionCount { get { return m_Positions.Count; } }
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
-        public void SetWidth(float start, float end) { }
-        public void SetColors(Color start, Color end) { }
     }
 
     public class TextMesh : Component
     {
         public string text { get; set; } = string.Empty;
         public Color color { get; set; } = Color.white;
-        public float characterSize { get; set; } = 1f;
-        public int fontSize { get; set; }
     }
 
     public class Camera : Behaviour
