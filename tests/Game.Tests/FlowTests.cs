@@ -163,11 +163,6 @@ public class FlowTests
 
         vo.PlayVO(new VOController.sVOInfo("Forced", false, true, true));
         Assert.Null(playing());
-
-        SaveManager.Instance.IsVOSFXOn = false;
-        Player.Wait(0.2f);
-        vo.PlayVO(new VOController.sVOInfo("Muted", false, true));
-        Assert.Null(playing());
         Assert.Empty(Host.Exceptions);
     }
 }

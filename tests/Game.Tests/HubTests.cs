@@ -75,17 +75,17 @@ public class HubTests
     }
 
     [Fact]
-    public void BackFromAFlowTheHubLetsItsObjectsGoAndTheGalleryRevealsTheNewPhoto()
+    public void BackFromAFlowTheHubLetsItsObjectsGoAndOpensTheGalleryOnTheNewestPhoto()
     {
         StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object>());
         StepItem princess = StepManager.Instance.LoadPersistentObject("Princess");
+        GalleryTests.AddPhoto(Color.red);
         GalleryItemData photo = GalleryTests.AddPhoto(Color.blue);
-        var hub = Hub(new Dictionary<string, object> { { CharacterSelectionView.SHOW_LAST_IMAGE_KEY, "true" } });
+        Hub(new Dictionary<string, object> { { CharacterSelectionView.SHOW_LAST_IMAGE_KEY, "true" } });
 
         Assert.True(princess == null);
         Assert.Empty(StepManager.Instance.PersistentObjects);
-        Assert.Same(photo.FullResolution, hub.transform.Find("CharacterGallery/Photo").renderer.material.mainTexture);
-        Assert.False(Assert.IsType<CustomGalleryView>(FlowManager.Instance.CurrentView).m_HomeButton.gameObject.activeSelf);
+        Assert.Equal(photo.ItemIndex, Assert.IsType<CustomGalleryView>(FlowManager.Instance.CurrentView).Parameters[CustomGalleryView.PAYOFF_PARAM]);
         Assert.Empty(Host.Exceptions);
     }
 }

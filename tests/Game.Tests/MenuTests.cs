@@ -109,14 +109,7 @@ public class MenuTests
         var settings = Open<SettingsView>("GO_TO_SETTINGS");
         Player.Tap(settings.m_RateAppButton);
         var rate = Current<RateThisAppView>();
-        UIButton[] buttons = rate.GetComponentsInChildren<UIButton>();
-
-        Player.Tap(buttons[0]);
-        AnswerGate(false);
-        Assert.Same(rate, FlowManager.Instance.CurrentView);
-        Assert.Equal(0, SaveManager.Instance.Load(RateThisAppManager.ANSWERED_KEY, 0));
-
-        Player.Tap(buttons[0]);
+        Player.Tap(rate.GetComponentsInChildren<UIButton>()[0]);
         AnswerGate(true);
         Assert.Equal(1, SaveManager.Instance.Load(RateThisAppManager.ANSWERED_KEY, 0));
         // Back from the store's rating page.

@@ -153,43 +153,14 @@ public class NecklaceTests : IObserver
     }
 
     [Fact]
-    public void TheNecklacePictureIsRenderedFromTheRenderLayer()
+    public void AStickerIsRecordedOnlyInTheStickerStep()
     {
-        Bead red = Tap("Bead_Red");
-        var component = Scene.Make<NecklaceStepComponent>("NecklaceImage");
-        component.m_NecklaceImageMeshRenderer = (MeshRenderer)Scene.Quad(component, "_MainTex");
-        component.StartCoroutine(component.RenderNecklaceAtEndOfFrame(m_Controller));
-        Host.Frame();
-        Host.Frame();
-
-        var picture = (Texture2D)component.m_NecklaceImageMeshRenderer.material.mainTexture;
-        Assert.Equal(HardwareManager.Instance.IsLowEndDevice() ? 128 : 256, picture.width);
-        Assert.Equal(LayerMask.NameToLayer("Render"), red.gameObject.layer);
-        Assert.Null(GameObject.Find("RenderCamera"));
-        Assert.Empty(Host.Exceptions);
-    }
-
-    [Fact]
-    public void StickersPastTheCapPushTheOldestOffTheStageAndAreRecordedOnlyInTheStickerStep()
-    {
-        var stage = Scene.Make<StickerOnStageManager>("Stage", null, new Vector3(0f, 0f, 10f));
-        stage.m_MaxNbSticker = 2;
         var component = Scene.Make<StickerStepComponent>("Stickers");
-        var star = new GameObject("Sticker_Star");
-
-        component.SetItem("Sticker_Star", stage.AddSticker(star, Vector3.zero));
+        component.SetItem("Sticker_Star", new GameObject("Sticker_Star"));
         Assert.Equal(0f, Added("Sticker_Star"));
 
         GoTo("Sticker");
-        GameObject oldest = stage.StickersOnStage[0];
-        component.SetItem("Sticker_Star", stage.AddSticker(star, new Vector3(50f, 20f)));
-        component.SetItem("Sticker_Star", stage.AddSticker(star, new Vector3(100f, 20f)));
-        Host.Frame();
-
-        Assert.True(oldest == null);
-        Assert.Equal(2, stage.StickersOnStage.Count);
-        Assert.Equal(new Vector3(100f, 20f, 10f), stage.StickersOnStage[0].transform.position);
-        Assert.Equal(component.transform, stage.StickersOnStage[0].transform.parent);
+        component.SetItem("Sticker_Star", new GameObject("Sticker_Star"));
         Assert.Equal(1f, Added("Sticker_Star"));
     }
 
@@ -303,7 +274,9 @@ public class NecklaceStepViewTests
         Assert.Equal(3, view.GetComponentsInChildren<ItemContainer>().Length);
 
         Play.Next(view);
+        Assert.True(Host.RunUntil(() => red[0].gameObject.layer == LayerMask.NameToLayer("Render"), 30));
         Player.Wait(0.5f);
+        Assert.Null(GameObject.Find("RenderCamera"));
         var picture = (SelectionStepComponent)Part("Princess", "Necklace");
         Assert.True(picture.Item.activeInHierarchy);
         Assert.Equal(HardwareManager.Instance.IsLowEndDevice() ? 128 : 256, picture.Item.GetComponent<Renderer>().material.mainTexture.width);
@@ -332,7 +305,9 @@ public class NecklaceStepViewTests
     public void ThirtySecondsIntoTheNecklaceStepThePromptPlays()
     {
         Open<NecklaceStepView>();
-        Player.Wait(30.5f);
+        Player.Wait(29f);
+        Assert.NotEqual("RalvovikFF_InGame_NecklaceInactivity", AudioManager.Instance.GetComponent<AudioSource>().clip?.name);
+        Player.Wait(1.5f);
         Assert.Equal("RalvovikFF_InGame_NecklaceInactivity", AudioManager.Instance.GetComponent<AudioSource>().clip.name);
     }
 

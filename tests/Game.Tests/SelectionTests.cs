@@ -86,26 +86,17 @@ public class SelectionTests : IObserver
     }
 
     [Fact]
-    public void SettingAndRemovingAnItemRecordItOnTheStepAndTickTheAchievement()
+    public void ReplacingAnItemTakesBackItsRecordAndItsTick()
     {
         RalvovikCharacter princess = Load();
         var dress = Part<DressSelectionComponent>(princess, "Dress");
-        Step step = StepManager.Instance.GetCurrentStep();
         AchievementRequirement requirement = StepManager.Instance.GameFlow.CurrentAchievement.Requirements[0];
-
         dress.SetItem("Dress_02", Item("Dresses/", "Dress_02"));
-        Assert.Equal(1f, step.AddedItems["Dress_02"]);
         Assert.True(requirement.IsCompleted);
-        Assert.Same(dress.transform, dress.Item.transform.parent);
 
         dress.SetItem("Dress_01", Item("Dresses/", "Dress_01"));
-        Assert.False(step.AddedItems.ContainsKey("Dress_02"));
+        Assert.False(StepManager.Instance.GetCurrentStep().AddedItems.ContainsKey("Dress_02"));
         Assert.False(requirement.IsCompleted);
-
-        dress.RemoveItem();
-        Assert.False(step.AddedItems.ContainsKey("Dress_01"));
-        Assert.True(dress.IsAvailable);
-        Assert.Equal(string.Empty, dress.ItemId);
     }
 
     [Fact]

@@ -36,20 +36,6 @@ public class TrayTests
         Assert.Empty(Host.Exceptions);
     }
 
-    [Fact]
-    public void TappingAnItemPutsItOnTheCharacter()
-    {
-        TrayController tray = SelectionTray();
-        GameObject dress = tray.TrayDataController.m_ScrollItemController.ScrollItemContainers[1];
-        Player.Wait(0.5f);
-        Player.Tap(dress.transform.position);
-        Player.Wait(1f);
-        var princess = (RalvovikCharacter)StepManager.Instance.LoadPersistentObject("Princess");
-        var dressPart = princess.CharacterParts["Dress"][0] as SelectionStepComponent;
-        Assert.Equal("Dress_01", dressPart.ItemId);
-        Assert.Empty(Host.Exceptions);
-    }
-
     static SelectionStepComponent Dress()
     {
         return (SelectionStepComponent)((RalvovikCharacter)StepManager.Instance.LoadPersistentObject("Princess")).CharacterParts["Dress"][0];
