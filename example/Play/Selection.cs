@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Play
@@ -9,7 +10,7 @@ public static partial class Play
         Player.Wait(0.5f);
         Player.Tap(Tile(view, type + "_01"));
         Player.Wait(0.5f);
-        DragOnto(Tile(view, type + "_02"), Part(type));
+        DragOnto(Tile(view, type + "_02"), Parts<StepComponent>(type)[0]);
         WheelController wheel = view.GetComponentInChildren<WheelController>();
         if (wheel != null)
             Spin(wheel);
@@ -33,7 +34,7 @@ public static partial class Play
         Player.Wait(1f);
         Player.Tap(Tile(view, "Gem_Emerald"));
         Player.Wait(1f);
-        DragOnto(Tile(view, "Gem_Ruby"), Part("Tiara", 2));
+        DragOnto(Tile(view, "Gem_Ruby"), Parts<StepComponent>("Tiara")[2]);
         Player.Wait(1f);
         Next(view);
     }
@@ -60,9 +61,10 @@ public static partial class Play
         Host.RunUntil(() => view == null, 300);
     }
 
-    static StepComponent Part(string type, int index = 0)
+    /// <summary>The parts of this type on a step object (the Princess unless named), as T.</summary>
+    public static List<T> Parts<T>(string type, string character = "Princess") where T : StepComponent
     {
-        return ((CharacterBase)StepManager.Instance.LoadPersistentObject("Princess")).CharacterParts[type][index];
+        return ((CharacterBase)StepManager.Instance.LoadPersistentObject(character)).CharacterParts[type].ConvertAll(p => (T)p);
     }
 
     /// <summary>Drags a tile out of its list sideways, then onto the part (or a point of it).</summary>

@@ -11,14 +11,6 @@ public class ColoringTests
         Scene.Boot();
     }
 
-    class Heard : List<object>, Fabrik.Core.IObserver
-    {
-        public void OnNotify(Fabrik.Core.ISubject subject, object args)
-        {
-            Add(args);
-        }
-    }
-
     /// <summary>A line through the middle row of a canvas at the origin, from texel 28 to texel 228.</summary>
     static void Stroke(float y = 0f)
     {
@@ -254,10 +246,9 @@ public class ColoringTests
 
     /// <summary>
     /// The standard flow walked to the named step, its view opened: the audio manager there, the
-    /// Princess shown first (her face canvas started, as the earlier steps show her), wings chosen,
-    /// the face step ended by its Next.
+    /// Princess shown first (her face canvas started, as the earlier steps show her), wings chosen.
     /// </summary>
-    static View Reach(string stepName)
+    static T Reach<T>(string stepName) where T : View
     {
         Scene.Trays();
         Scene.Character();
@@ -266,25 +257,7 @@ public class ColoringTests
         StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", "STANDARD" }, { "WingsOnCharacter", "Wings_01" } });
         StepManager.Instance.LoadPersistentObject("Princess");
         Host.Frame();
-        while (StepManager.Instance.GetCurrentStep().StepName != stepName)
-        {
-            if (StepManager.Instance.GetCurrentStep().StepName == "Coloring")
-                Assert.True(Play.Next(FlowManager.Instance.CurrentView));
-            else
-                StepManager.Instance.GoToNextStep(new Dictionary<string, object> { { "Mode", "Wings" } });
-        }
-        Player.Wait(0.5f);
-        return FlowManager.Instance.CurrentView;
-    }
-
-    static ColoringCanvas Part(string character, string id)
-    {
-        return ((ColoringStepComponent)((CharacterBase)StepManager.Instance.LoadPersistentObject(character)).CharacterParts[id][0]).ColoringCanvas;
-    }
-
-    static string Voice()
-    {
-        return AudioManager.Instance.GetComponent<AudioSource>().clip.name;
+        return Walk.To<T>(stepName, new Dictionary<string, object> { { "Mode", "Wings" } });
     }
 
     static void Near(Vector3 expected, Vector3 actual)
@@ -301,9 +274,9 @@ public class ColoringTests
     [Fact]
     public void APastilleOrTheEraserTappedInTheTrayGoesToTheWandAndTheCanvasAfterTheMakeupIntro()
     {
-        View view = Reach("Coloring");
-        Assert.Equal("RalvovikFF_InGame_MakeupIntro", Voice());
-        ColoringCanvas canvas = Part("Makeup", "Face");
+        var view = Reach<ColoringStepView>("Coloring");
+        Assert.Equal("RalvovikFF_InGame_MakeupIntro", Seen.Voice());
+        ColoringCanvas canvas = Play.Parts<ColoringStepComponent>("Face", "Makeup")[0].ColoringCanvas;
 
         Player.Tap(Play.Tile(view, "Face_Blue"));
         Color blue = new Color(70f / 255f, 130f / 255f, 1f);
@@ -317,7 +290,7 @@ public class ColoringTests
     [Fact]
     public void TheWandFollowsTheStrokeWithItsSoundThenGoesBackAndTheColourTicksTheAchievement()
     {
-        View view = Reach("Coloring");
+        var view = Reach<ColoringStepView>("Coloring");
         Player.Tap(Play.Tile(view, "Face_Pink"));
         Transform wand = view.GetComponentInChildren<ColoringTool>().transform;
 
@@ -338,8 +311,9 @@ public class ColoringTests
     [Fact]
     public void TheFaceStepPaintsThePrincesssFaceThroughTheMakeupItCopiesAndThenUnloads()
     {
-        View view = Reach("Coloring");
-        ColoringCanvas princess = Part("Princess", "Face"), makeup = Part("Makeup", "Face");
+        var view = Reach<ColoringStepView>("Coloring");
+        ColoringCanvas princess = Play.Parts<ColoringStepComponent>("Face")[0].ColoringCanvas;
+        ColoringCanvas makeup = Play.Parts<ColoringStepComponent>("Face", "Makeup")[0].ColoringCanvas;
         Texture painting = princess.m_Renderer.material.mainTexture;
         Assert.Same(painting, makeup.m_Renderer.material.mainTexture);
         Assert.Same(princess.m_Renderer.material.GetTexture("_SrcTex"), makeup.m_Renderer.material.GetTexture("_SrcTex"));
@@ -359,16 +333,16 @@ public class ColoringTests
     [Fact]
     public void TheWingsStepFoldsTheWingsPlaysTheColouringIntroAndItsNextStopsThePainting()
     {
-        View view = Reach("WingsColoring");
+        var view = Reach<WingsColoringStepView>("WingsColoring");
         WingsItem wings = StepManager.Instance.LoadPersistentObject("Princess").GetComponentInChildren<WingsItem>();
-        Assert.Equal("RalvovikFF_InGame_ColouringIntro", Voice());
+        Assert.Equal("RalvovikFF_InGame_ColouringIntro", Seen.Voice());
         Player.Wait(0.5f);
         Assert.Equal(0f, wings.m_LeftWing.transform.localPosition.x);
         Assert.Equal(1f, wings.m_RightWing.transform.localScale.x);
 
         Player.Tap(Play.Tile(view, "Wings_Blue"));
         Play.Next(view);
-        ColoringCanvas canvas = Part("Princess", "WingsColoring");
+        ColoringCanvas canvas = Play.Parts<ColoringStepComponent>("WingsColoring")[0].ColoringCanvas;
         Player.Drag(new Vector3(-100f, 100f, 0f), new Vector3(100f, 100f, 0f));
         Assert.Equal(0f, Texel(canvas, 128).a);
         Assert.Empty(Host.Exceptions);
@@ -378,18 +352,18 @@ public class ColoringTests
     public void WithTheSuperheroPackTheWingsStepPlaysTheCapeIntro()
     {
         InAppStore.Instance.CompletePurchaseForTest("SuperheroPack");
-        Reach("WingsColoring");
-        Assert.Equal("RalvovikFF_InGame_CapeIntro", Voice());
+        Reach<WingsColoringStepView>("WingsColoring");
+        Assert.Equal("RalvovikFF_InGame_CapeIntro", Seen.Voice());
         Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
     public void AStrokeBeforeAnyColourPaintsAndRecordsNothing()
     {
-        Reach("Coloring");
+        Reach<ColoringStepView>("Coloring");
         Stroke();
         Player.Wait(0.5f);
-        Assert.Equal(0f, Texel(Part("Makeup", "Face"), 128).a);
+        Assert.Equal(0f, Texel(Play.Parts<ColoringStepComponent>("Face", "Makeup")[0].ColoringCanvas, 128).a);
         Assert.Empty(StepManager.Instance.GetCurrentStep().AddedItems);
         Assert.Empty(Host.Exceptions);
     }

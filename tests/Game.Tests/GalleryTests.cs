@@ -12,18 +12,11 @@ public class GalleryTests
         Scene.Game();
     }
 
-    static Texture2D Solid(Color color)
-    {
-        var texture = new Texture2D(4, 3);
-        texture.SetPixels(Enumerable.Repeat(color, 12).ToArray());
-        return texture;
-    }
-
     /// <summary>Adds a photo of one colour as the payoff does.</summary>
     internal static GalleryItemData AddPhoto(Color color)
     {
-        var parameters = new Dictionary<string, object> { { GalleryItemManager.FULL_RESOLUTION_PARAM, Solid(color) } };
-        GalleryItemManager.Instance.AddToGallery(Solid(color), parameters);
+        var parameters = new Dictionary<string, object> { { GalleryItemManager.FULL_RESOLUTION_PARAM, Scene.Texture(4, 3, (x, y) => color) } };
+        GalleryItemManager.Instance.AddToGallery(Scene.Texture(4, 3, (x, y) => color), parameters);
         GalleryItemData item = GalleryItemManager.Instance.GalleryItems.Last();
         item.SaveFullResImage();
         return item;
@@ -160,7 +153,7 @@ public class GalleryTests
     {
         AddPhoto(Color.red);
         GalleryItemData newest = AddPhoto(Color.blue);
-        newest.SaveSignature(Solid(Color.green));
+        newest.SaveSignature(Scene.Texture(4, 3, (x, y) => Color.green));
         var card = Scene.GalleryCard(null);
         Host.Frame();
 
@@ -188,7 +181,7 @@ public class GalleryTests
     public void PhotosAreReadBackFromTheirFilesAfterARestart()
     {
         AddPhoto(Color.red);
-        AddPhoto(Color.blue).SaveSignature(Solid(Color.green));
+        AddPhoto(Color.blue).SaveSignature(Scene.Texture(4, 3, (x, y) => Color.green));
 
         Object.DestroyImmediate(GalleryItemManager.Instance.gameObject);
         List<GalleryItemData> items = GalleryItemManager.Instance.GalleryItems;

@@ -11,22 +11,17 @@ public class MenuTests
         Scene.Game();
     }
 
-    static T Current<T>() where T : View
-    {
-        return Assert.IsType<T>(FlowManager.Instance.CurrentView);
-    }
-
     static T Open<T>(string action) where T : View
     {
         FlowManager.Instance.TriggerAction(action);
         Host.Frame();
-        return Current<T>();
+        return Seen.Current<T>();
     }
 
     /// <summary>Works out the gate's product and types it, or a wrong number of as many digits.</summary>
     static void AnswerGate(bool right)
     {
-        ParentPageView gate = Current<ParentPageView>();
+        ParentPageView gate = Seen.Current<ParentPageView>();
         string[] factors = gate.m_Question.text.Split(" x ");
         string answer = (int.Parse(factors[0]) * int.Parse(factors[1])).ToString();
 
@@ -38,7 +33,7 @@ public class MenuTests
     public void TheIntroMoviePlaysThenCharacterSelectionOpens()
     {
         FlowManager.Instance.TriggerAction("GO_TO_INTRO");
-        Current<IntroView>();
+        Seen.Current<IntroView>();
 
         Assert.True(Host.RunUntil(() => FlowManager.Instance.CurrentView.name.StartsWith("CharacterSelection"), 5));
         Assert.Empty(Host.Exceptions);
@@ -53,7 +48,7 @@ public class MenuTests
         Assert.Same(welcome, FlowManager.Instance.CurrentView);
 
         InAppStore.Instance.CompletePurchaseForTest("3PackBundle");
-        var box = Current<MessageBoxPopup>();
+        var box = Seen.Current<MessageBoxPopup>();
         Assert.StartsWith("Thank you!", box.m_MessageText.GetComponent<TextMesh>().text);
 
         Player.Tap(box.m_OKButton);
@@ -93,10 +88,10 @@ public class MenuTests
 
         InAppStore.Instance.PurchaseRestrictedOnDevice = true;
         Player.Tap(settings.m_RestorePurchasesButton);
-        Player.Tap(Current<MessageBoxPopup>().m_OKButton);
+        Player.Tap(Seen.Current<MessageBoxPopup>().m_OKButton);
 
         Player.Tap(settings.m_CreditsButton);
-        ParentPageView page = Current<ParentPageView>();
+        ParentPageView page = Seen.Current<ParentPageView>();
         AnswerGate(true);
         Assert.False(page.m_Keypad.activeSelf);
         Assert.Equal("Made by the game's team.", page.m_Page.text);
@@ -108,7 +103,7 @@ public class MenuTests
     {
         var settings = Open<SettingsView>("GO_TO_SETTINGS");
         Player.Tap(settings.m_RateAppButton);
-        var rate = Current<RateThisAppView>();
+        var rate = Seen.Current<RateThisAppView>();
         Player.Tap(rate.GetComponentsInChildren<UIButton>()[0]);
         AnswerGate(true);
         Assert.Equal(1, SaveManager.Instance.Load(RateThisAppManager.ANSWERED_KEY, 0));
@@ -117,12 +112,12 @@ public class MenuTests
         Assert.Same(settings, FlowManager.Instance.CurrentView);
 
         Player.Tap(settings.m_RateAppButton);
-        Player.Tap(Current<RateThisAppView>().GetComponentsInChildren<UIButton>()[1]);
+        Player.Tap(Seen.Current<RateThisAppView>().GetComponentsInChildren<UIButton>()[1]);
         AnswerGate(true);
         Assert.Same(settings, FlowManager.Instance.CurrentView);
 
         Player.Tap(settings.m_RateAppButton);
-        Player.Tap(Current<RateThisAppView>().GetComponentsInChildren<UIButton>()[2]);
+        Player.Tap(Seen.Current<RateThisAppView>().GetComponentsInChildren<UIButton>()[2]);
         Assert.Same(settings, FlowManager.Instance.CurrentView);
         Assert.Empty(Host.Exceptions);
     }
@@ -137,13 +132,13 @@ public class MenuTests
         FlowManager.Instance.TriggerAction("GO_TO_RATE_VERIFICATION", new Dictionary<string, object>(parameters));
         AnswerGate(false);
         FlowManager.Instance.TriggerAction("GO_TO_RATE_VERIFICATION", new Dictionary<string, object>(parameters));
-        Player.Tap(Current<ParentPageView>().GetComponentInChildren<ActionUIButton>());
+        Player.Tap(Seen.Current<ParentPageView>().GetComponentInChildren<ActionUIButton>());
         Assert.Equal(0, passed);
 
         FlowManager.Instance.TriggerAction("GO_TO_RATE_VERIFICATION", parameters);
         AnswerGate(true);
         Assert.Equal(1, passed);
-        Current<BudgeWelcomeScreenView>();
+        Seen.Current<BudgeWelcomeScreenView>();
         Assert.Empty(Host.Exceptions);
     }
 

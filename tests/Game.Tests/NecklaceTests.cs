@@ -1,46 +1,34 @@
 using System.Collections.Generic;
 using System.Linq;
-using Fabrik.Core;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The necklace (beads on a chain, by tap and by drag), the necklace picture, stickers and the hair change animation.</summary>
-public class NecklaceTests : IObserver
+/// <summary>The necklace (beads on a chain, by tap and by drag), the stickers' record and the hair change animation.</summary>
+public class NecklaceTests
 {
     readonly NecklaceController m_Controller;
     readonly Necklace m_Necklace;
-    readonly List<object> m_Events = new List<object>();
+    readonly Heard m_Events = new Heard();
 
     public NecklaceTests()
     {
         Scene.Boot();
         Scene.NecklaceItems();
         StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", "STANDARD" } });
-        GoTo("Necklace");
+        Walk.To("Necklace", Choices());
 
         // As the necklace step makes it.
         m_Controller = Scene.NecklaceCharacter().m_NecklaceController;
         m_Necklace = Scene.Make<Necklace>("Chain_Gold", m_Controller.m_NecklaceAnchor[2]);
         m_Controller.AddNecklace(m_Necklace);
         m_Necklace.SwitchChain("Chain_Gold");
-        m_Controller.RegisterObserver(this);
+        m_Controller.RegisterObserver(m_Events);
     }
 
-    public void OnNotify(ISubject subject, object args)
+    /// <summary>Legs, and the cape: the walk to the hair, necklace and sticker steps.</summary>
+    internal static Dictionary<string, object> Choices()
     {
-        m_Events.Add(args);
-    }
-
-    static void GoTo(string stepName)
-    {
-        var choices = new Dictionary<string, object> { { "Bottom", new List<string> { "Legs" } }, { "Mode", "Cape" } };
-        while (StepManager.Instance.GetCurrentStep().StepName != stepName)
-            Walk.Next(choices);
-    }
-
-    static float Added(string id)
-    {
-        return StepManager.Instance.GetCurrentStep().AddedItems.GetValueOrDefault(id);
+        return new Dictionary<string, object> { { "Bottom", new List<string> { "Legs" } }, { "Mode", "Cape" } };
     }
 
     /// <summary>A copy of a tray bead, made ready for the necklace controller as the bead tray does.</summary>
@@ -77,7 +65,7 @@ public class NecklaceTests : IObserver
         Assert.Equal(0.5f, red.CurrentRatioOnNecklace, 3);
         Assert.Equal(0f, red.transform.position.x, 1);
         Assert.Equal(100f - 112.5f, red.transform.position.y, 1);
-        Assert.Equal(1f, Added("Bead_Red"));
+        Assert.Equal(1f, Seen.Added("Bead_Red"));
         Assert.Contains(NecklaceController.eNecklaceEvents.SLIDE_ENDED, m_Events);
         Assert.Empty(Host.Exceptions);
     }
@@ -93,7 +81,7 @@ public class NecklaceTests : IObserver
 
         Assert.Equal(new[] { blue }, m_Necklace.Beads);
         Assert.Equal(0.5f, blue.CurrentRatioOnNecklace, 3);
-        Assert.Equal(1f, Added("Bead_Blue"));
+        Assert.Equal(1f, Seen.Added("Bead_Blue"));
         Assert.Contains(NecklaceController.eNecklaceEvents.NEW, m_Events);
         Assert.Empty(Host.Exceptions);
     }
@@ -113,13 +101,13 @@ public class NecklaceTests : IObserver
         Player.Drag(red.transform.position, new Vector3(100f, 20f));
         Settle();
         Assert.Equal(new[] { blue, red2, red }, m_Necklace.Beads);
-        Assert.Equal(2f, Added("Bead_Red"));
+        Assert.Equal(2f, Seen.Added("Bead_Red"));
 
         Player.Drag(blue.transform.position, new Vector3(250f, 300f));
         Host.Frame();
         Assert.True(blue == null);
         Assert.Equal(new[] { red2, red }, m_Necklace.Beads);
-        Assert.Equal(0f, Added("Bead_Blue"));
+        Assert.Equal(0f, Seen.Added("Bead_Blue"));
         Assert.Contains(NecklaceController.eNecklaceEvents.DELETED, m_Events);
         Assert.NotNull(Object.FindObjectOfType<Puff>());
         Assert.Empty(Host.Exceptions);
@@ -135,7 +123,7 @@ public class NecklaceTests : IObserver
 
         Assert.True(first == null);
         Assert.Equal(10, m_Necklace.Beads.Count);
-        Assert.Equal(0f, Added("Bead_Red"));
+        Assert.Equal(0f, Seen.Added("Bead_Red"));
         Assert.True(m_Necklace.NecklaceFull);
         Assert.Contains(NecklaceController.eNecklaceState.FULL, m_Events);
         Assert.Empty(Host.Exceptions);
@@ -149,7 +137,7 @@ public class NecklaceTests : IObserver
         Host.Frame();
 
         Assert.True(red == null);
-        Assert.Equal(0f, Added("Bead_Red"));
+        Assert.Equal(0f, Seen.Added("Bead_Red"));
     }
 
     [Fact]
@@ -157,11 +145,11 @@ public class NecklaceTests : IObserver
     {
         var component = Scene.Make<StickerStepComponent>("Stickers");
         component.SetItem("Sticker_Star", new GameObject("Sticker_Star"));
-        Assert.Equal(0f, Added("Sticker_Star"));
+        Assert.Equal(0f, Seen.Added("Sticker_Star"));
 
-        GoTo("Sticker");
+        Walk.To("Sticker", Choices());
         component.SetItem("Sticker_Star", new GameObject("Sticker_Star"));
-        Assert.Equal(1f, Added("Sticker_Star"));
+        Assert.Equal(1f, Seen.Added("Sticker_Star"));
     }
 
     [Fact]
@@ -193,38 +181,16 @@ public class NecklaceStepViewTests
         StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", RalvovikCharacter.eCharacterType.STANDARD } });
     }
 
-    /// <summary>The flow walked on to the step, its view open and its trays in.</summary>
-    static T Open<T>() where T : View
-    {
-        var choices = new Dictionary<string, object> { { "Bottom", new List<string> { "Legs" } }, { "Mode", "Cape" } };
-        while (!(FlowManager.Instance.CurrentView is T))
-        {
-            Walk.Next(choices);
-            Player.Wait(0.5f);
-        }
-        return (T)FlowManager.Instance.CurrentView;
-    }
-
-    static float Added(string id)
-    {
-        return StepManager.Instance.GetCurrentStep().AddedItems.GetValueOrDefault(id);
-    }
-
-    static StepComponent Part(string stepItem, string id)
-    {
-        return ((CharacterBase)StepManager.Instance.LoadPersistentObject(stepItem)).CharacterParts[id][0];
-    }
-
     static HairCustomizationComponent Hair()
     {
-        return (HairCustomizationComponent)Part("Princess", "Hair");
+        return Play.Parts<HairCustomizationComponent>("Hair")[0];
     }
 
     [Fact]
     public void ATrayToolRubbedOnTheHairForTwoSecondsLoadsItsHairstyleRecolouredAndRecordsIt()
     {
-        var view = Open<HairCustomizationStepView>();
-        Assert.Equal(1f, Added("CURLY"));
+        var view = Walk.To<HairCustomizationStepView>("HairCustomization", NecklaceTests.Choices());
+        Assert.Equal(1f, Seen.Added("CURLY"));
 
         Player.Tap(Play.Tile(view, "Braider"));
         Vector3 hair = view.GetComponentInChildren<TouchableObject>().transform.position;
@@ -240,7 +206,7 @@ public class NecklaceStepViewTests
     [Fact]
     public void TheHairChangesTwoSecondsAfterTheTouchNotCountingPausesAndKeepsItsToolMeanwhile()
     {
-        var view = Open<HairCustomizationStepView>();
+        var view = Walk.To<HairCustomizationStepView>("HairCustomization", NecklaceTests.Choices());
         Player.Tap(view.GetComponentInChildren<TouchableObject>());
         PauseManager.Instance.IsPaused = true;
         Player.Wait(3f);
@@ -257,27 +223,27 @@ public class NecklaceStepViewTests
     [Fact]
     public void TappedBeadsSlideOnADraggedOneGoesInBetweenAndNextPutsTheNecklacePictureOnThePrincess()
     {
-        var view = Open<NecklaceStepView>();
+        var view = Walk.To<NecklaceStepView>("Necklace", NecklaceTests.Choices());
         var stand = (NecklaceCharacterBase)StepManager.Instance.LoadPersistentObject("NecklaceStand");
         Necklace necklace = stand.m_NecklaceController.Necklaces.Single();
         Player.Tap(Play.Tile(view, "Bead_Red"));
         Player.Tap(Play.Tile(view, "Bead_Red"));
         Player.Wait(1.5f);
         Bead[] red = necklace.Beads.ToArray();
-        Assert.Equal(2f, Added("Bead_Red"));
+        Assert.Equal(2f, Seen.Added("Bead_Red"));
 
         Player.Drag(Play.Tile(view, "Bead_Blue").transform.position, new Vector3(0f, -10f));
         Player.Wait(1.5f);
         Assert.Equal(new[] { "Bead_Red", "Bead_Blue", "Bead_Red" }, necklace.Beads.Select(b => b.m_Id));
         Assert.Equal(red, necklace.Beads.Where(b => b.m_Id == "Bead_Red"));
-        Assert.Equal(1f, Added("Bead_Blue"));
+        Assert.Equal(1f, Seen.Added("Bead_Blue"));
         Assert.Equal(3, view.GetComponentsInChildren<ItemContainer>().Length);
 
         Play.Next(view);
         Assert.True(Host.RunUntil(() => red[0].gameObject.layer == LayerMask.NameToLayer("Render"), 30));
         Player.Wait(0.5f);
         Assert.Null(GameObject.Find("RenderCamera"));
-        var picture = (SelectionStepComponent)Part("Princess", "Necklace");
+        var picture = Play.Parts<SelectionStepComponent>("Necklace")[0];
         Assert.True(picture.Item.activeInHierarchy);
         Assert.Equal(HardwareManager.Instance.IsLowEndDevice() ? 128 : 256, picture.Item.GetComponent<Renderer>().material.mainTexture.width);
         Assert.IsType<StickerStepView>(FlowManager.Instance.CurrentView);
@@ -288,7 +254,7 @@ public class NecklaceStepViewTests
     [Fact]
     public void ALockedBeadIsNeitherTappedNorDraggedOnUntilItsPackIsBought()
     {
-        var view = Open<NecklaceStepView>();
+        var view = Walk.To<NecklaceStepView>("Necklace", NecklaceTests.Choices());
         Necklace necklace = ((NecklaceCharacterBase)StepManager.Instance.LoadPersistentObject("NecklaceStand")).m_NecklaceController.Necklaces[0];
         Player.Tap(Play.Tile(view, "Bead_Gold"));
         Player.Drag(Play.Tile(view, "Bead_Gold").transform.position, new Vector3(0f, -10f));
@@ -304,25 +270,25 @@ public class NecklaceStepViewTests
     [Fact]
     public void ThirtySecondsIntoTheNecklaceStepThePromptPlays()
     {
-        Open<NecklaceStepView>();
+        Walk.To<NecklaceStepView>("Necklace", NecklaceTests.Choices());
         Player.Wait(29f);
-        Assert.NotEqual("RalvovikFF_InGame_NecklaceInactivity", AudioManager.Instance.GetComponent<AudioSource>().clip?.name);
+        Assert.NotEqual("RalvovikFF_InGame_NecklaceInactivity", Seen.Voice());
         Player.Wait(1.5f);
-        Assert.Equal("RalvovikFF_InGame_NecklaceInactivity", AudioManager.Instance.GetComponent<AudioSource>().clip.name);
+        Assert.Equal("RalvovikFF_InGame_NecklaceInactivity", Seen.Voice());
     }
 
     [Fact]
     public void StickersTappedOrDroppedOnThePrincessGoOnStageAndAreRecordedUpToTheCap()
     {
-        var view = Open<StickerStepView>();
-        var component = (StickerStepComponent)Part("Princess", "Sticker");
+        var view = Walk.To<StickerStepView>("Sticker", NecklaceTests.Choices());
+        var component = Play.Parts<StickerStepComponent>("Sticker")[0];
         Player.Tap(Play.Tile(view, "Sticker_Star"));
         Player.Drag(Play.Tile(view, "Sticker_Heart").transform.position, new Vector3(-100f, 200f));
         Player.Drag(Play.Tile(view, "Sticker_Heart").transform.position, new Vector3(-100f, component.StickerCollider.bounds.min.y - 50f));
 
         Assert.Equal(new[] { "Sticker_Star", "Sticker_Heart" }, component.ItemIds);
         Assert.True((Vector2)component.Items[1].transform.position == new Vector2(-100f, 200f));
-        Assert.Equal(1f, Added("Sticker_Heart"));
+        Assert.Equal(1f, Seen.Added("Sticker_Heart"));
 
         GameObject first = component.Items[0];
         for (int i = 0; i < StickerStepView.MAX_STICKERS; i++)
@@ -330,8 +296,8 @@ public class NecklaceStepViewTests
         Assert.True(first == null);
         Assert.Equal(StickerStepView.MAX_STICKERS, view.m_OnStageManager.StickersOnStage.Count);
         Assert.Equal(StickerStepView.MAX_STICKERS, component.Items.Count);
-        Assert.Equal(25f, Added("Sticker_Star"));
-        Assert.Equal(0f, Added("Sticker_Heart"));
+        Assert.Equal(25f, Seen.Added("Sticker_Star"));
+        Assert.Equal(0f, Seen.Added("Sticker_Heart"));
         Assert.Empty(Host.Exceptions);
     }
 }

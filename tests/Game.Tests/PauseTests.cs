@@ -27,9 +27,7 @@ public class PauseTests
         Player.Wait(0.4f);
         Assert.False(PausePanelController.Instance.IsHidden());
 
-        var legs = new Dictionary<string, object> { { "Bottom", new List<string> { "Legs" } } };
-        Walk.Next(legs);
-        Walk.Next(legs);
+        Walk.To("BottomTransition", new Dictionary<string, object> { { "Bottom", new List<string> { "Legs" } } });
         Assert.IsType<BottomTransitionStepView>(FlowManager.Instance.CurrentView);
         Player.Wait(1f);
         Assert.True(PausePanelController.Instance.IsHidden());

@@ -1,13 +1,10 @@
 using System.Collections.Generic;
-using Fabrik.Core;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The character and its selection parts: dress, bottom, shoes, gems, wings, hair.</summary>
-public class SelectionTests : IObserver
+public class SelectionTests
 {
-    readonly List<object> m_Notified = new List<object>();
-
     public SelectionTests()
     {
         Scene.Boot();
@@ -15,11 +12,6 @@ public class SelectionTests : IObserver
         Scene.Trays();
         Scene.Character();
         Scene.Selection();
-    }
-
-    public void OnNotify(ISubject subject, object args)
-    {
-        m_Notified.Add(args);
     }
 
     static RalvovikCharacter Load(Dictionary<string, object> card)
@@ -33,11 +25,6 @@ public class SelectionTests : IObserver
     static RalvovikCharacter Load()
     {
         return Load(new Dictionary<string, object> { { "CharacterType", "STANDARD" } });
-    }
-
-    static T Part<T>(CharacterBase character, string id, int index = 0) where T : StepComponent
-    {
-        return (T)character.CharacterParts[id][index];
     }
 
     static GameObject Item(string folder, string id)
@@ -88,8 +75,8 @@ public class SelectionTests : IObserver
     [Fact]
     public void ReplacingAnItemTakesBackItsRecordAndItsTick()
     {
-        RalvovikCharacter princess = Load();
-        var dress = Part<DressSelectionComponent>(princess, "Dress");
+        Load();
+        var dress = Play.Parts<DressSelectionComponent>("Dress")[0];
         AchievementRequirement requirement = StepManager.Instance.GameFlow.CurrentAchievement.Requirements[0];
         dress.SetItem("Dress_02", Item("Dresses/", "Dress_02"));
         Assert.True(requirement.IsCompleted);
@@ -102,8 +89,8 @@ public class SelectionTests : IObserver
     [Fact]
     public void AColourChangeTintsTheItemsAndIsSharedWithTheFlow()
     {
-        RalvovikCharacter princess = Load();
-        var dress = Part<DressSelectionComponent>(princess, "Dress");
+        Load();
+        var dress = Play.Parts<DressSelectionComponent>("Dress")[0];
         dress.SetItem("Dress_01", Item("Dresses/", "Dress_01"));
         Color blue = new Color(0.2f, 0.4f, 1f);
 
@@ -126,12 +113,12 @@ public class SelectionTests : IObserver
     [Fact]
     public void CopyAndCopyToCarryPartsBetweenTwoCharacters()
     {
-        RalvovikCharacter princess = Load();
+        Load();
         RalvovikCharacter twin = GameAssetLoader.LoadAssetItem<RalvovikCharacter>("Princess", "Characters/");
         twin.RefreshComponentList();
-        var gem = Part<GemSelectionStepComponent>(princess, "Tiara", 1);
+        var gem = Play.Parts<GemSelectionStepComponent>("Tiara")[1];
         gem.SetItem("Gem_Ruby", Item("Gems/", "Gem_Ruby"));
-        Part<WingsSelectionStepComponent>(twin, "Wings").SetItem("Wings_01", Item("Wings/", "Wings_01"));
+        ((WingsSelectionStepComponent)twin.CharacterParts["Wings"][0]).SetItem("Wings_01", Item("Wings/", "Wings_01"));
 
         Run(twin, "<Action actionType=\"Copy\" itemID=\"Twin\" copyFrom=\"Princess\" copyType=\"Tiara\"/>");
         Run(twin, "<Action actionType=\"CopyTo\" itemID=\"Twin\" copyTo=\"Princess\" copyType=\"Wings\"/>");
@@ -139,12 +126,12 @@ public class SelectionTests : IObserver
         Run(twin, "<Action actionType=\"Copy\" itemID=\"Twin\" copyFrom=\"Princess\" copyType=\"Fur\"/>");
         Host.Frame();
 
-        var copied = Part<GemSelectionStepComponent>(twin, "Tiara", 1);
+        var copied = (GemSelectionStepComponent)twin.CharacterParts["Tiara"][1];
         Assert.Equal("Gem_Ruby", copied.ItemId);
         Assert.NotSame(gem.Item, copied.Item);
         Assert.Equal(gem.m_TiaraColor, Tint(copied.Item));
-        Assert.True(Part<GemSelectionStepComponent>(twin, "Tiara", 0).IsAvailable);
-        var wings = Part<WingsSelectionStepComponent>(princess, "Wings");
+        Assert.True(((GemSelectionStepComponent)twin.CharacterParts["Tiara"][0]).IsAvailable);
+        var wings = Play.Parts<WingsSelectionStepComponent>("Wings")[0];
         Assert.Equal("Wings_01", wings.ItemId);
         Assert.True(wings.gameObject.activeSelf);
         Assert.False(wings.Item.activeSelf);
@@ -154,16 +141,17 @@ public class SelectionTests : IObserver
     [Fact]
     public void AGemHintPlaysOnItsAnchorAndTellsWhenItEnds()
     {
-        RalvovikCharacter princess = Load();
-        var gem = Part<GemSelectionStepComponent>(princess, "Tiara", 2);
-        gem.RegisterObserver(this);
+        Load();
+        var gem = Play.Parts<GemSelectionStepComponent>("Tiara")[2];
+        var heard = new Heard();
+        gem.RegisterObserver(heard);
         Host.Frame();
 
         gem.StartHint();
         Assert.True(gem.m_Hint.gameObject.activeSelf);
         Assert.True(gem.m_Hint.m_MainHintAnimation.isPlaying);
-        Assert.True(Host.RunUntil(() => m_Notified.Count > 0, 60));
-        Assert.Equal(new object[] { GemSelectionStepComponent.eGemSelectionEvents.OnHintEnded }, m_Notified);
+        Assert.True(Host.RunUntil(() => heard.Count > 0, 60));
+        Assert.Equal(new object[] { GemSelectionStepComponent.eGemSelectionEvents.OnHintEnded }, heard);
 
         gem.SetItem("Gem_Emerald", Item("Gems/", "Gem_Emerald"));
         Assert.Equal(gem.m_TiaraColor, Tint(gem.Item));
@@ -173,8 +161,8 @@ public class SelectionTests : IObserver
     [Fact]
     public void WingsOpenAndFoldOntoEachOtherOverTheirTransition()
     {
-        RalvovikCharacter princess = Load();
-        var wings = Part<WingsSelectionStepComponent>(princess, "Wings");
+        Load();
+        var wings = Play.Parts<WingsSelectionStepComponent>("Wings")[0];
         wings.gameObject.SetActive(true);
         wings.SetItem("Wings_01", Item("Wings/", "Wings_01"));
         WingsItem item = wings.WingsItem;
@@ -199,8 +187,8 @@ public class SelectionTests : IObserver
     public void MermaidDressesSwapTheLegsAndShoesSeatOnTheLegsShown()
     {
         RalvovikCharacter princess = Load();
-        var dress = Part<DressSelectionComponent>(princess, "Dress");
-        var shoes = Part<ShoeSelectionStepComponent>(princess, "Shoes");
+        var dress = Play.Parts<DressSelectionComponent>("Dress")[0];
+        var shoes = Play.Parts<ShoeSelectionStepComponent>("Shoes")[0];
 
         dress.SetItem("Dress_Mermaid_01", Item("Dresses/", "Dress_Mermaid_01"));
         Assert.True(shoes.AlternativeLegs.activeSelf);
@@ -220,7 +208,7 @@ public class SelectionTests : IObserver
     public void ATailHidesTheSkirtAndNewLegsTakeOverTheLegSwap()
     {
         RalvovikCharacter princess = Load();
-        var dress = Part<DressSelectionComponent>(princess, "Dress");
+        var dress = Play.Parts<DressSelectionComponent>("Dress")[0];
         BottomSelectionStepComponent bottom = princess.m_BottomSelectionComponent;
         dress.SetItem("Dress_Mermaid_01", Item("Dresses/", "Dress_Mermaid_01"));
         GameObject skirt = dress.Item.GetComponent<DressItem>().m_DressBottomItems[0];
@@ -250,12 +238,7 @@ public class SelectionStepTests
         Scene.Selection();
         StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", "STANDARD" } });
         // The colour a dress put on leaves for the tail wheel.
-        Parts<DressSelectionComponent>("Dress")[0].OnColorChanged(Color.white);
-    }
-
-    static List<T> Parts<T>(string id, string character = "Princess") where T : StepComponent
-    {
-        return ((CharacterBase)StepManager.Instance.LoadPersistentObject(character)).CharacterParts[id].ConvertAll(p => (T)p);
+        Play.Parts<DressSelectionComponent>("Dress")[0].OnColorChanged(Color.white);
     }
 
     static Step Current()
@@ -263,26 +246,13 @@ public class SelectionStepTests
         return StepManager.Instance.GetCurrentStep();
     }
 
-    /// <summary>
-    /// The flow walked on with these choices (the bottom, the wings mode) to the step at this
-    /// index, a transition left to end by itself; the step's view once its trays are in.
-    /// </summary>
-    static T Open<T>(int step, string bottom = "MermaidTail", string mode = null, float wait = 0.5f) where T : View
+    /// <summary>The player's choices: the bottom and the wings mode.</summary>
+    static Dictionary<string, object> Choices(string bottom = "MermaidTail", string mode = null)
     {
         var choices = new Dictionary<string, object> { { "Bottom", new List<string> { bottom } } };
         if (mode != null)
             choices["Mode"] = mode;
-        for (int index = 0; index < step; index = StepManager.Instance.CurrentStepIndex)
-        {
-            if (Current() is TransitionStep)
-                Host.RunUntil(() => StepManager.Instance.CurrentStepIndex != index, 300);
-            else
-                Walk.Next(choices);
-        }
-        T view = null;
-        Assert.True(Host.RunUntil(() => (view = UnityEngine.Object.FindObjectOfType<T>()) != null, 120));
-        Player.Wait(wait);
-        return view;
+        return choices;
     }
 
     static Transform Popup()
@@ -294,11 +264,12 @@ public class SelectionStepTests
     [Fact]
     public void ATappedDressIsRecordedTicksTheAchievementShowsNextAndStaysOnInTheNextStep()
     {
-        var view = Open<SelectionStepView>(0);
+        Player.Wait(0.5f);
+        var view = Seen.Current<SelectionStepView>();
         Assert.False(view.m_NextButton.gameObject.activeSelf);
 
         Player.Tap(Play.Tile(view, "Dress_02"));
-        var dress = Parts<DressSelectionComponent>("Dress")[0];
+        var dress = Play.Parts<DressSelectionComponent>("Dress")[0];
         Assert.Equal("Dress_02", dress.ItemId);
         Assert.Equal(1f, Current().AddedItems["Dress_02"]);
         Assert.True(StepManager.Instance.GameFlow.CurrentAchievement.Requirements[0].IsCompleted);
@@ -316,11 +287,11 @@ public class SelectionStepTests
     [Fact]
     public void TheTailWheelStartsAtTheDressColourAndTintsTheTailOnly()
     {
-        Parts<DressSelectionComponent>("Dress")[0].OnColorChanged(BLUE);
-        var view = Open<BottomSelectionStepView>(1);
+        Play.Parts<DressSelectionComponent>("Dress")[0].OnColorChanged(BLUE);
+        var view = Walk.To<BottomSelectionStepView>("BottomSelection", Choices());
         WheelController wheel = view.GetComponentInChildren<WheelController>();
         Assert.Equal(BLUE, ((ColorWheelDataItem)wheel.m_PivotController.GetCurrentDataItem()).ItemColor);
-        var bottom = Parts<BottomSelectionStepComponent>("Bottom")[0];
+        var bottom = Play.Parts<BottomSelectionStepComponent>("Bottom")[0];
         Color skin = bottom.SelectedColor;
 
         Player.Tap(Play.Tile(view, "MermaidTail"));
@@ -340,8 +311,8 @@ public class SelectionStepTests
     [Fact]
     public void GemsHintOnEmptyAnchorsAndTapsFillTheAnchorsInTurnAfterTheTwirl()
     {
-        var view = Open<GemSelectionStepView>(4);
-        List<GemSelectionStepComponent> gems = Parts<GemSelectionStepComponent>("Tiara");
+        var view = Walk.To<GemSelectionStepView>("GemSelection", Choices());
+        List<GemSelectionStepComponent> gems = Play.Parts<GemSelectionStepComponent>("Tiara");
         Assert.All(gems, gem => Assert.True(gem.m_Hint.gameObject.activeSelf));
 
         Player.Tap(Play.Tile(view, "Gem_Ruby"));
@@ -369,13 +340,13 @@ public class SelectionStepTests
     [Fact]
     public void AGemDroppedOnAnAnchorLandsThereAndOnTheDressIsTheWrongPlace()
     {
-        var view = Open<GemSelectionStepView>(4);
-        List<GemSelectionStepComponent> gems = Parts<GemSelectionStepComponent>("Tiara");
+        var view = Walk.To<GemSelectionStepView>("GemSelection", Choices());
+        List<GemSelectionStepComponent> gems = Play.Parts<GemSelectionStepComponent>("Tiara");
 
         Play.DragOnto(Play.Tile(view, "Gem_Ruby"), gems[2]);
         Player.Wait(1f);
-        Play.DragOnto(Play.Tile(view, "Gem_Emerald"), Parts<DressSelectionComponent>("Dress")[0]);
-        Assert.Equal("RalvovikFF_InGame_GemWrongLocation", Voice());
+        Play.DragOnto(Play.Tile(view, "Gem_Emerald"), Play.Parts<DressSelectionComponent>("Dress")[0]);
+        Assert.Equal("RalvovikFF_InGame_GemWrongLocation", Seen.Voice());
         Player.Wait(1f);
         Assert.Equal(new List<string> { "", "", "Gem_Ruby" }, gems.ConvertAll(g => g.ItemId));
         Assert.Empty(Host.Exceptions);
@@ -384,8 +355,8 @@ public class SelectionStepTests
     [Fact]
     public void ClearTakesTheShoesOffAndEmptiesTheirSlot()
     {
-        var view = Open<SelectionStepView>(3, "Legs");
-        var shoes = Parts<ShoeSelectionStepComponent>("Shoes")[0];
+        var view = Walk.To<SelectionStepView>("Selection", Choices("Legs"));
+        var shoes = Play.Parts<ShoeSelectionStepComponent>("Shoes")[0];
         Player.Tap(Play.Tile(view, "Shoes_01"));
         Assert.Equal("Shoes_01", shoes.ItemId);
 
@@ -400,7 +371,7 @@ public class SelectionStepTests
     [Fact]
     public void TheChoicePopupSetsTheWingsModeAndALockedCapeOnlyOpensTheStore()
     {
-        var view = Open<WingsSelectionStepView>(6);
+        var view = Walk.To<WingsSelectionStepView>("WingsSelection", Choices());
         Transform popup = Popup();
         Assert.True(popup.Find("Cape/Lock").gameObject.activeSelf);
         Assert.False(popup.Find("Wings/Lock").gameObject.activeSelf);
@@ -413,10 +384,10 @@ public class SelectionStepTests
         Player.Tap(popup.Find("Wings"));
         Assert.Same(view, FlowManager.Instance.CurrentView);
         Assert.Equal("Wings", Current().StepParameters["Mode"]);
-        Assert.Equal("RalvovikFF_InGame_WingsIntro", Voice());
+        Assert.Equal("RalvovikFF_InGame_WingsIntro", Seen.Voice());
 
         Player.Tap(Play.Tile(view, "Wings_01"));
-        var wings = Parts<WingsSelectionStepComponent>("Wings")[0];
+        var wings = Play.Parts<WingsSelectionStepComponent>("Wings")[0];
         Assert.Equal("Wings_01", wings.ItemId);
         Assert.True(wings.Item.activeInHierarchy);
         Assert.True(view.m_NextButton.gameObject.activeSelf);
@@ -426,7 +397,7 @@ public class SelectionStepTests
     [Fact]
     public void NoWingsEndsTheStepAndSkipsTheWingsStepsAfterIt()
     {
-        Open<WingsSelectionStepView>(6);
+        Walk.To<WingsSelectionStepView>("WingsSelection", Choices());
         Player.Tap(Popup().Find("NoWings"));
         Assert.Equal("NoWings", StepManager.Instance.GameFlow.GetStep(6).StepParameters["Mode"]);
         Assert.Equal("HairCustomization", Current().StepName);
@@ -436,7 +407,7 @@ public class SelectionStepTests
     [Fact]
     public void WingsOrCapeSetTheModeOnlyWhenSelectedAndASkipEndsTheStep()
     {
-        var view = Open<WingsSelectionStepView>(6);
+        var view = Walk.To<WingsSelectionStepView>("WingsSelection", Choices());
         view.GainFocus(new Dictionary<string, object> { { "MultipleChoiceChosenId", "Wings" }, { "MultipleChoiceAction", MultipleChoice.eActionType.NOTHING } });
         Assert.Equal(6, StepManager.Instance.CurrentStepIndex);
         view.GainFocus(new Dictionary<string, object> { { "MultipleChoiceChosenId", "Cape" }, { "MultipleChoiceAction", MultipleChoice.eActionType.SKIP_STEP } });
@@ -448,9 +419,9 @@ public class SelectionStepTests
     [Fact]
     public void TheWingsPayoffOpensACopyOfTheWingsAndGoesOnAfterItsWait()
     {
-        Parts<WingsSelectionStepComponent>("Wings")[0].SetItem("Wings_01", (GameObject)GameAssetLoader.LoadAssetItem(null, "Wings_01", "GameItems/Wings/"));
-        var view = Open<WingsPayoffView>(8, mode: "Wings", wait: 0f);
-        var wings = Parts<WingsSelectionStepComponent>("Wings", "WingsPayoff")[0];
+        Play.Parts<WingsSelectionStepComponent>("Wings")[0].SetItem("Wings_01", (GameObject)GameAssetLoader.LoadAssetItem(null, "Wings_01", "GameItems/Wings/"));
+        var view = Walk.To<WingsPayoffView>("WingsPayoff", Choices(mode: "Wings"), 0f);
+        var wings = Play.Parts<WingsSelectionStepComponent>("Wings", "WingsPayoff")[0];
         Assert.Equal("Wings_01", wings.ItemId);
         Assert.True(wings.Item.activeInHierarchy);
         Assert.True(wings.WingsItem.m_WingAnimations.IsPlaying("OpenWings"));
@@ -464,11 +435,6 @@ public class SelectionStepTests
         Assert.True(wings == null);
         Assert.False(StepManager.Instance.PersistentObjects.ContainsKey("WingsPayoff"));
         Assert.Empty(Host.Exceptions);
-    }
-
-    static string Voice()
-    {
-        return AudioManager.Instance.GetComponent<AudioSource>().clip.name;
     }
 
     static bool Hinting(GemSelectionStepComponent gem)

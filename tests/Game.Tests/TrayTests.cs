@@ -36,23 +36,19 @@ public class TrayTests
         Assert.Empty(Host.Exceptions);
     }
 
-    static SelectionStepComponent Dress()
-    {
-        return (SelectionStepComponent)((RalvovikCharacter)StepManager.Instance.LoadPersistentObject("Princess")).CharacterParts["Dress"][0];
-    }
-
     [Fact]
     public void DraggingAnItemOntoItsZonePlacesItAndElsewhereNot()
     {
+        var dress = Play.Parts<SelectionStepComponent>("Dress")[0];
         GameObject tile = SelectionTray().TrayDataController.m_ScrollItemController.ScrollItemContainers[2];
         Player.Drag(tile.transform.position, new Vector3(0f, 400f, 0f));
         Player.Wait(0.5f);
-        Assert.True(string.IsNullOrEmpty(Dress().ItemId));
+        Assert.True(string.IsNullOrEmpty(dress.ItemId));
 
         tile = SelectionTray().TrayDataController.m_ScrollItemController.ScrollItemContainers[2];
-        Player.Drag(tile.transform.position, Dress().transform.position);
+        Player.Drag(tile.transform.position, dress.transform.position);
         Player.Wait(0.5f);
-        Assert.Equal("Dress_02", Dress().ItemId);
+        Assert.Equal("Dress_02", dress.ItemId);
         Assert.Equal(4, SelectionTray().TrayDataController.m_ScrollItemController.ScrollItemContainers.Count);
         Assert.Empty(Host.Exceptions);
     }
@@ -63,12 +59,10 @@ public class TrayTests
         Player.Tap(SelectionTray().TrayDataController.m_ScrollItemController.ScrollItemContainers[1].transform.position);
         Player.Wait(1f);
         WheelController wheel = FlowManager.Instance.CurrentView.GetComponentInChildren<WheelController>();
-        Vector3 pivot = wheel.m_PivotController.transform.position;
-        Player.Drag(pivot + new Vector3(150f, 10f, 0f), pivot + new Vector3(10f, 150f, 0f));
-        Player.Wait(2f);
+        Play.Spin(wheel);
         Assert.Equal(1, wheel.m_PivotController.GetCurrentIndex());
         Color chosen = ((ColorWheelDataItem)wheel.m_PivotController.GetCurrentDataItem()).ItemColor;
-        Assert.Equal(chosen, Dress().SelectedColor);
+        Assert.Equal(chosen, Play.Parts<SelectionStepComponent>("Dress")[0].SelectedColor);
         var tile = (ColorScrollDataItem)SelectionTray().TrayDataController.m_ScrollData.m_ComponentList[1];
         Assert.Equal(chosen, tile.Color);
         Assert.Empty(Host.Exceptions);
@@ -79,7 +73,7 @@ public class TrayTests
     {
         Player.Tap(Play.Tile(FlowManager.Instance.CurrentView, "Dress_Unicorn"));
         Player.Wait(1f);
-        Assert.True(string.IsNullOrEmpty(Dress().ItemId));
+        Assert.True(string.IsNullOrEmpty(Play.Parts<SelectionStepComponent>("Dress")[0].ItemId));
         Assert.False(GenericFunctions.IsItemUnlocked("Dress_Unicorn"));
 
         ActiveItemManager.Instance.m_InactiveItemIds.Add("Dress_02");

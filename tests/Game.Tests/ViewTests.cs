@@ -12,15 +12,10 @@ public class ViewTests
         Player.Wait(0.5f);
     }
 
-    static T Current<T>() where T : View
-    {
-        return Assert.IsType<T>(FlowManager.Instance.CurrentView);
-    }
-
     [Fact]
     public void NextEndsTheStepOnceAndOpensTheNextStepsView()
     {
-        var dress = Current<SelectionStepView>();
+        var dress = Seen.Current<SelectionStepView>();
         Assert.False(dress.m_NextButton.gameObject.activeSelf);
         Player.Tap(Play.Tile(dress, "Dress_01"));
         Player.Wait(0.5f);
@@ -37,11 +32,9 @@ public class ViewTests
     [Fact]
     public void ATransitionZoomsToTheChosenBottomWaitsAndGoesOnAfterZoomingBackIn()
     {
-        var parameters = new Dictionary<string, object> { { "Bottom", new List<string> { "MermaidTail" } } };
-        Walk.Next(parameters);
-        Walk.Next(parameters);
+        Walk.To("BottomTransition", new Dictionary<string, object> { { "Bottom", new List<string> { "MermaidTail" } } });
         Player.Wait(0.1f);
-        Current<BottomTransitionStepView>();
+        Seen.Current<BottomTransitionStepView>();
 
         StepItem princess = StepManager.Instance.LoadPersistentObject("Princess");
         Player.Wait(0.6f);
@@ -60,16 +53,10 @@ public class ViewTests
     [Fact]
     public void ATransitionOpensOutOfAFlash()
     {
-        var choices = new Dictionary<string, object> { { "Bottom", new List<string> { "MermaidTail" } }, { "Mode", "Cape" } };
-        while (StepManager.Instance.GetCurrentStep().StepName != "Sticker")
-        {
-            Walk.Next(choices);
-            Player.Wait(1f);
-        }
-        Walk.Next(choices);
+        Walk.To("Transition", new Dictionary<string, object> { { "Bottom", new List<string> { "MermaidTail" } }, { "Mode", "Cape" } }, 1f);
         Assert.True(Host.RunUntil(() => FlowManager.Instance.CurrentView is TransitionStepView, 60));
         Player.Wait(0.1f);
-        Renderer flash = Current<TransitionStepView>().GetComponentInChildren<Flash>().m_FlashAsset;
+        Renderer flash = Seen.Current<TransitionStepView>().GetComponentInChildren<Flash>().m_FlashAsset;
         Assert.True(flash.enabled && flash.material.color.a > 0f);
         Player.Wait(0.3f);
         Assert.False(flash.enabled);
