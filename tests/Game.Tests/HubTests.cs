@@ -88,4 +88,33 @@ public class HubTests
         Assert.Equal(photo.ItemIndex, Assert.IsType<CustomGalleryView>(FlowManager.Instance.CurrentView).Parameters[CustomGalleryView.PAYOFF_PARAM]);
         Assert.Empty(Host.Exceptions);
     }
+
+    [Fact]
+    public void TheAnnouncementCardAsksTheAgeGateAndTheAnnouncedAppOpensOnlyPastIt()
+    {
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            var hub = Hub();
+            Player.Drag(new Vector3(250f, -250f), new Vector3(-350f, -250f));
+            Player.Drag(new Vector3(250f, -250f), new Vector3(-350f, -250f));
+            Assert.True(Host.RunUntil(() => hub.GetComponentInChildren<ScrollItemController>().SelectedIndex == 2, 60));
+            Player.Tap(OnCard<RalvovikAnnouncementButton>(hub, 2));
+            Gate.Answer(false);
+            Player.Wait(0.5f);
+            Assert.DoesNotContain("the announced app opens", log.ToString());
+
+            Player.Tap(OnCard<RalvovikAnnouncementButton>(hub, 2));
+            Gate.Answer(true);
+            Player.Wait(0.5f);
+            Assert.Contains("[Telemetry] CrossPromotionannouncement_Code_Result Success", log.ToString());
+            Assert.Contains("the announced app opens", log.ToString());
+        }
+        finally
+        {
+            System.Console.SetOut(new System.IO.StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
+        }
+        Assert.Empty(Host.Exceptions);
+    }
 }

@@ -18,17 +18,6 @@ public class MenuTests
         return Seen.Current<T>();
     }
 
-    /// <summary>Works out the gate's product and types it, or a wrong number of as many digits.</summary>
-    static void AnswerGate(bool right)
-    {
-        ParentPageView gate = Seen.Current<ParentPageView>();
-        string[] factors = gate.m_Question.text.Split(" x ");
-        string answer = (int.Parse(factors[0]) * int.Parse(factors[1])).ToString();
-
-        foreach (char digit in right ? answer : new string('1', answer.Length))
-            Player.Tap(gate.m_Digits[digit - '0']);
-    }
-
     [Fact]
     public void TheIntroMoviePlaysThenCharacterSelectionOpens()
     {
@@ -92,7 +81,7 @@ public class MenuTests
 
         Player.Tap(settings.m_CreditsButton);
         ParentPageView page = Seen.Current<ParentPageView>();
-        AnswerGate(true);
+        Gate.Answer(true);
         Assert.False(page.m_Keypad.activeSelf);
         Assert.Equal("Made by the game's team.", page.m_Page.text);
         Assert.Empty(Host.Exceptions);
@@ -105,7 +94,7 @@ public class MenuTests
         Player.Tap(settings.m_RateAppButton);
         var rate = Seen.Current<RateThisAppView>();
         Player.Tap(rate.GetComponentsInChildren<UIButton>()[0]);
-        AnswerGate(true);
+        Gate.Answer(true);
         Assert.Equal(1, SaveManager.Instance.Load(RateThisAppManager.ANSWERED_KEY, 0));
         // Back from the store's rating page.
         rate.SendMessage("OnApplicationPause", false);
@@ -113,7 +102,7 @@ public class MenuTests
 
         Player.Tap(settings.m_RateAppButton);
         Player.Tap(Seen.Current<RateThisAppView>().GetComponentsInChildren<UIButton>()[1]);
-        AnswerGate(true);
+        Gate.Answer(true);
         Assert.Same(settings, FlowManager.Instance.CurrentView);
 
         Player.Tap(settings.m_RateAppButton);
@@ -130,13 +119,13 @@ public class MenuTests
         var parameters = new Dictionary<string, object> { { "PARAMETER", new BudgeWelcomeScreenView.AgeGateSuccess(() => passed++) } };
 
         FlowManager.Instance.TriggerAction("GO_TO_RATE_VERIFICATION", new Dictionary<string, object>(parameters));
-        AnswerGate(false);
+        Gate.Answer(false);
         FlowManager.Instance.TriggerAction("GO_TO_RATE_VERIFICATION", new Dictionary<string, object>(parameters));
         Player.Tap(Seen.Current<ParentPageView>().GetComponentInChildren<ActionUIButton>());
         Assert.Equal(0, passed);
 
         FlowManager.Instance.TriggerAction("GO_TO_RATE_VERIFICATION", parameters);
-        AnswerGate(true);
+        Gate.Answer(true);
         Assert.Equal(1, passed);
         Seen.Current<BudgeWelcomeScreenView>();
         Assert.Empty(Host.Exceptions);

@@ -75,3 +75,18 @@ class Heard : List<object>, IObserver
         Add(args);
     }
 }
+
+/// <summary>The age gate, answered as a parent would, or not.</summary>
+static class Gate
+{
+    /// <summary>Works out the gate's product and types it, or a wrong number of as many digits.</summary>
+    public static void Answer(bool right)
+    {
+        ParentPageView gate = Seen.Current<ParentPageView>();
+        string[] factors = gate.m_Question.text.Split(" x ");
+        string answer = (int.Parse(factors[0]) * int.Parse(factors[1])).ToString();
+
+        foreach (char digit in right ? answer : new string('1', answer.Length))
+            Player.Tap(gate.m_Digits[digit - '0']);
+    }
+}
