@@ -88,12 +88,12 @@ public static partial class Scene
         return view;
     }
 
-    /// <summary>A button: a quad the size of its box collider.</summary>
-    public static T Button<T>(string name, Transform parent, Vector3 position) where T : ButtonComponent
+    /// <summary>A button: a quad, and a box collider of the given size.</summary>
+    public static T Button<T>(string name, Transform parent, Vector3 position, float size = 120f) where T : ButtonComponent
     {
         var button = Make<T>(name, parent, position);
         Quad(button, "_Color");
-        Box(button, 120f, 120f);
+        Box(button, size, size);
         return button;
     }
 

@@ -10,21 +10,21 @@ public static partial class Scene
         Prefab("Views/BudgeWelcomeScreenView", () =>
         {
             var view = Make<BudgeWelcomeScreenView>("BudgeWelcomeScreenView");
-            view.m_UnlockAllButton = Button<UIButton>("UnlockAll", view, 0f, -300f);
+            view.m_UnlockAllButton = Button<UIButton>("UnlockAll", view.transform, new Vector3(0f, -300f), 50f);
             return view.gameObject;
         });
 
         Prefab("Views/SettingsView", () =>
         {
             var view = Make<SettingsView>("SettingsView");
-            view.m_RestorePurchasesButton = Button<UIButton>("RestorePurchases", view, -250f, 400f);
-            view.m_FAQButton = Button<UIButton>("FAQ", view, -250f, 300f);
-            view.m_CreditsButton = Button<UIButton>("Credits", view, -250f, 200f);
-            view.m_RateAppButton = Button<UIButton>("RateApp", view, -250f, 100f);
+            view.m_RestorePurchasesButton = Button<UIButton>("RestorePurchases", view.transform, new Vector3(-250f, 400f), 50f);
+            view.m_FAQButton = Button<UIButton>("FAQ", view.transform, new Vector3(-250f, 300f), 50f);
+            view.m_CreditsButton = Button<UIButton>("Credits", view.transform, new Vector3(-250f, 200f), 50f);
+            view.m_RateAppButton = Button<UIButton>("RateApp", view.transform, new Vector3(-250f, 100f), 50f);
             view.m_VersionText = Make<TextMesh>("Version", view.transform, new Vector3(0f, -450f, 0f));
             foreach (AudioToggleSetting.eSettingsAudioTypes type in System.Enum.GetValues(typeof(AudioToggleSetting.eSettingsAudioTypes)))
-                Button<UIToggleButton>(type.ToString(), view, 250f, 400f - 100f * (int)type).gameObject.AddComponent<AudioToggleSetting>().m_AudioType = type;
-            Button<ActionUIButton>("Close", view, 300f, 480f);
+                Button<UIToggleButton>(type.ToString(), view.transform, new Vector3(250f, 400f - 100f * (int)type), 50f).gameObject.AddComponent<AudioToggleSetting>().m_AudioType = type;
+            Button<ActionUIButton>("Close", view.transform, new Vector3(300f, 480f), 50f);
             return view.gameObject;
         });
 
@@ -33,8 +33,8 @@ public static partial class Scene
             var view = Make<RateThisAppView>("RateThisAppView");
             string[] names = { "Rate", "EmailUs", "NeverRate", "Close" };
             for (int id = 0; id < 3; id++)
-                Button<UIButton>(names[id], view, 0f, -100f * (id + 1)).m_UIButtonID = id;
-            Button<ActionUIButton>(names[3], view, -300f, 0f).m_UIButtonID = 3;
+                Button<UIButton>(names[id], view.transform, new Vector3(0f, -100f * (id + 1)), 50f).m_UIButtonID = id;
+            Button<ActionUIButton>(names[3], view.transform, new Vector3(-300f, 0f), 50f).m_UIButtonID = 3;
             return view.gameObject;
         });
 
@@ -46,10 +46,10 @@ public static partial class Scene
             view.m_Question = Make<TextMesh>("Question", keypad, new Vector3(0f, -300f, 0f));
             view.m_Digits = new UIButton[10];
             for (int digit = 0; digit < 10; digit++)
-                view.m_Digits[digit] = Button<UIButton>(digit.ToString(), keypad, -270f + 60f * digit, -400f);
+                view.m_Digits[digit] = Button<UIButton>(digit.ToString(), keypad.transform, new Vector3(-270f + 60f * digit, -400f), 50f);
             view.m_Page = Make<TextMesh>("Page", view.transform);
             view.m_Page.gameObject.SetActive(false);
-            Button<ActionUIButton>("Close", view, -300f, -480f);
+            Button<ActionUIButton>("Close", view.transform, new Vector3(-300f, -480f), 50f);
             return view.gameObject;
         });
     }
@@ -63,7 +63,7 @@ public static partial class Scene
             banner.m_UIPanel = banner.gameObject.AddComponent<UIPanel>();
             banner.m_UIPanel.m_HideOnStart = true;
             banner.m_UIPanel.m_HiddenOffset = new Vector3(0f, 200f, 0f);
-            banner.m_BannerButton = Button<UIButton>("Button", banner, 0f, 0f);
+            banner.m_BannerButton = Button<UIButton>("Button", banner.transform, new Vector3(0f, 0f), 50f);
             return banner.gameObject;
         });
     }
@@ -77,20 +77,12 @@ public static partial class Scene
         var panel = Make<SidePanel>("SidePanel", null, new Vector3(-484f, 0f, -10f));
         panel.m_ClosedPosition = new Vector2(-484f, 0f);
         panel.m_OpenedPosition = new Vector2(-234f, 0f);
-        panel.m_OpenButton = Button<UIButton>("OpenButton", panel, 150f, 0f);
+        panel.m_OpenButton = Button<UIButton>("OpenButton", panel.transform, new Vector3(150f, 0f), 50f);
         panel.m_TouchBlocker = Make<UIButton>("TouchBlocker", null, new Vector3(0f, 0f, -5f));
         Box(Make<Transform>("Area", panel.m_TouchBlocker.transform), 768f, 1024f);
         panel.m_TouchBlocker.gameObject.SetActive(false);
         panel.m_SubjectsList.Add(panel.m_OpenButton);
         panel.m_SubjectsList.Add(panel.m_TouchBlocker);
         return panel;
-    }
-
-    /// <summary>A button of the given type with a 50x50 collider, under a parent, at a local position.</summary>
-    static T Button<T>(string name, Component parent, float x, float y) where T : UIButton
-    {
-        T button = Make<T>(name, parent.transform, new Vector3(x, y, 0f));
-        Box(button, 50f, 50f);
-        return button;
     }
 }
