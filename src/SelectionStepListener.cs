@@ -96,15 +96,15 @@ public class SelectionStepListener : StepListener {
         }
         else if (StepManager.Instance.GetCurrentStep().ComponentType == DRESS_COMPONENT_TYPE)
         {
-            // Dress and shoe steps read two entries, so they expect at least two added items.
+            // Dress and shoe steps report their first and last entries: one when the step holds just its dress or pair.
             RalvovikTelemetry.InGameResult10_DressColour(addedItems[0]);
-            RalvovikTelemetry.InGameResult09_DressChoice(addedItems[1]);
+            RalvovikTelemetry.InGameResult09_DressChoice(addedItems[addedItems.Count - 1]);
             RalvovikTelemetry.InGameStep07_DressChoice_Complete();
         }
         else if (StepManager.Instance.GetCurrentStep().ComponentType == SHOES_COMPONENT_TYPE)
         {
             RalvovikTelemetry.InGameResult15_ShoeChoice(addedItems[0]);
-            RalvovikTelemetry.InGameResult17_ShoeColour(addedItems[1]);
+            RalvovikTelemetry.InGameResult17_ShoeColour(addedItems[addedItems.Count - 1]);
             RalvovikTelemetry.InGameStep10_LegChoice_Complete();
             RalvovikTelemetry.InGameStep11_LegColour_Complete();
         }

@@ -14,27 +14,27 @@ public static partial class Scene
 
         Prefab("Views/PausePopupView", () =>
         {
-            var view = Make<PausePopupView>("PausePopupView");
+            var view = Popup<PausePopupView>("PausePopupView", -25f);
             var panel = Make<PausePanel>("Panel", view.transform, new Vector3(0f, 0f, -20f));
             var slide = panel.gameObject.AddComponent<UIPanel>();
             slide.m_HiddenOffset = new Vector3(0f, 1000f, 0f);
             slide.m_HideOnStart = true;
-            panel.m_PreviousButton = Button<UIButton>("Previous", panel.transform, new Vector3(-200f, 0f, 0f));
-            panel.m_HomeButton = Button<UIButton>("Home", panel.transform, new Vector3(0f, 0f, 0f));
-            panel.m_ResumeButton = Button<UIButton>("Resume", panel.transform, new Vector3(200f, 0f, 0f));
+            panel.m_PreviousButton = PopupButton<UIButton>("Previous", panel.transform, new Vector3(-200f, 0f, 0f));
+            panel.m_HomeButton = PopupButton<UIButton>("Home", panel.transform, new Vector3(0f, 0f, 0f));
+            panel.m_ResumeButton = PopupButton<UIButton>("Resume", panel.transform, new Vector3(200f, 0f, 0f));
             view.m_PausePanel = panel;
-            view.m_VoiceOverButton = Button<UIButton>("VoiceOver", panel.transform, new Vector3(0f, -200f, 0f));
+            view.m_VoiceOverButton = PopupButton<UIButton>("VoiceOver", panel.transform, new Vector3(0f, -200f, 0f));
             view.m_DisableVoiceOverSprite = Make<AlriLix>("VoiceOverOff", view.m_VoiceOverButton.transform);
             return view.gameObject;
         });
 
         Prefab("Views/MultipleChoicePopup", () =>
         {
-            var view = Make<MultipleChoicePopup>("MultipleChoicePopup");
+            var view = Popup<MultipleChoicePopup>("MultipleChoicePopup", -25f);
             float x = -250f;
             foreach (string choice in new[] { "Wings", "Cape", "NoWings" })
             {
-                var button = Button<MultipleChoiceUIButton>(choice, view.transform, new Vector3(x, 0f, -20f));
+                var button = PopupButton<MultipleChoiceUIButton>(choice, view.transform, new Vector3(x, 0f, -20f));
                 Set(button, "m_Id", choice);
                 Set(button, "m_CustomLock", Make<Transform>("Lock", button.transform).gameObject);
                 button.gameObject.SetActive(false);
@@ -71,9 +71,9 @@ public static partial class Scene
     }
 
     /// <summary>A popup's button, served before the popup's blocker.</summary>
-    static T PopupButton<T>(string name, Transform parent, Vector3 position) where T : UIButton
+    static T PopupButton<T>(string name, Transform parent, Vector3 position, float size = 120f) where T : UIButton
     {
-        var button = Button<T>(name, parent, position);
+        var button = Button<T>(name, parent, position, size);
         button.m_TouchPriority = TouchHandler.Priority.Interface1;
         return button;
     }

@@ -16,40 +16,40 @@ public static partial class Scene
 
         Prefab("Views/SettingsView", () =>
         {
-            var view = Make<SettingsView>("SettingsView");
-            view.m_RestorePurchasesButton = Button<UIButton>("RestorePurchases", view.transform, new Vector3(-250f, 400f), 50f);
-            view.m_FAQButton = Button<UIButton>("FAQ", view.transform, new Vector3(-250f, 300f), 50f);
-            view.m_CreditsButton = Button<UIButton>("Credits", view.transform, new Vector3(-250f, 200f), 50f);
-            view.m_RateAppButton = Button<UIButton>("RateApp", view.transform, new Vector3(-250f, 100f), 50f);
+            var view = Popup<SettingsView>("SettingsView", -15f);
+            view.m_RestorePurchasesButton = PopupButton<UIButton>("RestorePurchases", view.transform, new Vector3(-250f, 400f), 50f);
+            view.m_FAQButton = PopupButton<UIButton>("FAQ", view.transform, new Vector3(-250f, 300f), 50f);
+            view.m_CreditsButton = PopupButton<UIButton>("Credits", view.transform, new Vector3(-250f, 200f), 50f);
+            view.m_RateAppButton = PopupButton<UIButton>("RateApp", view.transform, new Vector3(-250f, 100f), 50f);
             view.m_VersionText = Make<TextMesh>("Version", view.transform, new Vector3(0f, -450f, 0f));
             foreach (AudioToggleSetting.eSettingsAudioTypes type in System.Enum.GetValues(typeof(AudioToggleSetting.eSettingsAudioTypes)))
-                Button<UIToggleButton>(type.ToString(), view.transform, new Vector3(250f, 400f - 100f * (int)type), 50f).gameObject.AddComponent<AudioToggleSetting>().m_AudioType = type;
-            Button<ActionUIButton>("Close", view.transform, new Vector3(300f, 480f), 50f);
+                PopupButton<UIToggleButton>(type.ToString(), view.transform, new Vector3(250f, 400f - 100f * (int)type), 50f).gameObject.AddComponent<AudioToggleSetting>().m_AudioType = type;
+            PopupButton<ActionUIButton>("Close", view.transform, new Vector3(300f, 480f), 50f);
             return view.gameObject;
         });
 
         Prefab("Views/RateThisAppView", () =>
         {
-            var view = Make<RateThisAppView>("RateThisAppView");
+            var view = Popup<RateThisAppView>("RateThisAppView", -25f);
             string[] names = { "Rate", "EmailUs", "NeverRate", "Close" };
             for (int id = 0; id < 3; id++)
-                Button<UIButton>(names[id], view.transform, new Vector3(0f, -100f * (id + 1)), 50f).m_UIButtonID = id;
-            Button<ActionUIButton>(names[3], view.transform, new Vector3(-300f, 0f), 50f).m_UIButtonID = 3;
+                PopupButton<UIButton>(names[id], view.transform, new Vector3(0f, -100f * (id + 1)), 50f).m_UIButtonID = id;
+            PopupButton<ActionUIButton>(names[3], view.transform, new Vector3(-300f, 0f), 50f).m_UIButtonID = 3;
             return view.gameObject;
         });
 
         Prefab("Views/ParentPageView", () =>
         {
-            var view = Make<ParentPageView>("ParentPageView");
+            var view = Popup<ParentPageView>("ParentPageView", -40f);
             Transform keypad = Make<Transform>("Keypad", view.transform);
             view.m_Keypad = keypad.gameObject;
             view.m_Question = Make<TextMesh>("Question", keypad, new Vector3(0f, -300f, 0f));
             view.m_Digits = new UIButton[10];
             for (int digit = 0; digit < 10; digit++)
-                view.m_Digits[digit] = Button<UIButton>(digit.ToString(), keypad.transform, new Vector3(-270f + 60f * digit, -400f), 50f);
+                view.m_Digits[digit] = PopupButton<UIButton>(digit.ToString(), keypad.transform, new Vector3(-270f + 60f * digit, -400f), 50f);
             view.m_Page = Make<TextMesh>("Page", view.transform);
             view.m_Page.gameObject.SetActive(false);
-            Button<ActionUIButton>("Close", view.transform, new Vector3(-300f, -480f), 50f);
+            PopupButton<ActionUIButton>("Close", view.transform, new Vector3(-300f, -480f), 50f);
             return view.gameObject;
         });
     }

@@ -8,7 +8,7 @@ public class ColoringTests
 {
     public ColoringTests()
     {
-        Scene.Boot();
+        Scene.Game();
     }
 
     /// <summary>A line through the middle row of a canvas at the origin, from texel 28 to texel 228.</summary>
@@ -244,20 +244,11 @@ public class ColoringTests
         Assert.Empty(Host.Exceptions);
     }
 
-    /// <summary>
-    /// The standard flow walked to the named step, its view opened: the audio manager there, the
-    /// Princess shown first (her face canvas started, as the earlier steps show her), wings chosen.
-    /// </summary>
+    /// <summary>The standard flow walked to the named step, its view opened: the tail and the wings chosen.</summary>
     static T Reach<T>(string stepName) where T : View
     {
-        Scene.Trays();
-        Scene.Character();
-        Scene.ColoringSteps();
-        _ = AudioManager.Instance;
         StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", "STANDARD" }, { "WingsOnCharacter", "Wings_01" } });
-        StepManager.Instance.LoadPersistentObject("Princess");
-        Host.Frame();
-        return Walk.To<T>(stepName, new Dictionary<string, object> { { "Mode", "Wings" } });
+        return Walk.To<T>(stepName, new Dictionary<string, object> { { "Bottom", new List<string> { "MermaidTail" } }, { "Mode", "Wings" } });
     }
 
     static void Near(Vector3 expected, Vector3 actual)

@@ -98,6 +98,7 @@ public class MenuTests
         Assert.Equal(1, SaveManager.Instance.Load(RateThisAppManager.ANSWERED_KEY, 0));
         // Back from the store's rating page.
         rate.SendMessage("OnApplicationPause", false);
+        Host.Frame();
         Assert.Same(settings, FlowManager.Instance.CurrentView);
 
         Player.Tap(settings.m_RateAppButton);

@@ -12,23 +12,20 @@ public class NecklaceTests
 
     public NecklaceTests()
     {
-        Scene.Boot();
-        Scene.NecklaceItems();
+        Scene.Game();
         StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", "STANDARD" } });
-        Walk.To("Necklace", Choices());
+        Walk.To<NecklaceStepView>("Necklace", Choices());
 
-        // As the necklace step makes it.
-        m_Controller = Scene.NecklaceCharacter().m_NecklaceController;
-        m_Necklace = Scene.Make<Necklace>("Chain_Gold", m_Controller.m_NecklaceAnchor[2]);
-        m_Controller.AddNecklace(m_Necklace);
-        m_Necklace.SwitchChain("Chain_Gold");
+        // The necklace step's stand and the chain it made.
+        m_Controller = ((NecklaceCharacterBase)StepManager.Instance.LoadPersistentObject("NecklaceStand")).m_NecklaceController;
+        m_Necklace = m_Controller.Necklaces[0];
         m_Controller.RegisterObserver(m_Events);
     }
 
-    /// <summary>Legs, and the cape: the walk to the hair, necklace and sticker steps.</summary>
+    /// <summary>The tail, and the cape: the walk to the hair, necklace and sticker steps.</summary>
     internal static Dictionary<string, object> Choices()
     {
-        return new Dictionary<string, object> { { "Bottom", new List<string> { "Legs" } }, { "Mode", "Cape" } };
+        return new Dictionary<string, object> { { "Bottom", new List<string> { "MermaidTail" } }, { "Mode", "Cape" } };
     }
 
     /// <summary>A copy of a tray bead, made ready for the necklace controller as the bead tray does.</summary>
@@ -73,7 +70,7 @@ public class NecklaceTests
     [Fact]
     public void ABeadDroppedInTheSafeZoneGoesOnTheChainAtTheDropPoint()
     {
-        Bead blue = NewBead("Bead_Blue", new Vector3(250f, 300f));
+        Bead blue = NewBead("Bead_Blue", new Vector3(-250f, 300f));
         Host.Frame();
 
         Player.Drag(blue.transform.position, new Vector3(100f, 20f));

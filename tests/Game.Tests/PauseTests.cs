@@ -49,6 +49,8 @@ public class PauseTests
         View step = FlowManager.Instance.CurrentView;
         PausePopupView pause = Pause();
         Assert.True(PauseManager.Instance.IsPaused);
+        Player.Tap(Play.Tile(step, "Dress_01"));
+        Assert.Equal(0f, Seen.Added("Dress_01"));
 
         Player.Tap(pause.m_VoiceOverButton);
         Assert.False(SaveManager.Instance.IsVOSFXOn);

@@ -231,11 +231,7 @@ public class SelectionStepTests
 
     public SelectionStepTests()
     {
-        Scene.Boot();
-        Scene.Flow();
-        Scene.Trays();
-        Scene.Character();
-        Scene.Selection();
+        Scene.Game();
         StepManager.Instance.LoadGameFlow("Standard", new Dictionary<string, object> { { "CharacterType", "STANDARD" } });
         // The colour a dress put on leaves for the tail wheel.
         Play.Parts<DressSelectionComponent>("Dress")[0].OnColorChanged(Color.white);
@@ -365,6 +361,16 @@ public class SelectionStepTests
         Assert.Null(shoes.Item);
         Assert.False(Current().AddedItems.ContainsKey("Shoes_01"));
         Assert.Equal(new List<string> { "" }, Current().StepParameters["Shoes"]);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheShoesStepReachedThroughLegsEndsOnNextWithOnePairOn()
+    {
+        var view = Walk.To<SelectionStepView>("Selection", Choices("Legs"));
+        Player.Tap(Play.Tile(view, "Shoes_01"));
+        Player.Tap(view.m_NextButton);
+        Assert.True(Host.RunUntil(() => FlowManager.Instance.CurrentView is GemSelectionStepView, 60));
         Assert.Empty(Host.Exceptions);
     }
 

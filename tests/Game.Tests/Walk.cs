@@ -7,18 +7,29 @@ using Xunit;
 static class Walk
 {
     /// <summary>
-    /// The next step, with the player's choices, after the step's end actions have run as its Next
-    /// would run them; the dress colour is there as the dress step writes it.
+    /// The next step, left as its player would leave it: a choice popup answered with the free Wings,
+    /// the player's choices put in the step's parameters, then the step's Next (shown as when the
+    /// step is done) tapped, so that its listeners and end actions run; a transition ends by itself.
+    /// The dress colour is there as the dress step writes it.
     /// </summary>
     public static void Next(Dictionary<string, object> choices)
     {
+        Step step = StepManager.Instance.GetCurrentStep();
         Dictionary<string, object> customizations = StepManager.Instance.GameFlow.FlowCustomizations;
         if (!customizations.ContainsKey("DressColor"))
             customizations["DressColor"] = Color.white;
-        foreach (StepAction action in StepManager.Instance.GetCurrentStep().Actions)
-            if (action.ActionTime == StepAction.eActionTime.END)
-                StepManager.Instance.LoadPersistentObject(action.ItemID)?.ExecuteAction(action);
-        StepManager.Instance.GoToNextStep(choices);
+        View view = null;
+        Assert.True(Host.RunUntil(() => (view = FlowManager.Instance.CurrentView) is MultipleChoicePopup || view?.Parameters.GetValueOrDefault("STEP") == step, 120));
+        if (view is MultipleChoicePopup)
+        {
+            Player.Tap(view.transform.Find("Wings"));
+            view = FlowManager.Instance.CurrentView;
+        }
+        foreach (KeyValuePair<string, object> choice in choices)
+            step.StepParameters[choice.Key] = choice.Value;
+        view.GetType().GetMethod("ShowNextButton")?.Invoke(view, null);
+        Play.Next(view);
+        Assert.True(Host.RunUntil(() => StepManager.Instance.GetCurrentStep() != step, 300), step.StepName + " " + view + " " + string.Join(",", Host.Exceptions));
     }
 
     /// <summary>The flow walked on with these choices to the next step of this name, each step on the way given this long.</summary>

@@ -8,9 +8,10 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
 {
     private static T m_Instance;
 
+    /// <summary>True while the game holds none: one that a scene holds counts, read or not.</summary>
     public static bool IsInstanceNull
     {
-        get { return m_Instance == null; }
+        get { return m_Instance == null && FindObjectOfType<T>() == null; }
     }
 
     public static T Instance
