@@ -25,6 +25,7 @@ public static partial class Play
     /// <summary>Picks the colour in the tray and strokes across the step's canvas, on the step's character.</summary>
     static ColoringCanvas Paint(Component view, string colorId)
     {
+        Player.Wait(0.5f);
         Player.Tap(Tile(view, colorId));
         Step step = StepManager.Instance.GetCurrentStep();
         var character = (CharacterBase)StepManager.Instance.LoadPersistentObject(step.StepObjects.Values.First(o => o.m_IsPrimaryView).m_Name);

@@ -15,6 +15,7 @@ public static partial class Play
     /// <summary>The necklace: two beads tapped on, a third dragged from the tray onto the chain.</summary>
     public static void NecklaceStepView(NecklaceStepView view)
     {
+        Player.Wait(0.5f);
         Player.Tap(Tile(view, "Bead_Red"));
         Player.Tap(Tile(view, "Bead_Blue"));
         Player.Wait(1f);
@@ -26,6 +27,7 @@ public static partial class Play
     /// <summary>The stickers: one tapped onto the stage, one dropped on the Princess.</summary>
     public static void StickerStepView(StickerStepView view)
     {
+        Player.Wait(0.5f);
         Player.Tap(Tile(view, "Sticker_Star"));
         Player.Drag(Tile(view, "Sticker_Heart").transform.position, new Vector3(-100f, 200f));
         Next(view);

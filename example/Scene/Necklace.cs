@@ -24,24 +24,18 @@ public static partial class Scene
     }
 
     /// <summary>
-    /// The hair, necklace and sticker steps: their views, the hair tray (hidden until the step
-    /// opens it, which picks its default tool), the bead tray, the bead and sticker tiles, the hair
-    /// tools, the hair controller and the necklace stand.
+    /// The hair, necklace and sticker steps: their views, the hair tray, the bead tray, the bead and
+    /// sticker tiles, the hair tools, the hair controller and the necklace stand.
     /// </summary>
     public static void NecklaceSteps()
     {
         Prefab("Views/HairCustomizationStepView", () =>
         {
             var view = StepView<HairCustomizationStepView, HairCustomizationStepListener>("HairCustomizationStepView");
-            Box(Make<TouchableObject>("HairArea", view.transform, new Vector3(0f, 280f, 0f)), 300f, 240f);
+            Box(Make<TouchableObject>("HairArea", view.transform, new Vector3(0f, 280f, -1f)), 300f, 240f);
             return view.gameObject;
         });
-        Prefab("Prefabs/GameScene/Tray/HairTray", () =>
-        {
-            GameObject tray = Tray<RalvovikTrayController>("HairTray");
-            tray.GetComponent<TrayController>().m_UIPanel.m_HideOnStart = true;
-            return tray;
-        });
+        Prefab("Prefabs/GameScene/Tray/HairTray", () => Tray<RalvovikTrayController>("HairTray"));
         var tools = new[]
         {
             (HairTool.eToolType.CURLER, HairCustomizationComponent.eHairType.CURLY),

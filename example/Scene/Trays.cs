@@ -12,6 +12,7 @@ public static partial class Scene
         {
             var item = Make<ColorWheelDataItem>("ColorWheelDataItem");
             item.m_MainImage = Quad(Make<Transform>("Image", item.transform), "_Color").gameObject;
+            item.m_MainImage.AddComponent<GrayScaleColorSetter>();
             item.m_HighLightItem = Quad(Make<Transform>("Highlight", item.transform), "_Color").gameObject;
             return item.gameObject;
         });
@@ -26,14 +27,16 @@ public static partial class Scene
     }
 
     /// <summary>
-    /// A tray on the right of the screen: a panel that slides out to the right, holding the list
-    /// (its items, their containers, the touch area that scrolls them) and a touch blocker.
+    /// A tray on the right of the screen: a panel, hidden at start, that slides in from the right,
+    /// holding the list (its items, their containers, the touch area that scrolls them) and a
+    /// touch blocker.
     /// </summary>
     public static GameObject Tray<T>(string name) where T : TrayController
     {
         var tray = Make<Transform>(name);
         var panel = Make<UIPanel>("Panel", tray, new Vector3(300f, 0f, 0f));
         panel.m_HiddenOffset = new Vector3(300f, 0f, 0f);
+        panel.m_HideOnStart = true;
         var data = Make<RalvovikTrayDataController>("TrayData", panel.transform);
         data.m_ScrollData = Make<RalvovikScrollData>("ScrollData", panel.transform);
         data.m_ScrollItemController = Make<ScrollItemController>("List", panel.transform);

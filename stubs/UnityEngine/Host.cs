@@ -47,9 +47,11 @@ namespace UnityEngine
             return s_Prefabs.TryGetValue(path.Replace('\\', '/'), out prefab) ? prefab : null;
         }
 
-        /// <summary>A touch that Input reports during the next frame.</summary>
+        /// <summary>A touch that Input reports during the next frame; a point off the screen is refused, as no device gives one.</summary>
         public static void Touch(int fingerId, TouchPhase phase, Vector2 position)
         {
+            if (position.x < 0f || position.y < 0f || position.x > Screen.width || position.y > Screen.height)
+                throw new ArgumentOutOfRangeException(nameof(position), position, "a touch off the " + Screen.width + "x" + Screen.height + " screen");
             PendingTouches.Add(new Touch { fingerId = fingerId, phase = phase, position = position });
         }
 

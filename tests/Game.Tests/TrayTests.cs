@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -37,6 +38,18 @@ public class TrayTests
     }
 
     [Fact]
+    public void ADefaultTrayGivenADefaultSelectionSlidesInAndPutsItOn()
+    {
+        string flows = Path.Combine(Resources.Root, "XML/InGameFlow/");
+        File.WriteAllText(flows + "Default.xml", File.ReadAllText(flows + "Standard.xml").Replace("\"SelectionTray\">", "\"SelectionTray\" trayDefaultSelectionName=\"Dress_02\">"));
+        StepManager.Instance.LoadGameFlow("Default", new Dictionary<string, object>());
+        File.Delete(flows + "Default.xml");
+        Player.Wait(1f);
+        Assert.Equal("Dress_02", Play.Parts<SelectionStepComponent>("Dress")[0].ItemId);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void DraggingAnItemOntoItsZonePlacesItAndElsewhereNot()
     {
         var dress = Play.Parts<SelectionStepComponent>("Dress")[0];
@@ -61,7 +74,9 @@ public class TrayTests
         WheelController wheel = FlowManager.Instance.CurrentView.GetComponentInChildren<WheelController>();
         Play.Spin(wheel);
         Assert.Equal(1, wheel.m_PivotController.GetCurrentIndex());
-        Color chosen = ((ColorWheelDataItem)wheel.m_PivotController.GetCurrentDataItem()).ItemColor;
+        var swatch = (ColorWheelDataItem)wheel.m_PivotController.GetCurrentDataItem();
+        Color chosen = swatch.ItemColor;
+        Assert.Equal(chosen, swatch.m_MainImage.GetComponent<Renderer>().material.color);
         Assert.Equal(chosen, Play.Parts<SelectionStepComponent>("Dress")[0].SelectedColor);
         var tile = (ColorScrollDataItem)SelectionTray().TrayDataController.m_ScrollData.m_ComponentList[1];
         Assert.Equal(chosen, tile.Color);

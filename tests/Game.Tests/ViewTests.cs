@@ -45,7 +45,7 @@ public class ViewTests
         Assert.Equal("GemSelection", StepManager.Instance.GetCurrentStep().StepName);
         Assert.IsType<BottomTransitionStepView>(FlowManager.Instance.CurrentView);
         Player.Wait(0.6f);
-        Assert.Equal(1.5f, princess.DynamicObject.transform.localScale.x, 2);
+        Assert.Equal(0f, princess.DynamicObject.transform.position.y, 1);
         Assert.IsNotType<BottomTransitionStepView>(FlowManager.Instance.CurrentView);
         Assert.Empty(Host.Exceptions);
     }
