@@ -101,7 +101,7 @@ public static partial class Scene
             Prefab(TILES + id, () =>
             {
                 var tile = Make<DraggableScrollDataItem>(id);
-                tile.m_ToBeDisplayed = id.StartsWith("Bead") ? Bead(id) : Quad(Make<Transform>(id), "_Color").gameObject;
+                tile.m_ToBeDisplayed = id.StartsWith("Bead") ? Bead(id) : Quad(Box(Make<Transform>(id), 100f, 100f), "_Color").gameObject;
                 tile.m_ToBeDisplayed.transform.parent = tile.transform;
                 return tile.gameObject;
             });

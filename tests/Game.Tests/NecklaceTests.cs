@@ -278,7 +278,7 @@ public class NecklaceStepViewTests
     }
 
     [Fact]
-    public void StickersTappedOrDroppedOnThePrincessGoOnStageAndAreRecordedUpToTheCap()
+    public void StickersTappedOrDroppedOnThePrincessGoOnStageMoveWhenDraggedLeaveOnTheTrayAndAreRecordedUpToTheCap()
     {
         var view = Walk.To<StickerStepView>("Sticker", NecklaceTests.Choices());
         var component = Play.Parts<StickerStepComponent>("Sticker")[0];
@@ -289,6 +289,14 @@ public class NecklaceStepViewTests
         Assert.Equal(new[] { "Sticker_Star", "Sticker_Heart" }, component.ItemIds);
         Assert.True((Vector2)component.Items[1].transform.position == new Vector2(-100f, 200f));
         Assert.Equal(1f, Seen.Added("Sticker_Heart"));
+
+        GameObject star = component.Items[0];
+        Player.Drag(star.transform.position, new Vector3(-100f, -200f));
+        Assert.True((Vector2)star.transform.position == new Vector2(-100f, -200f));
+        Player.Drag(star.transform.position, Play.Tile(view, "Sticker_Heart").transform.position);
+        Assert.True(star == null);
+        Assert.Equal(new[] { "Sticker_Heart" }, component.ItemIds);
+        Assert.Equal(0f, Seen.Added("Sticker_Star"));
 
         GameObject first = component.Items[0];
         for (int i = 0; i < StickerStepView.MAX_STICKERS; i++)
