@@ -18,9 +18,12 @@ public static class Program
     {
         Scene.Game();
         new GameObject("Monitor", typeof(Monitor));
-        FlowManager.Instance.TriggerAction("GO_TO_INTRO");
+        FlowManager.Instance.TriggerAction("GO_TO_WELCOME_SCREEN");
+        Host.Frame();
+        Console.WriteLine("== Welcome screen");
+        Play.View(FlowManager.Instance.CurrentView);
         if (!Host.RunUntil(AtHub, 300))
-            return Fail("the intro did not lead to the hub");
+            return Fail("the welcome screen did not lead through the intro to the hub");
 
         Play.View(FlowManager.Instance.CurrentView, "Hub");
         if (AtHub())

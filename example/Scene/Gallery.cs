@@ -34,21 +34,21 @@ public static partial class Scene
             view.m_EmailButton = PopupButton<UIButton>("Email", view.transform, new Vector3(-300f, -420f, -1f));
             view.m_FacebookButton = PopupButton<UIButton>("Facebook", view.transform, new Vector3(300f, -420f, -1f));
             view.m_ParentsCornerButton = PopupButton<UIButton>("ParentsCorner", view.transform, new Vector3(314f, 442f, -1f));
+            PopupButton<ActionUIButton>("Close", view.transform, new Vector3(-314f, 442f, -1f));
             view.m_RenderCamera = Make<Camera>("RenderCamera", view.transform, new Vector3(0f, 60f, -50f));
             view.m_RenderCamera.enabled = false;
             return view.gameObject;
         });
     }
 
-    /// <summary>The hub's gallery card: the newest photo and its signature, else the logo; its button opens the gallery.</summary>
+    /// <summary>The hub's gallery card: the newest photo and its signature over the logo, which shows once there is no photo; its button opens the gallery.</summary>
     public static CharacterSelectionGalleryController GalleryCard(Transform parent)
     {
         var card = Make<CharacterSelectionGalleryController>("CharacterGallery", parent);
-        var logo = Make<BudgeSprite>("Logo", card.transform);
-        Set(card, "m_GalleryDefaultItem", logo.gameObject);
-        Set(card, "m_LogoSprite", logo);
-        Set(card, "m_GalleryPhotoRenderer", Quad(Make<Transform>("Photo", card.transform), "_MainTex"));
-        Set(card, "m_GallerySignatureRenderer", Quad(Make<Transform>("Signature", card.transform), "_MainTex"));
+        Set(card, "m_LogoSprite", Make<BudgeSprite>("Logo", card.transform, new Vector3(0f, 0f, 0.5f)));
+        Renderer photo = Quad(Make<Transform>("Photo", card.transform), "_MainTex");
+        Set(card, "m_GalleryPhotoRenderer", photo);
+        Set(card, "m_GallerySignatureRenderer", Quad(Make<Transform>("Signature", photo.transform), "_MainTex"));
         var button = Make<ActionUIButton>("Open", card.transform, new Vector3(0f, 0f, -1f));
         button.m_Action = "GO_TO_GALLERY";
         Box(button, 300f, 400f);

@@ -5,7 +5,7 @@ public static partial class Scene
     /// <summary>
     /// The character-selection hub, the screen the makeover starts from and comes back to: the
     /// character cards in a list scrolled sideways, and the gallery card above them; and the
-    /// reward icons their gift boxes show.
+    /// reward icons their gift boxes show. A parents' button in the corner opens the settings.
     /// </summary>
     public static void Hub()
     {
@@ -23,6 +23,7 @@ public static partial class Scene
             Card(list, RalvovikCharacter.eCharacterType.ASIAN, RalvovikCharacter.eFaceTypes.ASIAN, RalvovikCharacter.eSkinType.ASIAN, string.Empty);
             Announcement(list);
             GalleryCard(hub.transform).transform.localPosition = new Vector3(0f, 300f, 0f);
+            Button<ActionUIButton>("Parents", hub.transform, new Vector3(-330f, 470f, -1f), 50f).m_Action = "GO_TO_SETTINGS";
             return hub.gameObject;
         });
     }

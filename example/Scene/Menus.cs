@@ -11,6 +11,7 @@ public static partial class Scene
         {
             var view = Make<BudgeWelcomeScreenView>("BudgeWelcomeScreenView");
             view.m_UnlockAllButton = Button<UIButton>("UnlockAll", view.transform, new Vector3(0f, -300f), 50f);
+            Button<ActionUIButton>("Play", view.transform, new Vector3(0f, -100f)).m_Action = "GO_TO_INTRO";
             return view.gameObject;
         });
 

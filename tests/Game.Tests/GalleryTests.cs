@@ -91,11 +91,12 @@ public class GalleryTests
     }
 
     [Fact]
-    public void ATapOpensThePhotoAndTheViewDeletesItOnceConfirmed()
+    public void ATapOpensThePhotoAndTheViewDeletesItOnceConfirmedAndTheHubCardShowsTheOneBefore()
     {
-        AddPhoto(Color.red);
-        GalleryItemData item = AddPhoto(Color.blue);
-        var gallery = Open<CustomGalleryView>("GO_TO_GALLERY");
+        GalleryItemData older = AddPhoto(Color.red), item = AddPhoto(Color.blue);
+        var card = Open<CharacterSelectionView>("GO_TO_CHARACTER_SELECTION").transform.Find("CharacterGallery");
+        Player.Tap(card);
+        var gallery = (CustomGalleryView)FlowManager.Instance.CurrentView;
 
         Player.Tap(Slot(gallery, 0, 0));
         var view = (GalleryPhotoView)FlowManager.Instance.CurrentView;
@@ -111,6 +112,8 @@ public class GalleryTests
         Assert.DoesNotContain(item, GalleryItemManager.Instance.GalleryItems);
         Assert.Equal(2, Directory.GetFiles(GalleryItemManager.Folder).Length);
         Assert.False(Slot(gallery, 0, 1).gameObject.activeSelf);
+        Player.Tap(gallery.m_HomeButton);
+        Assert.Same(older.FullResolution, card.Find("Photo").renderer.material.mainTexture);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -158,8 +161,7 @@ public class GalleryTests
         Host.Frame();
 
         Assert.Same(newest.FullResolution, card.transform.Find("Photo").renderer.material.mainTexture);
-        Assert.Same(newest.Signature, card.transform.Find("Signature").renderer.material.mainTexture);
-        Assert.False(card.transform.Find("Logo").gameObject.activeSelf);
+        Assert.Same(newest.Signature, card.transform.Find("Photo/Signature").renderer.material.mainTexture);
 
         Player.Tap(card.GetComponentInChildren<UIButton>());
         Assert.IsType<CustomGalleryView>(FlowManager.Instance.CurrentView);
@@ -207,6 +209,8 @@ public class GalleryTests
 
         Player.Tap(Slot(gallery, 1, 0));
         Assert.Same(GalleryItemManager.Instance.GalleryItems[0], ((GalleryPhotoView)FlowManager.Instance.CurrentView).GalleryItem);
+        Player.Tap(FlowManager.Instance.CurrentView.transform.Find("Close"));
+        Assert.Same(gallery, FlowManager.Instance.CurrentView);
         Assert.Empty(Host.Exceptions);
     }
 

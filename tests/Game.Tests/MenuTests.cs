@@ -19,9 +19,9 @@ public class MenuTests
     }
 
     [Fact]
-    public void TheIntroMoviePlaysThenCharacterSelectionOpens()
+    public void PlayOnTheWelcomeScreenGoesThroughTheIntroMovieToCharacterSelection()
     {
-        FlowManager.Instance.TriggerAction("GO_TO_INTRO");
+        Player.Tap(Open<BudgeWelcomeScreenView>("GO_TO_WELCOME_SCREEN").transform.Find("Play"));
         Seen.Current<IntroView>();
 
         Assert.True(Host.RunUntil(() => FlowManager.Instance.CurrentView.name.StartsWith("CharacterSelection"), 5));
@@ -47,9 +47,10 @@ public class MenuTests
     }
 
     [Fact]
-    public void TheAudioTogglesAreSavedAndReadBackAndTheVoiceOverPlayerReadsTheVOOne()
+    public void TheHubsParentsButtonOpensTheSettingsWhoseAudioTogglesAreSavedAndReadBackAndTheVoiceOverPlayerReadsTheVOOne()
     {
-        AudioToggleSetting[] toggles = Open<SettingsView>("GO_TO_SETTINGS").GetComponentsInChildren<AudioToggleSetting>();
+        Player.Tap(Open<CharacterSelectionView>("GO_TO_CHARACTER_SELECTION").transform.Find("Parents"));
+        AudioToggleSetting[] toggles = Seen.Current<SettingsView>().GetComponentsInChildren<AudioToggleSetting>();
         foreach (AudioToggleSetting toggle in toggles)
             Player.Tap(toggle);
 

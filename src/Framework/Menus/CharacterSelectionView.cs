@@ -5,7 +5,8 @@ using TelraTia.Extensions;
 /// The character-selection hub, the screen a flow starts from and comes back to. Back from a flow,
 /// it lets go of the flow's objects; asked to show the last image (the end of a flow), it opens the
 /// gallery on the newest photo once its own objects have started. The focus it takes back from a
-/// popup goes on to its announcements, which wait for the age gate's answer.
+/// popup goes on to its announcements, which wait for the age gate's answer, and updates its
+/// gallery card, whose newest photo may have been deleted.
 /// </summary>
 public class CharacterSelectionView : View
 {
@@ -25,6 +26,9 @@ public class CharacterSelectionView : View
 
         foreach (BudgeAnnouncement announcement in GetComponentsInChildren<BudgeAnnouncement>(true))
             announcement.GainFocus(m_Parameters);
+
+        foreach (CharacterSelectionGalleryController card in GetComponentsInChildren<CharacterSelectionGalleryController>(true))
+            card.UpdateImage();
     }
 
     protected override void Start()
