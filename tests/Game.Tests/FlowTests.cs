@@ -145,27 +145,12 @@ public class FlowTests
     [Fact]
     public void AFirstStepWithNoWheelOpensWithItsIntroVoiceOver()
     {
-        // The game's data copied, its flow's dress step without the colour wheel.
-        string data = Resources.Root, root = Directory.CreateTempSubdirectory().FullName;
-        foreach (string file in Directory.GetFiles(data, "*", SearchOption.AllDirectories))
-        {
-            string copy = Path.Combine(root, Path.GetRelativePath(data, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.WriteAllText(copy, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(file), "<CircularTray trayName=\"ColorWheel\".*?</CircularTray>", "", System.Text.RegularExpressions.RegexOptions.Singleline));
-        }
-        Resources.Root = root;
-        try
-        {
-            Scene.Game();
-            StepManager.Instance.LoadGameFlow("Standard", Card());
-            Player.Wait(0.5f);
-            Assert.Null(Object.FindObjectOfType<WheelController>());
-            Assert.Equal("RalvovikFF_InGame_DressIntro", Object.FindObjectOfType<AudioManager>().GetComponent<AudioSource>().clip?.name);
-        }
-        finally
-        {
-            Resources.Root = data;
-        }
+        Scene.Game();
+        Walk.Load("NoWheel", flow => System.Text.RegularExpressions.Regex.Replace(flow, "<CircularTray trayName=\"ColorWheel\".*?</CircularTray>", "", System.Text.RegularExpressions.RegexOptions.Singleline), Card());
+        Player.Wait(0.5f);
+        Assert.Null(Object.FindObjectOfType<WheelController>());
+        Assert.Equal("RalvovikFF_InGame_DressIntro", Object.FindObjectOfType<AudioManager>().GetComponent<AudioSource>().clip?.name);
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -40,10 +39,7 @@ public class TrayTests
     [Fact]
     public void ADefaultTrayGivenADefaultSelectionSlidesInAndPutsItOn()
     {
-        string flows = Path.Combine(Resources.Root, "XML/InGameFlow/");
-        File.WriteAllText(flows + "Default.xml", File.ReadAllText(flows + "Standard.xml").Replace("\"SelectionTray\">", "\"SelectionTray\" trayDefaultSelectionName=\"Dress_02\">"));
-        StepManager.Instance.LoadGameFlow("Default", new Dictionary<string, object>());
-        File.Delete(flows + "Default.xml");
+        Walk.Load("Default", flow => flow.Replace("\"SelectionTray\">", "\"SelectionTray\" trayDefaultSelectionName=\"Dress_02\">"), new Dictionary<string, object>());
         Player.Wait(1f);
         Assert.Equal("Dress_02", Play.Parts<SelectionStepComponent>("Dress")[0].ItemId);
         Assert.Empty(Host.Exceptions);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Fabrik.Core;
 using UnityEngine;
 using Xunit;
@@ -19,7 +20,7 @@ static class Walk
         if (!customizations.ContainsKey("DressColor"))
             customizations["DressColor"] = Color.white;
         View view = null;
-        Assert.True(Host.RunUntil(() => (view = FlowManager.Instance.CurrentView) is MultipleChoicePopup || view?.Parameters.GetValueOrDefault("STEP") == step, 120));
+        Assert.True(Host.RunUntil(() => (view = FlowManager.Instance.CurrentView) is MultipleChoicePopup || view?.GetType().GetField("m_Step", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(view) == step, 120));
         if (view is MultipleChoicePopup)
         {
             Player.Tap(view.transform.Find("Wings"));
@@ -30,6 +31,15 @@ static class Walk
         view.GetType().GetMethod("ShowNextButton")?.Invoke(view, null);
         Play.Next(view);
         Assert.True(Host.RunUntil(() => StepManager.Instance.GetCurrentStep() != step, 300), step.StepName + " " + view + " " + string.Join(",", Host.Exceptions));
+    }
+
+    /// <summary>Loads, with the card, a copy of the Standard flow that the test changed, under a name of its own.</summary>
+    public static void Load(string name, System.Func<string, string> change, Dictionary<string, object> card)
+    {
+        string flows = System.IO.Path.Combine(Resources.Root, "XML/InGameFlow/");
+        System.IO.File.WriteAllText(flows + name + ".xml", change(System.IO.File.ReadAllText(flows + "Standard.xml")));
+        StepManager.Instance.LoadGameFlow(name, card);
+        System.IO.File.Delete(flows + name + ".xml");
     }
 
     /// <summary>The flow walked on with these choices to the next step of this name, each step on the way given this long.</summary>
