@@ -19,6 +19,7 @@ public class GlitterCanvas : TouchableCanvas
             m_BrushMode = Canvas.eBrushMode.ERASE;
         }
 
+        BrushTexture = colorData.BrushTexture;
         BrushScale = colorData.BrushScale;
 
         m_LastSelectdItem = colorData;

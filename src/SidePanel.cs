@@ -81,15 +81,15 @@ public class SidePanel : SubjectObserver
 
 	public void EnableButtons(bool enabled)
 	{
-		// The touch blocker is inverted: it takes touches exactly while the other buttons ignore
-		// them.
+		// The touch blocker always takes touches while it is shown: it covers the screen during a
+		// move and, once opened, takes the tap outside the panel that closes it.
 		foreach(Subject subject in m_SubjectsList)
 		{
 			if(subject.collider != null)
 			{
 				if(subject == m_TouchBlocker)
 				{
-					subject.collider.enabled = !enabled;
+					subject.collider.enabled = true;
 				}
 				else
 				{

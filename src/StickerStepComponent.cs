@@ -49,12 +49,12 @@ public class StickerStepComponent : StepComponent
 	
 	public virtual void RemoveItem(string id, GameObject item)
 	{
-		// Items and ids are kept as parallel lists; removing by value drops the first matching id,
-		// which matters when one id appears several times.
+		// Items and ids are kept as parallel lists; the id at the item's index goes with it, so an
+		// id that appears several times keeps its other copies in place.
 		if(m_Items.Contains(item))
 		{
+			m_ItemIds.RemoveAt(m_Items.IndexOf(item));
 			m_Items.Remove(item);
-			m_ItemIds.Remove(id);
 			GameObject.DestroyImmediate(item);
 			
 			OnItemRemoved(id);

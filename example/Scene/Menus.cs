@@ -71,7 +71,7 @@ public static partial class Scene
 
     /// <summary>
     /// A side panel closed at the left edge, its open button sticking out, and its touch blocker, off
-    /// until a move, over the screen behind it (its collider on a child: EnableButtons leaves it on).
+    /// until a move, over the screen behind it.
     /// </summary>
     public static SidePanel SidePanel()
     {
@@ -80,7 +80,7 @@ public static partial class Scene
         panel.m_OpenedPosition = new Vector2(-234f, 0f);
         panel.m_OpenButton = Button<UIButton>("OpenButton", panel.transform, new Vector3(150f, 0f), 50f);
         panel.m_TouchBlocker = Make<UIButton>("TouchBlocker", null, new Vector3(0f, 0f, -5f));
-        Box(Make<Transform>("Area", panel.m_TouchBlocker.transform), 768f, 1024f);
+        Box(panel.m_TouchBlocker, 768f, 1024f);
         panel.m_TouchBlocker.gameObject.SetActive(false);
         panel.m_SubjectsList.Add(panel.m_OpenButton);
         panel.m_SubjectsList.Add(panel.m_TouchBlocker);

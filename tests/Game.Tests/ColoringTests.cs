@@ -193,17 +193,20 @@ public class ColoringTests
     public void TheGlitterCanvasBlendsItsOwnBrushForGlitterAndErasesOtherwise()
     {
         GlitterCanvas canvas = Scene.PaintCanvas<GlitterCanvas>();
-        Scene.Set(canvas, "m_BrushTexture", Scene.Brush(1f));
-        canvas.m_EraserTexture = Scene.Brush(1f);
+        canvas.m_EraserTexture = Scene.Brush(0.5f);
         Host.Frame();
         canvas.BrushColor = Color.green;
 
-        canvas.OnPastilleChanged(Scene.Pastille(Color.red, ColoringCanvas.eBrushType.GLITTER, null));
+        canvas.OnPastilleChanged(Scene.Pastille(Color.red, ColoringCanvas.eBrushType.GLITTER, Scene.Brush(1f)));
         Stroke();
         Same(Color.green, Texel(canvas, 200));
         canvas.EnableEraser(true);
         Stroke();
         Assert.Equal(0f, Texel(canvas, 200).a);
+        // Turned off, the eraser gives the pastille's brush back.
+        canvas.EnableEraser(false);
+        Stroke();
+        Same(Color.green, Texel(canvas, 200));
         Assert.Empty(Host.Exceptions);
     }
 

@@ -305,4 +305,21 @@ public class NecklaceStepViewTests
         Assert.Equal(0f, Seen.Added("Sticker_Heart"));
         Assert.Empty(Host.Exceptions);
     }
+
+    [Fact]
+    public void ALaterStickerTakenOffLeavesTheOthersWithTheirOwnIds()
+    {
+        var view = Walk.To<StickerStepView>("Sticker", NecklaceTests.Choices());
+        var component = Play.Parts<StickerStepComponent>("Sticker")[0];
+        Player.Tap(Play.Tile(view, "Sticker_Star"));
+        Player.Drag(component.Items[0].transform.position, new Vector3(-100f, -200f));
+        Player.Drag(Play.Tile(view, "Sticker_Heart").transform.position, new Vector3(-100f, 200f));
+        GameObject[] kept = component.Items.ToArray();
+        Player.Tap(Play.Tile(view, "Sticker_Star"));
+
+        Player.Drag(component.Items[2].transform.position, Play.Tile(view, "Sticker_Heart").transform.position);
+        Assert.Equal(kept, component.Items);
+        Assert.Equal(new[] { "Sticker_Star", "Sticker_Heart" }, component.ItemIds);
+        Assert.Empty(Host.Exceptions);
+    }
 }
