@@ -136,7 +136,7 @@ public class ColoringStepView<T, U> : StepView<T, U>
 
         // Picking an item that the current achievement requires stops the pulsing of the selection
         // tray items.
-        if (currentAchievement != null && currentAchievement.ContainsRequirement(itemContainer.m_ItemId, m_Step.AchievementRequirementType))
+        if (currentAchievement != null && itemContainer != null && currentAchievement.ContainsRequirement(itemContainer.m_ItemId, m_Step.AchievementRequirementType))
         {
             TrayController selectionTray = RetrieveSelectionTray();
             selectionTray.StopPulsingItems();

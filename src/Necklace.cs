@@ -285,6 +285,7 @@ public class Necklace : Subject
 		if (m_EmptySpaceBead != null)
 		{
 			DestroyEmptyBead();
+			m_LastEmptyBeadIndex = -1;
 			SetBeadsGoalRatio();
 			NotifyObservers(eBeadEvents.SHIFTED);
 		}

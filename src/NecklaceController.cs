@@ -162,8 +162,7 @@ public class NecklaceController : SubjectObserver
 							necklace.AddBead(bead, true);
 						}
 					}
-					// Every necklace whose safe zone the drop missed loses the bead and spawns a
-					// puff at the drop point.
+					// Every necklace whose safe zone the drop missed loses the bead.
 					if (eBeadState == Bead.eBeadState.ENDING_DRAG)
 					{
 						bool flag2 = false;
@@ -172,17 +171,18 @@ public class NecklaceController : SubjectObserver
 							if (!m_Necklace3.IsInSafeZone(bead.transform.position))
 							{
 								m_Necklace3.RemoveBead(bead);
-								Puff puff = GameAssetLoader.LoadAssetItem<Puff>("Puff", "GameItems/Necklace/");
-								puff.transform.position = bead.transform.position;
 							}
 							else
 							{
 								flag2 = true;
 							}
 						}
-						// Outside all safe zones the bead is destroyed and reported as deleted.
+						// Outside all safe zones the bead is destroyed with one puff at the drop point
+						// and reported as deleted.
 						if (!flag2)
 						{
+							Puff puff = GameAssetLoader.LoadAssetItem<Puff>("Puff", "GameItems/Necklace/");
+							puff.transform.position = bead.transform.position;
 							UnityEngine.Object.Destroy(bead.gameObject);
 							AudioManager.Instance.PlaySFX("Ralvovik_InGame_SFX_NecklaceDeleted", false, 0f);
 							NotifyObservers(eNecklaceEvents.DELETED);
