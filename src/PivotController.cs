@@ -199,8 +199,9 @@ public class PivotController : SubjectObserver
         // Get the angle of the requested item
         float itemAngle = m_DataItems[index].Angle;
 
-        //Difference between itemAngle and m_InitialAngle is the angle to move 
-        m_ScrollBy = Mathf.Abs((m_InitialAngle - itemAngle) * Mathf.Rad2Deg);
+        //Difference between itemAngle and m_InitialAngle is the angle to move, as a forward turn
+        //under 360 degrees since Update only turns forward
+        m_ScrollBy = Mathf.Repeat((m_InitialAngle - itemAngle) * Mathf.Rad2Deg, 360f);
         m_IsScrolling = true;
     }
 

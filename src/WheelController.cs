@@ -100,14 +100,13 @@ public class WheelController : SubjectObserver
         Vector3 lastAngleVector = new Vector3(lastPosition.x - m_PivotController.transform.position.x, lastPosition.y - m_PivotController.transform.position.y, 0);
         Vector3 currentAngleVector = new Vector3(currentPosition.x - m_PivotController.transform.position.x, currentPosition.y - m_PivotController.transform.position.y, 0);
 
-        // Vector3.Angle is unsigned against the x axis, so a drag is measured only by its change
-        // in height off that axis, and motion through the left side or across it reads with a
-        // flipped sign.
-        float lastAngle = Vector3.Angle(lastAngleVector, new Vector3(1,0,0));
-        float currentAngle = Vector3.Angle(currentAngleVector, new Vector3(1,0,0));
+        // Signed angles off the x axis, counter-clockwise as the pivot's; the move is taken
+        // between -180 and 180 degrees so that crossing the left side does not read as a full turn.
+        float lastAngle = Mathf.Atan2(lastAngleVector.y, lastAngleVector.x) * Mathf.Rad2Deg;
+        float currentAngle = Mathf.Atan2(currentAngleVector.y, currentAngleVector.x) * Mathf.Rad2Deg;
 
 
-        float angleToMove = currentAngle - lastAngle;
+        float angleToMove = Mathf.Repeat(currentAngle - lastAngle + 180f, 360f) - 180f;
         m_PivotController.RotateBy(angleToMove * Mathf.Deg2Rad);
 
     }
@@ -116,11 +115,11 @@ public class WheelController : SubjectObserver
     {
         Vector3 currentAngleVector = new Vector3(touchController.CurrentTouchPosition.x - m_PivotController.transform.position.x, touchController.CurrentTouchPosition.y - m_PivotController.transform.position.y, 0);
 
-        float lastAngle = Vector3.Angle(currentAngleVector, new Vector3(1,0,0));
-        float currentAngle = Vector3.Angle(m_StartingTouchPosition, new Vector3(1,0,0));
+        float lastAngle = Mathf.Atan2(currentAngleVector.y, currentAngleVector.x) * Mathf.Rad2Deg;
+        float currentAngle = Mathf.Atan2(m_StartingTouchPosition.y, m_StartingTouchPosition.x) * Mathf.Rad2Deg;
 
 
-        float angleToMove = currentAngle - lastAngle;
+        float angleToMove = Mathf.Repeat(currentAngle - lastAngle + 180f, 360f) - 180f;
 
         // If the drag already changed the item, just settle on it; only a drag past the threshold
         // that stayed on the same item steps one item in the drag direction.

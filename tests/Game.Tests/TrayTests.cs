@@ -76,6 +76,22 @@ public class TrayTests
         Assert.Equal(chosen, Play.Parts<SelectionStepComponent>("Dress")[0].SelectedColor);
         var tile = (ColorScrollDataItem)SelectionTray().TrayDataController.m_ScrollData.m_ComponentList[1];
         Assert.Equal(chosen, tile.Color);
+
+        // Down the wheel's left side, the wheel turns the finger's way, back to the first colour.
+        Vector3 pivot = wheel.m_PivotController.transform.position;
+        Player.Drag(pivot + new Vector3(-100f, 110f, 0f), pivot + new Vector3(-100f, -110f, 0f));
+        Assert.Equal(0, wheel.m_PivotController.GetCurrentIndex());
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AWheelSentToAColourTurnsOnToIt()
+    {
+        Scene.Selection();
+        PivotController pivot = Walk.To<BottomSelectionStepView>("BottomSelection", new Dictionary<string, object>()).GetComponentInChildren<WheelController>().m_PivotController;
+        pivot.ScrollTo("Pink");
+        Player.Wait(2f);
+        Assert.Equal(1, pivot.GetCurrentIndex());
         Assert.Empty(Host.Exceptions);
     }
 
