@@ -65,6 +65,7 @@ public class RalvovikScrollData : LockedScrollData
 			Vector3 maximumSize = Vector3.zero;
 
 			// Find best dimension and collider size
+			if(dataItem.m_ToBeDisplayed != null)
 			foreach(Renderer rend in dataItem.m_ToBeDisplayed.GetComponentsInChildren<Renderer>(true))
 			{
 				if(maximumSize.x < rend.bounds.size.x)

@@ -195,7 +195,7 @@ public class TrayController : ItemManager, IWheelListener
 		if (Utils.GetAndroidAPILevel() < 11)
 		{
 			// Auto-scroll stays off below Android API level 11 even if tray data asks for it,
-			// because InitTray only ever turns it on when it is currently false.
+			// because InitTray only turns it on from level 11.
 			m_AutoScrollOnTrayOpened = false;
 		}
 
@@ -303,8 +303,8 @@ public class TrayController : ItemManager, IWheelListener
             m_DefaultSelectionId = trayData.TrayDefaultSelection;
 
 			// The XML can turn auto-scroll on but never off, and cannot override the API-level
-			// switch-off in Awake because that runs first.
-			if (!m_AutoScrollOnTrayOpened)
+			// switch-off in Awake.
+			if (!m_AutoScrollOnTrayOpened && Utils.GetAndroidAPILevel() >= 11)
 				m_AutoScrollOnTrayOpened = trayData.AutoScrollOnOpened;
 		}
 	}
@@ -754,7 +754,7 @@ public class TrayController : ItemManager, IWheelListener
 				}
 			}
 		}
-		else // No rewards, no default selection. Go to the index 0. 
+		else if (index == -1) // No rewards, no default selection. Go to the index 0. 
 		{
 			// No reward and no default selection: scroll to the first item.
 			m_TrayDataController.m_ScrollItemController.SnapToItem(0);
