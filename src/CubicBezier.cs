@@ -185,6 +185,7 @@ public class CubicBezier : MonoBehaviour {
 			}
 			
 			m_Points.Add(B);
+			m_BezierLength = BezierLength();
 		}
 		
 		// With the preview off the line renderer is emptied, but the points are still sampled for
@@ -193,8 +194,6 @@ public class CubicBezier : MonoBehaviour {
 		{
 			m_LineRenderer.SetVertexCount(0);
 		}
-
-		m_BezierLength = BezierLength();
 	}
 
 	/// <summary>

@@ -68,6 +68,21 @@ public class NecklaceTests
     }
 
     [Fact]
+    public void ACurveAddedBeforeItsPointsAreSetDrawsOnceTheyAre()
+    {
+        CubicBezier chain = m_Necklace.Chain.m_Bezier;
+        CubicBezier curve = Scene.Make<CubicBezier>("Curve");
+        Host.Frame();
+        curve.m_StartPoint = chain.m_StartPoint;
+        curve.m_StartControlPoint = chain.m_StartControlPoint;
+        curve.m_EndControlPoint = chain.m_EndControlPoint;
+        curve.m_EndPoint = chain.m_EndPoint;
+        Host.Frame();
+        Assert.Equal(chain.Length, curve.Length, 3);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void ABeadDroppedInTheSafeZoneGoesOnTheChainAtTheDropPoint()
     {
         Bead blue = NewBead("Bead_Blue", new Vector3(-250f, 300f));
