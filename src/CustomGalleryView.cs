@@ -162,7 +162,8 @@ public class CustomGalleryView : GalleryView
 	private IEnumerator PayoffSequence()
 	{
 		((Component)m_HomeButton).gameObject.SetActive(false);
-		((Component)m_ParentsCornerButton).gameObject.SetActive(false);
+		if(m_ParentsCornerButton != null)
+			((Component)m_ParentsCornerButton).gameObject.SetActive(false);
 		TransitionPhotoIn(TRANSITION_IN_SECONDS);
 		yield return new WaitForSeconds(SHOW_PHOTO_SECONDS);
 		TransitionPhotoOut(TRANSITION_OUT_SECONDS);

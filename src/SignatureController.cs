@@ -193,8 +193,8 @@ public class SignatureController : SubjectObserver
 
     /// <summary>
     /// Eases a transform's local x/y from one point to another over duration seconds, keeping z
-    /// fixed at from.z during the move, then snaps to the exact target and runs the current
-    /// completion callback.
+    /// fixed at from.z during the move, then snaps to the exact target and, for the signing canvas,
+    /// runs the current completion callback.
     /// </summary>
     private System.Collections.IEnumerator Reposition(Transform transformToReposition, Vector3 from, Vector3 to, float duration)
     {
@@ -213,7 +213,7 @@ public class SignatureController : SubjectObserver
         // The last frame can overshoot or fall short of duration, so the exact target is set after
         // the loop.
         transformToReposition.localPosition = to;
-        if (m_SignatureCoroutineDone != null)
+        if (m_SignatureCoroutineDone != null && transformToReposition == m_ColoringCanvas.transform)
         {
             m_SignatureCoroutineDone();
         }

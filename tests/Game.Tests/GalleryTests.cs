@@ -74,6 +74,8 @@ public class GalleryTests
     [Fact]
     public void AfterAPayoffTheNewPhotoShowsLargeThenGoesIntoItsCell()
     {
+        // A gallery may have no parents' corner button: it never shows it.
+        Scene.Set(((GameObject)Resources.Load("Views/CustomGalleryView")).GetComponent<CustomGalleryView>(), "m_ParentsCornerButton", null);
         AddPhoto(Color.red);
         GalleryItemData item = AddPhoto(Color.blue);
         var gallery = Open<CustomGalleryView>("GO_TO_GALLERY", CustomGalleryView.PAYOFF_PARAM, item.ItemIndex);
@@ -258,6 +260,20 @@ public class GalleryTests
         Transform pen = view.transform.Find("Signature/Pen");
         Assert.Equal(at.x + 100f, pen.position.x, 3);
         Assert.False(pen.gameObject.activeSelf);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ConfirmTellsTheSignaturePanelsCallerOnce()
+    {
+        // Opened again with a caller of its own, which counts: the payoff's own shows nothing run twice.
+        var signature = Payoff(false).GetComponentInChildren<SignatureController>();
+        int told = 0;
+        signature.OpenSignaturePanel(() => told++);
+        Assert.True(Host.RunUntil(() => signature.transform.Find("Confirm").gameObject.activeSelf, 120));
+        Player.Tap(signature.transform.Find("Confirm"));
+        Player.Wait(2f);
+        Assert.Equal(1, told);
         Assert.Empty(Host.Exceptions);
     }
 
