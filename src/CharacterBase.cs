@@ -49,11 +49,9 @@ public class CharacterBase : StepItem
 	{
 		base.Copy(copyFrom, copyType);
 		CharacterBase characterBase = StepManager.Instance.LoadPersistentObject(copyFrom) as CharacterBase;
-		if (characterBase != null && characterBase.CharacterParts.ContainsKey(copyType))
+		if (characterBase != null && characterBase.CharacterParts.ContainsKey(copyType) && m_CharacterParts.ContainsKey(copyType))
 		{
 			List<StepComponent> list = characterBase.CharacterParts[copyType];
-			// Throws KeyNotFoundException when this character has no part with that ID, because
-			// only the source is checked.
 			List<StepComponent> list2 = m_CharacterParts[copyType];
 			if (list.Count == list2.Count)
 			{
@@ -87,7 +85,7 @@ public class CharacterBase : StepItem
 		// Calls base.Copy rather than base.CopyTo.
 		base.Copy(copyTo, copyType);
 		CharacterBase characterBase = StepManager.Instance.LoadPersistentObject(copyTo) as CharacterBase;
-		if (characterBase != null && characterBase.CharacterParts.ContainsKey(copyType))
+		if (characterBase != null && characterBase.CharacterParts.ContainsKey(copyType) && m_CharacterParts.ContainsKey(copyType))
 		{
 			List<StepComponent> list = characterBase.CharacterParts[copyType];
 			List<StepComponent> list2 = m_CharacterParts[copyType];

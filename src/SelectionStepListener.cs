@@ -162,7 +162,7 @@ public class SelectionStepListener : StepListener {
                     // voice-over plays then.
                     if (!m_IsFirstItem)
                     {
-                        AudioManager.Instance.PlaySFX (TIARA_SELECT_SFX_PATH);
+                        AudioManager.Instance.PlaySFX (BACKGROUND_SELECT_SFX_PATH);
                     }
                     break;
                 case SADDLE_COMPONENT_TYPE:

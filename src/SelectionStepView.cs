@@ -64,12 +64,17 @@ public class SelectionStepView<T, U> : StepView<T, U> where T : SelectionStep wh
         }
         m_SelectedStepComponent = null;
         m_VFX = null;
+        if(InAppStore.IsInstanceNull == false) {
+            InAppStore.Instance.m_PurchaseSucceeded -= HandleOnPurchaseSucceeded;
+        }
     }
 
 	/// Add the Purchase Suceeded Handler
     public void AddHandleOnPurchaseSucceeded(ItemContainer itemContainer) {
         m_BuyingItem = itemContainer;
-        // The handler unsubscribes itself after the first purchase success it receives.
+        // Subscribed once however often the store opens; the handler unsubscribes itself after the
+        // first purchase success it receives, and the view unsubscribes it when destroyed.
+        InAppStore.Instance.m_PurchaseSucceeded -= HandleOnPurchaseSucceeded;
         InAppStore.Instance.m_PurchaseSucceeded += HandleOnPurchaseSucceeded;
     }
 
@@ -319,7 +324,10 @@ public class SelectionStepView<T, U> : StepView<T, U> where T : SelectionStep wh
     #region VFX Selection
     protected virtual void OnSelectionWithVFX(ItemContainer itemContainer, SelectionStepComponent stepComponent, bool startAnimation = true) {
         // The clicked container is cloned and parked at z = 100 so it survives until the delayed
-        // selection applies it.
+        // selection applies it; the copy of a selection still pending is destroyed first.
+        if(m_SelectedItemContainer != null) {
+            GameObject.DestroyImmediate(m_SelectedItemContainer.gameObject);
+        }
         m_SelectedItemContainer = Instantiate(itemContainer) as ItemContainer;
         GameUtils.SetLayerRecursively("Default", m_SelectedItemContainer.transform);
         m_SelectedItemContainer.transform.position = new Vector3(0, 0, 100);
@@ -330,16 +338,20 @@ public class SelectionStepView<T, U> : StepView<T, U> where T : SelectionStep wh
             m_VFX.transform.parent = transform;
         }
 
-        // A throwaway copy of the item is loaded only to measure its bounds, then destroyed.
+        // A throwaway copy of the item is loaded only to measure its bounds, then destroyed; "Clear"
+        // and empty ids load none.
         GameObject item = LoadItem(itemContainer.ScrollDataItem.m_ItemId);
-        item.transform.parent = stepComponent.transform;
-        item.transform.localPosition = Vector3.zero;
-        item.transform.localEulerAngles = Vector3.zero;
-        item.transform.localScale = Vector3.one;
-        item.SetActive(false);
+        if(item != null) {
+            item.transform.parent = stepComponent.transform;
+            item.transform.localPosition = Vector3.zero;
+            item.transform.localEulerAngles = Vector3.zero;
+            item.transform.localScale = Vector3.one;
+            item.SetActive(false);
+        }
 
-        // determines the width and height of the VFX to be played relative to the item
-        GameObject targetObject = m_SelectedStepComponent.Item != null ? m_SelectedStepComponent.Item : item;
+        // determines the width and height of the VFX to be played relative to the item, or to the
+        // anchor when neither it nor the new item has one
+        GameObject targetObject = m_SelectedStepComponent.Item != null ? m_SelectedStepComponent.Item : (item != null ? item : stepComponent.gameObject);
 
         // calculate bounds based on renderers of the item
         Vector2 vfxMin = new Vector2(float.MaxValue, float.MaxValue);

@@ -68,9 +68,10 @@ public class StepItem : SubjectObserver
 	public virtual void InitCrossFade()
 	{
 		// GetComponentsInChildren skips inactive objects by default. The object is switched on
-		// while collecting so hidden items still register their renderers.
+		// while collecting so hidden items still register their renderers; when a parent hides it,
+		// inactive renderers are collected too.
 		bool isAlreadyActive = true;		
-		if(!gameObject.activeInHierarchy)
+		if(!gameObject.activeSelf)
 		{
 			gameObject.SetActive(true);
 			isAlreadyActive = false;
@@ -81,7 +82,7 @@ public class StepItem : SubjectObserver
 		
 		if(m_DynamicObjectParent != null)
 		{
-			Renderer[] dynamicElements = m_DynamicObjectParent.GetComponentsInChildren<Renderer>();		
+			Renderer[] dynamicElements = m_DynamicObjectParent.GetComponentsInChildren<Renderer>(!gameObject.activeInHierarchy);		
 			foreach(Renderer rend in dynamicElements)
 			{
 				m_DynamicCrossFadeElements.Add(rend);
@@ -90,7 +91,7 @@ public class StepItem : SubjectObserver
 		
 		if(m_StaticObjectParent != null)
 		{
-			Renderer[] staticElements = m_StaticObjectParent.GetComponentsInChildren<Renderer>();
+			Renderer[] staticElements = m_StaticObjectParent.GetComponentsInChildren<Renderer>(!gameObject.activeInHierarchy);
 			foreach(Renderer rend in staticElements)
 			{	
 				m_StaticCrossFadeElements.Add(rend);		

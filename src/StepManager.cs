@@ -115,6 +115,7 @@ public class StepManager : MonoBehaviour
         m_GameFlow = new GameFlow(flowName, path, gameFlowParameters);
 
         // An empty flow leaves the index at -1 and triggers no step.
+        m_CurrentStepIndex = -1;
         if (m_GameFlow.NbSteps > 0)
         {
             m_IsLoading = true;

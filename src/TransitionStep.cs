@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
 using System.Security;
+using System.Globalization;
 
 public class TransitionStep : Step 
 {
@@ -115,17 +116,17 @@ public class TransitionStep : Step
 		{
 			if(child.Attributes.ContainsKey(WAITING_TIME_ATTRIBUTE))
 			{
-				// float.Parse uses the current culture, so decimal separators in the XML must
-				// match it.
-				m_WaitingTime = float.Parse(child.Attribute(WAITING_TIME_ATTRIBUTE));
+				// Times are read with the invariant culture, so the XML's decimal point reads the
+				// same whatever the device's culture.
+				m_WaitingTime = float.Parse(child.Attribute(WAITING_TIME_ATTRIBUTE), CultureInfo.InvariantCulture);
 			}
 			if(child.Attributes.ContainsKey(OPENING_FLASH_TIME_ATTRIBUTE))
 			{
-				m_OpeningFlashTime = float.Parse(child.Attribute(OPENING_FLASH_TIME_ATTRIBUTE));
+				m_OpeningFlashTime = float.Parse(child.Attribute(OPENING_FLASH_TIME_ATTRIBUTE), CultureInfo.InvariantCulture);
 			}
 			if(child.Attributes.ContainsKey(CLOSING_FLASH_TIME_ATTRIBUTE))
 			{
-				m_ClosingFlashTime = float.Parse(child.Attribute(CLOSING_FLASH_TIME_ATTRIBUTE));
+				m_ClosingFlashTime = float.Parse(child.Attribute(CLOSING_FLASH_TIME_ATTRIBUTE), CultureInfo.InvariantCulture);
 			}
 		}
 		
@@ -170,12 +171,12 @@ public class TransitionStep : Step
 					
 					if(zoomElement.Attributes.ContainsKey(SCALE_TO_ATTRIBUTE))
 					{
-						endScale = float.Parse(zoomElement.Attribute(SCALE_TO_ATTRIBUTE));
+						endScale = float.Parse(zoomElement.Attribute(SCALE_TO_ATTRIBUTE), CultureInfo.InvariantCulture);
 					}
 					
 					if(zoomElement.Attributes.ContainsKey(SCALE_TIME_ATTRIBUTE))
 					{
-						scaleTime = float.Parse(zoomElement.Attribute(SCALE_TIME_ATTRIBUTE));
+						scaleTime = float.Parse(zoomElement.Attribute(SCALE_TIME_ATTRIBUTE), CultureInfo.InvariantCulture);
 					}
 					
 					if(zoomElement.Attributes.ContainsKey(SCALE_TARGET_ATTRIBUTE))

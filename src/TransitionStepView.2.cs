@@ -215,6 +215,8 @@ public class TransitionStepView<T, U> : StepView<T,U>
 		else
 		{
 			Debug.LogError("Zoom could not be initiated, the target named "+zoom.m_Target+" was not found or the moving object named "+zoom.m_ZoomStartElement+" could not be loaded");
+			// The sequence moves on as with no zoom configured.
+			OnZoomFinished();
 		}
 	}
 	
@@ -274,6 +276,10 @@ public class TransitionStepView<T, U> : StepView<T,U>
 	private StepTarget FindStepTarget(string startElement, string name)
 	{
 		StepItem startItem = StepManager.Instance.LoadPersistentObject(startElement);
+		if(startItem == null)
+		{
+			return null;
+		}
 		StepTarget[] stepTargets = startItem.GetComponentsInChildren<StepTarget>(true);
 		foreach(StepTarget stepTarget in stepTargets)
 		{

@@ -137,6 +137,11 @@ public class VOController : MonoBehaviour
                     }
                 }
             }
+            else
+            {
+                // A clip that didn't sound left nothing playing and nothing queued.
+                m_CanPlayVO = true;
+            }
         }
 
         // Keys are copied first because entries are changed and removed while iterating.

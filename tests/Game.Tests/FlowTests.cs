@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -143,6 +144,40 @@ public class FlowTests
     }
 
     [Fact]
+    public void AFlowReadsItsFractionalTimesAlikeOnACommaDecimalDevice()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            StepManager.Instance.LoadGameFlow("Standard", Card());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        var transition = (TransitionStep)StepManager.Instance.GameFlow.GetStep(12);
+        Assert.Equal(0.3f, transition.OpeningFlashTime);
+        Assert.Equal(0.5f, transition.Zooms[TransitionStep.eZoomTypes.ZOOM_IN].m_ScaleTime);
+    }
+
+    [Fact]
+    public void AnItemItsParentHidesKeepsItsOwnSwitchAndItsRenderersForTheCrossFade()
+    {
+        Scene.Character();
+        StepManager.Instance.LoadGameFlow("Standard", Card());
+        StepItem fullView = StepManager.Instance.LoadPersistentObject("FullView");
+        Renderer body = Scene.Quad(fullView.DynamicObject.transform);
+        StepManager.Instance.gameObject.SetActive(false);
+        fullView.InitCrossFade();
+        Assert.True(fullView.gameObject.activeSelf);
+
+        fullView.CrossFade(0.5f);
+        StepManager.Instance.gameObject.SetActive(true);
+        Assert.Equal(0.5f, body.material.color.a);
+    }
+
+    [Fact]
     public void AFirstStepWithNoWheelOpensWithItsIntroVoiceOver()
     {
         Scene.Game();
@@ -174,6 +209,12 @@ public class FlowTests
 
         vo.PlayVO(new VOController.sVOInfo("Forced", false, true, true));
         Assert.Null(playing());
+
+        // A voice-over with no path sounds nothing and holds back none after it.
+        vo.PlayVO(new VOController.sVOInfo("", false, false));
+        Player.Wait(0.1f);
+        vo.PlayVO(new VOController.sVOInfo("C", false, false));
+        Assert.Equal("C", playing());
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -115,6 +115,7 @@ public class SelectionTests
     {
         Load();
         RalvovikCharacter twin = GameAssetLoader.LoadAssetItem<RalvovikCharacter>("Princess", "Characters/");
+        Object.DestroyImmediate(twin.m_HairComponent.gameObject);
         twin.RefreshComponentList();
         var gem = Play.Parts<GemSelectionStepComponent>("Tiara")[1];
         gem.SetItem("Gem_Ruby", Item("Gems/", "Gem_Ruby"));
@@ -122,8 +123,10 @@ public class SelectionTests
 
         Run(twin, "<Action actionType=\"Copy\" itemID=\"Twin\" copyFrom=\"Princess\" copyType=\"Tiara\"/>");
         Run(twin, "<Action actionType=\"CopyTo\" itemID=\"Twin\" copyTo=\"Princess\" copyType=\"Wings\"/>");
-        // A part the source lacks is only logged.
+        // A part the source lacks, or this one lacks, is only logged.
         Run(twin, "<Action actionType=\"Copy\" itemID=\"Twin\" copyFrom=\"Princess\" copyType=\"Fur\"/>");
+        Run(twin, "<Action actionType=\"Copy\" itemID=\"Twin\" copyFrom=\"Princess\" copyType=\"Hair\"/>");
+        Run(twin, "<Action actionType=\"CopyTo\" itemID=\"Twin\" copyTo=\"Princess\" copyType=\"Hair\"/>");
         Host.Frame();
 
         var copied = (GemSelectionStepComponent)twin.CharacterParts["Tiara"][1];
@@ -281,6 +284,20 @@ public class SelectionStepTests
     }
 
     [Fact]
+    public void ALockedDressTriedTwiceLeavesTheStoreNoHandlerOnceTheStepIsOver()
+    {
+        Player.Wait(0.5f);
+        var view = Seen.Current<SelectionStepView>();
+        Player.Tap(Play.Tile(view, "Dress_Unicorn"));
+        Player.Tap(Play.Tile(view, "Dress_Unicorn"));
+        Player.Tap(Play.Tile(view, "Dress_02"));
+        Player.Tap(view.m_NextButton);
+        Assert.True(Host.RunUntil(() => view == null, 60));
+        Assert.DoesNotContain(InAppStore.Instance.m_PurchaseSucceeded?.GetInvocationList() ?? new System.Delegate[0], d => d.Target == (object)view);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void TheTailWheelStartsAtTheDressColourAndTintsTheTailOnly()
     {
         Play.Parts<DressSelectionComponent>("Dress")[0].OnColorChanged(BLUE);
@@ -329,6 +346,24 @@ public class SelectionStepTests
         Player.Tap(Play.Tile(view, "Gem_Emerald"));
         Player.Wait(1f);
         Assert.Equal(new List<string> { "Gem_Emerald", "Gem_Emerald", "Gem_Ruby" }, gems.ConvertAll(g => g.ItemId));
+        Assert.Equal(gems.ConvertAll(g => g.ItemId), Current().StepParameters["Tiara"]);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ClearThroughTheTwirlTakesAGemOffAndLeavesAnEmptyAnchorEmpty()
+    {
+        Walk.Load("GemClear", flow => flow.Replace("<ScrollItem id=\"Gem_Emerald\"/>", "<ScrollItem id=\"Gem_Emerald\"/><ScrollItem id=\"Clear\"/>"), new Dictionary<string, object> { { "CharacterType", "STANDARD" } });
+        Player.Wait(0.5f);
+        Player.Tap(Play.Tile(Seen.Current<SelectionStepView>(), "Dress_02"));
+        var view = Walk.To<GemSelectionStepView>("GemSelection", Choices());
+        List<GemSelectionStepComponent> gems = Play.Parts<GemSelectionStepComponent>("Tiara");
+        foreach (string id in new[] { "Gem_Ruby", "Gem_Ruby", "Gem_Ruby", "Clear", "Clear" })
+        {
+            Player.Tap(Play.Tile(view, id));
+            Player.Wait(1f);
+        }
+        Assert.Equal(new List<string> { "", "Gem_Ruby", "Gem_Ruby" }, gems.ConvertAll(g => g.ItemId));
         Assert.Equal(gems.ConvertAll(g => g.ItemId), Current().StepParameters["Tiara"]);
         Assert.Empty(Host.Exceptions);
     }
