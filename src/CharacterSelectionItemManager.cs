@@ -54,7 +54,7 @@ public class CharacterSelectionItemManager : ItemManager
 	private void EnableCurrentItemContainer()
 	{
 		var scrollItem = this.m_ScrollItemController.ScrollItemContainers[this.m_ScrollItemController.SelectedIndex];
-		var button = scrollItem.GetComponentInChildren<UIButton>();
+		var button = scrollItem.GetComponentInChildren<UIButton>(true);
 		if (button != null)
 		{
 			button.SetActive(true);

@@ -60,9 +60,7 @@ public class ColoringStepListener : StepListener
         }
         else if(StepManager.Instance.GetCurrentStep().ComponentType == StepPanel.MAKEUP_ELEMENT.BottomColoring.ToString())
         {
-            // The leg step sends its end event here too, so on opening and on closing it reports
-            // the same event.
-            RalvovikTelemetry.InGameTime11_LegColour_End();
+            RalvovikTelemetry.InGameTime11_LegColour_Start();
         }
     }
 

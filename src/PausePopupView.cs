@@ -93,13 +93,13 @@ public class PausePopupView : View
             {
                 if (m_PausePanel.IsPreviousButtonPressed)
                 {
-                    // The navigation key is added, not set, so a second press while open would
-                    // throw on the duplicate key.
-                    m_Parameters.Add("STEP_NAVIGATION_KEY", "PREVIOUS_STEP");
+                    // The navigation key is set, not added, so a press with the key already there
+                    // replaces it.
+                    m_Parameters["STEP_NAVIGATION_KEY"] = "PREVIOUS_STEP";
                 }
                 else if (m_PausePanel.IsHomeButtonPressed)
                 {
-                    m_Parameters.Add("STEP_NAVIGATION_KEY", "QUIT_STEP");
+                    m_Parameters["STEP_NAVIGATION_KEY"] = "QUIT_STEP";
                     // Destroys the controller component, whose OnDestroy also removes the pause
                     // panel object.
                     Destroy(PausePanelController.Instance);

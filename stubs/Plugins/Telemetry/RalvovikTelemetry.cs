@@ -74,6 +74,7 @@ public static class RalvovikTelemetry
     public static void InGameTime10_LegChoice_End() { Send(); }
     public static void InGameTime10_LegChoice_Start() { Send(); }
     public static void InGameTime11_LegColour_End() { Send(); }
+    public static void InGameTime11_LegColour_Start() { Send(); }
     public static void InGameTime12_BackgroundChoice_End() { Send(); }
     public static void InGameTime12_BackgroundChoice_Start() { Send(); }
     public static void InGameTime13_Ralvovik_End() { Send(); }
