@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security;
+using System.Globalization;
 
 // Steps are building blocks that compose flows the game is based on.
 // They also contain information like flow objects data, criterias, dialogs and actions performed by clicking various interfaces.
@@ -350,7 +351,7 @@ public class Step
                     bool.TryParse( voiceOverElement.Attribute( VOICE_OVER_PROMPT_ONCE_ATTRIBUTE ), out m_CustomVOPromptOnceOnly );
 
                 if( voiceOverElement.Attributes.Contains( VOICE_OVER_PROMPT_TIME_ATTRIBUTE ) )
-                    float.TryParse( voiceOverElement.Attribute( VOICE_OVER_PROMPT_TIME_ATTRIBUTE ), out m_CustomVOPromptTime );
+                    float.TryParse( voiceOverElement.Attribute( VOICE_OVER_PROMPT_TIME_ATTRIBUTE ), NumberStyles.Float, CultureInfo.InvariantCulture, out m_CustomVOPromptTime );
             }
 
             var introVOs = SecurityElementExtensions.GetElementsByTagName( voiceOverElement, INTRO_VOICE_OVER_TAG );

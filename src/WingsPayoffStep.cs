@@ -1,5 +1,6 @@
 using System;
 using System.Security;
+using System.Globalization;
 
 public class WingsPayoffStep : WingsSelectionStep {
 
@@ -24,9 +25,9 @@ public class WingsPayoffStep : WingsSelectionStep {
         base.LoadStep(child);
 
         if(child.Attributes != null && child.Attributes.ContainsKey(WAITING_TIME_ATTRIBUTE)) {
-            // Parsed with the current culture's number format; without the attribute the wait
-            // stays 0, so the step finishes on the first Update.
-            m_WaitingTime = float.Parse(child.Attribute(WAITING_TIME_ATTRIBUTE));
+            // Parsed with the invariant culture, as the XML writes it; without the attribute the
+            // wait stays 0, so the step finishes on the first Update.
+            m_WaitingTime = float.Parse(child.Attribute(WAITING_TIME_ATTRIBUTE), CultureInfo.InvariantCulture);
         }
     }
 }
