@@ -160,8 +160,7 @@ public static partial class Scene
         return item.gameObject;
     }
 
-    /// <summary>An Animation holding half-second clips of the given names, the last one its default clip.</summary>
-    /// <summary>Half-second clips; the idle and loop ones loop.</summary>
+    /// <summary>An Animation holding half-second clips of the given names, the last one its default clip; the idle and loop ones loop.</summary>
     static Animation Clips(Component owner, params string[] names)
     {
         var animation = owner.gameObject.AddComponent<Animation>();

@@ -85,7 +85,6 @@ namespace UnityEngine
 
         public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }
 
-
         public IEnumerator GetEnumerator() { return m_Clips.Select(c => State(c.name)).ToList().GetEnumerator(); }
 
         void ITimed.Advance(float deltaTime)

@@ -30,7 +30,6 @@ public class Timer
         get { return m_Duration > 0f ? 1f - m_TimeLeft / m_Duration : 1f; }
     }
 
-
     public void Start()
     {
         m_TimeLeft = m_Duration;

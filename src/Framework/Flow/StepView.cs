@@ -13,6 +13,7 @@ public class StepView<T, U> : View, ITrayListener, IWheelListener where T : Step
     public const string END_STEP_EVENT = "END_STEP";
     public const string MULTIPLE_CHOICE_POPUP_ACTION = "GO_TO_MULTIPLE_CHOICE_POPUP";
     protected const string TRAY_PREFAB_FOLDER = "Tray/";
+
     public UIButton m_NextButton;
 
     protected T m_Step;
