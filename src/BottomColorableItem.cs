@@ -7,8 +7,8 @@ using UnityEngine;
 public class BottomColorableItem : ColorableSelection
 {
 	#region MEMBERS:
-    public AlriLix m_Outline = null;
-    public AlriLix m_OutlineAlternative = null;
+    public BudgeSprite m_Outline = null;
+    public BudgeSprite m_OutlineAlternative = null;
 
     protected Color m_OutlineColor = Color.white;
     #endregion

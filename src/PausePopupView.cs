@@ -10,7 +10,7 @@ public class PausePopupView : View
     public PausePanel m_PausePanel;
     public UIButton m_VoiceOverButton;
 
-    public AlriLix m_DisableVoiceOverSprite;
+    public BudgeSprite m_DisableVoiceOverSprite;
 
 
     #endregion

@@ -24,7 +24,7 @@ public static partial class Scene
             panel.m_ResumeButton = PopupButton<UIButton>("Resume", panel.transform, new Vector3(200f, 0f, 0f));
             view.m_PausePanel = panel;
             view.m_VoiceOverButton = PopupButton<UIButton>("VoiceOver", panel.transform, new Vector3(0f, -200f, 0f));
-            view.m_DisableVoiceOverSprite = Make<AlriLix>("VoiceOverOff", view.m_VoiceOverButton.transform);
+            view.m_DisableVoiceOverSprite = Make<BudgeSprite>("VoiceOverOff", view.m_VoiceOverButton.transform);
             return view.gameObject;
         });
 
