@@ -262,15 +262,15 @@ public class SignatureController : SubjectObserver
                 ActivateTool();
                 // ActivateTool guarantees the cursor exists here, so no null check is needed
                 // unlike in PAINT_MOVE.
-                Vector3 toolPosiitonOnScreen = CalculateToolPositionOnScreen(((ColoringCanvas)subject).TouchPosition);
-                m_SigningToolCursor.transform.position = new Vector3(toolPosiitonOnScreen.x, toolPosiitonOnScreen.y, m_SigningToolCursor.transform.position.z);
+                Vector3 toolPositionOnScreen = CalculateToolPositionOnScreen(((ColoringCanvas)subject).TouchPosition);
+                m_SigningToolCursor.transform.position = new Vector3(toolPositionOnScreen.x, toolPositionOnScreen.y, m_SigningToolCursor.transform.position.z);
             }
             if ((ColoringCanvas.eColoringCanvasEvents)args == ColoringCanvas.eColoringCanvasEvents.PAINT_MOVE)
             {
                 if (m_SigningToolCursor != null)
                 {
-                    Vector3 toolPosiitonOnScreen = CalculateToolPositionOnScreen(((ColoringCanvas)subject).TouchPosition);
-                    m_SigningToolCursor.transform.position = new Vector3(toolPosiitonOnScreen.x, toolPosiitonOnScreen.y, m_SigningToolCursor.transform.position.z);
+                    Vector3 toolPositionOnScreen = CalculateToolPositionOnScreen(((ColoringCanvas)subject).TouchPosition);
+                    m_SigningToolCursor.transform.position = new Vector3(toolPositionOnScreen.x, toolPositionOnScreen.y, m_SigningToolCursor.transform.position.z);
                 }
             }
             if ((ColoringCanvas.eColoringCanvasEvents)args == ColoringCanvas.eColoringCanvasEvents.PAINT_END)
