@@ -118,8 +118,7 @@ public class SignatureController : SubjectObserver
     /// </summary>
     protected Vector3 CalculateToolPositionOnScreen(Vector3 touchPosition)
     {
-        Vector3 toolOffsetScreenPosition = new Vector3(touchPosition.x, touchPosition.y, 0f);
-        return toolOffsetScreenPosition;
+        return new Vector3(touchPosition.x, touchPosition.y, 0f);
     }
     protected void ActivateTool()
     {
