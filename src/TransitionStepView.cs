@@ -270,14 +270,14 @@ public class TransitionStepView<T, U> : StepView<T,U>
 	/// </summary>
 	protected virtual void ResetEndElement(string objectName)
 	{
-		StepItem objectToRest = StepManager.Instance.LoadPersistentObject(objectName);
-		if(objectToRest != null)
+		StepItem objectToReset = StepManager.Instance.LoadPersistentObject(objectName);
+		if(objectToReset != null)
 		{
-			objectToRest.transform.localPosition = Vector3.zero;
-			objectToRest.DynamicObject.transform.localPosition = Vector3.zero;
-			objectToRest.DynamicObject.transform.localScale = Vector3.one;
-			objectToRest.StaticObject.transform.localPosition = Vector3.zero;
-			objectToRest.StaticObject.transform.localScale = Vector3.one;
+			objectToReset.transform.localPosition = Vector3.zero;
+			objectToReset.DynamicObject.transform.localPosition = Vector3.zero;
+			objectToReset.DynamicObject.transform.localScale = Vector3.one;
+			objectToReset.StaticObject.transform.localPosition = Vector3.zero;
+			objectToReset.StaticObject.transform.localScale = Vector3.one;
 		}
 	}
 	
