@@ -8,7 +8,7 @@ public class BottomTransitionStep : TransitionStep
 	/// <summary>
 	/// Child tags holding the mermaid-tail and shoes zoom sets.
 	/// </summary>
-	protected const string MERMAIL_TAIL_ZOOMS = "ZoomsMermaidTail";
+	protected const string MERMAID_TAIL_ZOOMS = "ZoomsMermaidTail";
 	protected const string SHOES_ZOOMS = "ZoomsShoes";
 
 	protected Dictionary<eZoomTypes, sZoom> m_MermaidZooms = new Dictionary<eZoomTypes, sZoom>();
@@ -31,7 +31,7 @@ public class BottomTransitionStep : TransitionStep
 	{ 
 		// Reuses the base parser, which fills m_Zooms, then copies the result out; m_Zooms must be
 		// cleared between the two loads or duplicate keys would throw on Add.
-		base.LoadZooms(zoomsElement.SearchForChildByTag(MERMAIL_TAIL_ZOOMS));
+		base.LoadZooms(zoomsElement.SearchForChildByTag(MERMAID_TAIL_ZOOMS));
 		foreach(var kvp in m_Zooms)
 		{
 			m_MermaidZooms.Add(kvp.Key,kvp.Value);
