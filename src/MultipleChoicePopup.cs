@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class MultipleChoicePopup : View
 {
-	private const string MULTIPLE_CHOICE_BUTTON_PREFAB_PATH = "MultipleChoices";
+	private const string MULTIPLE_CHOICES_KEY = "MultipleChoices";
 	
 	public override void OnViewLoaded(Dictionary<string, object> parameters)
 	{
@@ -16,7 +16,7 @@ public class MultipleChoicePopup : View
 
 		// The choice list is stored under the same key as this constant; a missing key gives null
 		// and the Count check then throws.
-		m_MultipleChoices = parameters.GetOrNull<List<MultipleChoice>>(MULTIPLE_CHOICE_BUTTON_PREFAB_PATH);
+		m_MultipleChoices = parameters.GetOrNull<List<MultipleChoice>>(MULTIPLE_CHOICES_KEY);
 		// Closing is only started here, so the buttons below are still set up for the
 		// fewer-than-two case.
 		if (m_MultipleChoices.Count < 2)
