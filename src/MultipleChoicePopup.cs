@@ -46,13 +46,13 @@ public class MultipleChoicePopup : View
 	{
 		for(int nI = 0; nI < m_MultipleChoices.Count; ++nI)
 		{
-			MultipleChoice button = m_MultipleChoices[nI];
+			MultipleChoice choice = m_MultipleChoices[nI];
 			// Each choice Id must match a direct child's name; transform.Find returns null
 			// otherwise and the next line throws.
-			Transform optionTransform = transform.Find(button.Id);
+			Transform optionTransform = transform.Find(choice.Id);
 			optionTransform.gameObject.SetActive(true);
 			MultipleChoiceUIButton multipleChoiceUIButton = optionTransform.GetComponent<MultipleChoiceUIButton>();
-			multipleChoiceUIButton.Action = button.Action;
+			multipleChoiceUIButton.Action = choice.Action;
 		}
 	}
 	
