@@ -135,24 +135,24 @@ public class StepManager : MonoBehaviour
         {
             string pathName = m_GameFlow.PersistentObjects[name].m_PrefabPath;
 
-            StepItem groom = GameAssetLoader.LoadAssetItem<StepItem>(pathName, string.Empty);
+            StepItem persistentObject = GameAssetLoader.LoadAssetItem<StepItem>(pathName, string.Empty);
 
-            if (groom != null)
+            if (persistentObject != null)
             {
-                m_PersistentObjects.Add(name, groom);
+                m_PersistentObjects.Add(name, persistentObject);
 
                 // Parenting under the manager keeps every loaded item in one place for
                 // UnloadPersistentObjects.
-                groom.transform.parent = transform;
+                persistentObject.transform.parent = transform;
 
-                if (groom is CharacterBase)
+                if (persistentObject is CharacterBase)
                 {
-                    CharacterBase character = groom as CharacterBase;
+                    CharacterBase character = persistentObject as CharacterBase;
 
                     character.SetCustomization(m_GameFlow.FlowCustomizations);
                 }
 
-                return groom;
+                return persistentObject;
             }
         }
 
