@@ -40,8 +40,8 @@ public class PayoffStepView : StepView<PayoffStep, StepComponent>
 		{
 			RalvovikTelemetry.InGameStep13_Ralvovik_Complete();
 			// The counter starts at 1 when nothing has been saved yet.
-			int val = SaveManager.Instance.Load("RalvovikCounter", 1);
-			SaveManager.Instance.Save("RalvovikCounter", val + 1);
+			int counter = SaveManager.Instance.Load("RalvovikCounter", 1);
+			SaveManager.Instance.Save("RalvovikCounter", counter + 1);
 		}
 	}
 
