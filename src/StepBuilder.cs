@@ -12,9 +12,9 @@ public class StepBuilder
         if (child != null) {
             // The step class is found by appending "Step" to the element tag, so a "Foo" element
             // needs a class named FooStep reachable by Type.GetType.
-            Type checkType = Type.GetType( child.Tag + "Step" );
+            Type stepType = Type.GetType( child.Tag + "Step" );
 
-            if( checkType == null )
+            if( stepType == null )
             {
                 // An unknown tag is logged and null is returned, so callers must handle a null
                 // step.
@@ -24,7 +24,7 @@ public class StepBuilder
             else {
                 // The class must have a constructor taking a SecurityElement; "as Step" gives null
                 // if the type does not derive from Step.
-                step = Activator.CreateInstance( checkType, child ) as Step;
+                step = Activator.CreateInstance( stepType, child ) as Step;
             }
         }
 
