@@ -412,8 +412,8 @@ public class Step
                 SecurityElement child = (SecurityElement)stepObjectsElement.Children[ i ];
 
                 string name = string.Empty;
-                bool IsActiveOnStart = false;
-                bool IsActiveOnSelection = false;
+                bool isActiveOnStart = false;
+                bool isActiveOnSelection = false;
                 bool isPrimaryComponent = false;
                 string activationKey = string.Empty;
                 string activationValue = string.Empty;
@@ -422,10 +422,10 @@ public class Step
                     name = child.Attribute( "name" );
 
                 if( child.Attributes.ContainsKey( STEP_OBJECT_ACTIVATE_ON_START_ATTRIBUTE ) )
-                    IsActiveOnStart = Boolean.Parse( child.Attribute( STEP_OBJECT_ACTIVATE_ON_START_ATTRIBUTE ) );
+                    isActiveOnStart = Boolean.Parse( child.Attribute( STEP_OBJECT_ACTIVATE_ON_START_ATTRIBUTE ) );
 
                 if( child.Attributes.ContainsKey( STEP_OBJECT_ACTIVATE_FROM_SELECTION_ATTRIBUTE ) )
-                    IsActiveOnSelection = Boolean.Parse( child.Attribute( STEP_OBJECT_ACTIVATE_FROM_SELECTION_ATTRIBUTE ) );
+                    isActiveOnSelection = Boolean.Parse( child.Attribute( STEP_OBJECT_ACTIVATE_FROM_SELECTION_ATTRIBUTE ) );
 
                 if( child.Attributes.ContainsKey( STEP_OBJECT_ACTIVATION_KEY_ATTRIBUTE ) )
                     activationKey = child.Attribute( STEP_OBJECT_ACTIVATION_KEY_ATTRIBUTE );
@@ -437,7 +437,7 @@ public class Step
                     isPrimaryComponent = Boolean.Parse( child.Attribute( STEP_OBJECT_PRIMARY_COMPONENT_ATTRIBUTE ) );
 
                 // The primaryComponent flag is passed as the struct's isPrimaryView.
-                m_StepObjects.Add( name, new sStepObject( name, isPrimaryComponent, IsActiveOnStart, IsActiveOnSelection, activationKey, activationValue ) );
+                m_StepObjects.Add( name, new sStepObject( name, isPrimaryComponent, isActiveOnStart, isActiveOnSelection, activationKey, activationValue ) );
             }
         }
     }
