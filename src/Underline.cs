@@ -4,11 +4,11 @@ public class Underline : MonoBehaviour
 {
   	[SerializeField]
 	protected TextMesh m_Text;
-	LineRenderer m_lineRenderer;
+	LineRenderer m_LineRenderer;
 	
 	public void Awake()
 	{
-		m_lineRenderer = gameObject.GetComponent<LineRenderer>();
+		m_LineRenderer = gameObject.GetComponent<LineRenderer>();
 	}
 	public void SetLine()
 	{
@@ -16,8 +16,8 @@ public class Underline : MonoBehaviour
 		Vector3 pos1 = m_Text.renderer.bounds.min;
 		pos1.z = 0;
 		Vector3 pos2 = new Vector3(m_Text.renderer.bounds.max.x, pos1.y,0);
-		m_lineRenderer.SetPosition(0, pos1);	
-		m_lineRenderer.SetPosition(1, pos2);	
+		m_LineRenderer.SetPosition(0, pos1);	
+		m_LineRenderer.SetPosition(1, pos2);	
 	}
 
 }
