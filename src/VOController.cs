@@ -117,7 +117,7 @@ public class VOController : MonoBehaviour
                         {
                             PlayQueuedVO(m_QueuedVOs[0]);
                             m_QueuedVOs.RemoveAt(0);
-                            m_Delay = 0f;
+                            m_Delay = DELAY_BETWEEN_VOS;
                         }
                         else
                         {
