@@ -117,9 +117,9 @@ public class StepItem : SubjectObserver
 			// the "Mask" layer keep their alpha.
 			if(rend != null && rend.material != null && rend.material.HasProperty("_Color") && rend.gameObject.layer != LayerMask.NameToLayer("Mask"))
 			{
-				Color tmpColor = rend.material.color;
-				tmpColor.a = ratio;
-				rend.material.color = tmpColor;
+				Color color = rend.material.color;
+				color.a = ratio;
+				rend.material.color = color;
 			}
 		}
 		
@@ -130,9 +130,9 @@ public class StepItem : SubjectObserver
 			{
 				if(rend != null && rend.material != null && rend.material.HasProperty("_Color"))
 				{
-					Color tmpColor = rend.material.color;
-					tmpColor.a = ratio;
-					rend.material.color = tmpColor;
+					Color color = rend.material.color;
+					color.a = ratio;
+					rend.material.color = color;
 				}
 			}
 		}
