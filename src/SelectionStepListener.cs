@@ -143,10 +143,10 @@ public class SelectionStepListener : StepListener {
         // play selection sfx
         if(eventName == "ItemSelected" && parameter != null) {
             //sound when item is first placed in an empty container
-            string itemId = (string) parameter;
-            // Despite its name, the parameter holds the step's ComponentType, so the sound depends
+            string componentType = (string) parameter;
+            // The parameter holds the step's ComponentType, so the sound depends
             // on the step, not on the item.
-            switch (itemId)
+            switch (componentType)
             {
                 case TIARA_COMPONENT_TYPE:
                     AudioManager.Instance.PlaySFX (TIARA_SELECT_SFX_PATH);
