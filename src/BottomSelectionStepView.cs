@@ -36,9 +36,9 @@ public class BottomSelectionStepView : SelectionStepView<BottomSelectionStep, Bo
             // last one wins.
             if(comp.ItemId.Contains("MermaidTail"))
             {
-                foreach (WheelController comp2 in m_WheelControllers.Values)
+                foreach (WheelController wheelController in m_WheelControllers.Values)
                 {
-                    ColorWheelDataItem colorDataItem = (ColorWheelDataItem)comp2.m_PivotController.GetCurrentDataItem();
+                    ColorWheelDataItem colorDataItem = (ColorWheelDataItem)wheelController.m_PivotController.GetCurrentDataItem();
                     comp.OnColorChanged(colorDataItem.ItemColor);
                 }
             }

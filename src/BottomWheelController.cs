@@ -11,8 +11,8 @@ public class BottomWheelController : WheelController
         base.Start();
         // Throws if no dress colour was stored yet; DressSelectionComponent writes this key on
         // colour change.
-        Color dress = (Color)StepManager.Instance.GameFlow.FlowCustomizations["DressColor"];
-        m_PivotController.SnapTo(m_PivotController.GetIndexByColor(dress));
+        Color dressColor = (Color)StepManager.Instance.GameFlow.FlowCustomizations["DressColor"];
+        m_PivotController.SnapTo(m_PivotController.GetIndexByColor(dressColor));
     }
     #endregion
 }
