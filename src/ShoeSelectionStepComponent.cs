@@ -36,7 +36,7 @@ public class ShoeSelectionStepComponent : SelectionStepComponent {
 
     protected virtual void SetShoesPosition() {
 		// Collects every ShoeItem under this component, including the newly placed item.
-		ShoeItem[] shoeItems = ((GameObject)this.gameObject).GetComponentsInChildren<ShoeItem>();
+		ShoeItem[] shoeItems = this.gameObject.GetComponentsInChildren<ShoeItem>();
 		if(shoeItems != null) {
 			foreach(ShoeItem shoeItem in shoeItems) {
 				if(shoeItem != null) {
