@@ -211,11 +211,11 @@ public class RalvovikCharacter : CharacterBase
 		{
 			// This throws if SetCustomization has not set m_CharacterParameters yet. Hair is
 			// skipped entirely when no CharacterType is stored.
-			object orNull = m_CharacterParameters.GetOrNull<object>("CharacterType");
-			if (orNull != null)
+			object storedCharacterType = m_CharacterParameters.GetOrNull<object>("CharacterType");
+			if (storedCharacterType != null)
 			{
 				// Enum.Parse throws when the stored value's text is not an eCharacterType name.
-				eCharacterType characterType = (eCharacterType)Enum.Parse(typeof(eCharacterType), orNull.ToString());
+				eCharacterType characterType = (eCharacterType)Enum.Parse(typeof(eCharacterType), storedCharacterType.ToString());
 				m_HairComponent.ChangeHairType(type, characterType);
 			}
 		}
@@ -231,11 +231,11 @@ public class RalvovikCharacter : CharacterBase
 			{
 				UnityEngine.Object.Destroy(m_Head.gameObject);
 			}
-			string text = GameEnums.EnumToAssetName(type.ToString());
+			string faceName = GameEnums.EnumToAssetName(type.ToString());
 			// The face asset is looked up under FaceShapes/<suffix>/<name>, with the same name
 			// used as the item name; an empty suffix gives FaceShapes/<name>.
-			string path = Path.Combine(m_FaceShapeSuffix, text);
-			SkinColorableSelection skinColorableSelection = GameAssetLoader.LoadAssetItem<SkinColorableSelection>(text, Path.Combine("GameItems/FaceShapes/", path));
+			string path = Path.Combine(m_FaceShapeSuffix, faceName);
+			SkinColorableSelection skinColorableSelection = GameAssetLoader.LoadAssetItem<SkinColorableSelection>(faceName, Path.Combine("GameItems/FaceShapes/", path));
 			skinColorableSelection.transform.parent = m_HeadAnchor;
 			skinColorableSelection.transform.localScale = Vector3.one;
 			skinColorableSelection.transform.localPosition = Vector3.zero;
@@ -251,44 +251,44 @@ public class RalvovikCharacter : CharacterBase
 			return;
 		}
 		Color color = Color.white;
-		Color color2 = Color.white;
+		Color outlineColor = Color.white;
 		switch (type)
 		{
 		case eSkinType.BROWN:
 			color = BROWN_SKIN_COLOR;
-			color2 = BROWN_SKIN_OUTLINE_COLOR;
+			outlineColor = BROWN_SKIN_OUTLINE_COLOR;
 			break;
 		case eSkinType.LATINA:
 			color = LATINA_SKIN_COLOR;
-			color2 = LATINA_SKIN_OUTLINE_COLOR;
+			outlineColor = LATINA_SKIN_OUTLINE_COLOR;
 			break;
 		case eSkinType.ASIAN:
 			color = ASIAN_SKIN_COLOR;
-			color2 = ASIAN_SKIN_OUTLINE_COLOR;
+			outlineColor = ASIAN_SKIN_OUTLINE_COLOR;
 			break;
 		// Any value not listed, including WHITE, uses the white palette.
 		default:
 			color = WHITE_SKIN_COLOR;
-			color2 = WHITE_SKIN_OUTLINE_COLOR;
+			outlineColor = WHITE_SKIN_OUTLINE_COLOR;
 			break;
 		}
 		SetColor(color, m_SkinElements);
-		SetColor(color2, m_SkinOutLineElements);
+		SetColor(outlineColor, m_SkinOutLineElements);
 		if (m_ArmObject != null)
 		{
 			m_ArmObject.SetColor(color);
-			m_ArmObject.SetOutlineColor(color2);
+			m_ArmObject.SetOutlineColor(outlineColor);
 		}
 		if (m_Head != null)
 		{
 			m_Head.SetColor(color);
-			m_Head.SetOutlineColor(color2);
+			m_Head.SetOutlineColor(outlineColor);
 		}
 		// Legs get their colours through the bottom component rather than directly, so they apply
 		// to whichever item it holds.
 		if (m_BottomSelectionComponent != null)
 		{
-			m_BottomSelectionComponent.LegOutlineColor = color2;
+			m_BottomSelectionComponent.LegOutlineColor = outlineColor;
 			m_BottomSelectionComponent.SelectedColor = color;
 		}
 	}
