@@ -207,7 +207,7 @@ public class RalvovikCharacter : CharacterBase
 
 	public void SetHairType(HairCustomizationComponent.eHairType type)
 	{
-		if ((bool)m_HairComponent)
+		if (m_HairComponent)
 		{
 			// This throws if SetCustomization has not set m_CharacterParameters yet. Hair is
 			// skipped entirely when no CharacterType is stored.
