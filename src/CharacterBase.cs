@@ -51,22 +51,22 @@ public class CharacterBase : StepItem
 		CharacterBase characterBase = StepManager.Instance.LoadPersistentObject(copyFrom) as CharacterBase;
 		if (characterBase != null && characterBase.CharacterParts.ContainsKey(copyType) && m_CharacterParts.ContainsKey(copyType))
 		{
-			List<StepComponent> list = characterBase.CharacterParts[copyType];
-			List<StepComponent> list2 = m_CharacterParts[copyType];
-			if (list.Count == list2.Count)
+			List<StepComponent> sourceParts = characterBase.CharacterParts[copyType];
+			List<StepComponent> targetParts = m_CharacterParts[copyType];
+			if (sourceParts.Count == targetParts.Count)
 			{
-				for (int i = 0; i < list.Count && i < list2.Count; i++)
+				for (int i = 0; i < sourceParts.Count && i < targetParts.Count; i++)
 				{
-					list2[i].Copy(list[i]);
+					targetParts[i].Copy(sourceParts[i]);
 				}
 			}
-			else if (list.Count < list2.Count)
+			else if (sourceParts.Count < targetParts.Count)
 			{
-				for (int j = 0; j < list2.Count; j++)
+				for (int j = 0; j < targetParts.Count; j++)
 				{
 					// Uses only the first source part, which is valid because the source list
 					// exists and is non-empty.
-					list2[j].Copy(list[0]);
+					targetParts[j].Copy(sourceParts[0]);
 				}
 			}
 		}
@@ -87,20 +87,20 @@ public class CharacterBase : StepItem
 		CharacterBase characterBase = StepManager.Instance.LoadPersistentObject(copyTo) as CharacterBase;
 		if (characterBase != null && characterBase.CharacterParts.ContainsKey(copyType) && m_CharacterParts.ContainsKey(copyType))
 		{
-			List<StepComponent> list = characterBase.CharacterParts[copyType];
-			List<StepComponent> list2 = m_CharacterParts[copyType];
-			if (list.Count == list2.Count)
+			List<StepComponent> targetParts = characterBase.CharacterParts[copyType];
+			List<StepComponent> sourceParts = m_CharacterParts[copyType];
+			if (targetParts.Count == sourceParts.Count)
 			{
-				for (int i = 0; i < list.Count && i < list2.Count; i++)
+				for (int i = 0; i < targetParts.Count && i < sourceParts.Count; i++)
 				{
-					list[i].Copy(list2[i]);
+					targetParts[i].Copy(sourceParts[i]);
 				}
 			}
-			else if (list.Count > list2.Count)
+			else if (targetParts.Count > sourceParts.Count)
 			{
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < targetParts.Count; j++)
 				{
-					list[j].Copy(list2[0]);
+					targetParts[j].Copy(sourceParts[0]);
 				}
 			}
 		}
