@@ -24,12 +24,12 @@ public class WingsItem : ColorableSelection
 	/// The timer advances only in Update, so the superpose callbacks run only while this object is
 	/// updating.
 	/// </summary>
-	protected Timer m_WingsTransitionDuration = new Timer(0f);
+	protected Timer m_WingsTransitionTimer = new Timer(0f);
 	protected string m_NextWingsName = string.Empty;
 
 	private void Update()
 	{
-		m_WingsTransitionDuration.Update();
+		m_WingsTransitionTimer.Update();
 	}
 
 	public virtual void OpenWings()
@@ -51,11 +51,11 @@ public class WingsItem : ColorableSelection
 
 	public virtual void SuperposeWings()
 	{
-		m_WingsTransitionDuration.m_OnUpdate = SuperposeWingsOverTime;
+		m_WingsTransitionTimer.m_OnUpdate = SuperposeWingsOverTime;
 		// Per-frame updates animate the wings, and on completion they snap exactly to the final
 		// pose.
-		m_WingsTransitionDuration.m_OnDone = SuperposeWingsImmediately;
-		m_WingsTransitionDuration.Start(WING_TRANSITION_IN_SECONDS);
+		m_WingsTransitionTimer.m_OnDone = SuperposeWingsImmediately;
+		m_WingsTransitionTimer.Start(WING_TRANSITION_IN_SECONDS);
 	}
 
 	public virtual void PlayFlappingSFX()
@@ -77,7 +77,7 @@ public class WingsItem : ColorableSelection
 			m_LeftWing.transform.localScale = new Vector3(1, m_LeftWing.transform.localScale.y, m_LeftWing.transform.localScale.z);
 			// Each wing starts half a wing-width from centre, ±m_WingWidth/2, and slides to 0 as
 			// Ratio goes 0→1. For example, a width of 2 at Ratio 0.5 gives ±0.5.
-			m_LeftWing.transform.localPosition = new Vector3(+0.0f -(m_WingWidth * 0.5f) * (1.0f - m_WingsTransitionDuration.Ratio),
+			m_LeftWing.transform.localPosition = new Vector3(+0.0f -(m_WingWidth * 0.5f) * (1.0f - m_WingsTransitionTimer.Ratio),
 			                                                 m_LeftWing.transform.localPosition.y,
 			                                                 m_LeftWing.transform.localPosition.z);
 			// The right wing's x scale runs from -1 to 1, which mirrors it over the course of the
@@ -85,7 +85,7 @@ public class WingsItem : ColorableSelection
 			m_RightWing.transform.localScale = new Vector3(WingSuperposeRatio(),
 			                                               m_RightWing.transform.localScale.y,
 			                                               m_RightWing.transform.localScale.z);
-			m_RightWing.transform.localPosition = new Vector3(+0.0f + (m_WingWidth * 0.5f) * (1.0f - m_WingsTransitionDuration.Ratio),
+			m_RightWing.transform.localPosition = new Vector3(+0.0f + (m_WingWidth * 0.5f) * (1.0f - m_WingsTransitionTimer.Ratio),
 			                                                  m_RightWing.transform.localPosition.y,
 			                                                  m_RightWing.transform.localPosition.z);
 		}
@@ -111,6 +111,6 @@ public class WingsItem : ColorableSelection
 	protected virtual float WingSuperposeRatio()
 	{
 		// This simplifies to 2·Ratio − 1: Ratio 0 gives -1, 0.5 gives 0 and 1 gives 1.
-		return 2.0f * (0.5f - (1 - m_WingsTransitionDuration.Ratio));
+		return 2.0f * (0.5f - (1 - m_WingsTransitionTimer.Ratio));
 	}
 }
