@@ -29,7 +29,7 @@ public class ColoringCanvas : TouchableCanvas
 
     protected ColoringCanvas.eBrushType m_BrushType;
     protected float m_DistanceSinceLastRendering;
-    protected ColoringStepScrollDataItem m_LastSelectdItem;
+    protected ColoringStepScrollDataItem m_LastSelectedItem;
 
     #region Accessor
 
@@ -64,7 +64,7 @@ public class ColoringCanvas : TouchableCanvas
     /// </summary>
     public virtual void OnPastilleChanged(ColoringStepScrollDataItem colorData)
     {
-        m_LastSelectdItem = colorData;
+        m_LastSelectedItem = colorData;
 
         this.BrushColor = colorData.Color;
         this.BrushTexture = colorData.BrushTexture;

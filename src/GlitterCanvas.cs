@@ -6,7 +6,7 @@ using UnityEngine;
 public class GlitterCanvas : TouchableCanvas 
 {
     public Texture2D m_EraserTexture;
-    protected ColoringStepScrollDataItem m_LastSelectdItem;
+    protected ColoringStepScrollDataItem m_LastSelectedItem;
 
     public virtual void OnPastilleChanged(ColoringStepScrollDataItem colorData)
     {
@@ -22,7 +22,7 @@ public class GlitterCanvas : TouchableCanvas
         BrushTexture = colorData.BrushTexture;
         BrushScale = colorData.BrushScale;
 
-        m_LastSelectdItem = colorData;
+        m_LastSelectedItem = colorData;
     }
 
     /// <summary>
@@ -40,7 +40,7 @@ public class GlitterCanvas : TouchableCanvas
         }
         else
         {
-            OnPastilleChanged(m_LastSelectdItem);
+            OnPastilleChanged(m_LastSelectedItem);
         }
     }
 }
