@@ -37,11 +37,11 @@ public class ColoringStepView<T, U> : StepView<T, U>
     {
         base.OnDestroy();
 
-        foreach (var coloringCavas in m_ColoringCanvases)
+        foreach (var coloringCanvas in m_ColoringCanvases)
         {
-            if (coloringCavas != null)
+            if (coloringCanvas != null)
             {
-                coloringCavas.UnregisterObserver(this);
+                coloringCanvas.UnregisterObserver(this);
             }
         }
     }
@@ -79,12 +79,12 @@ public class ColoringStepView<T, U> : StepView<T, U>
             {
                 // Only ColoringStepComponents are searched, and each gives at most its first
                 // ColoringCanvas child.
-                ColoringCanvas coloringCavas = stepComponent.GetComponentInChildren<ColoringCanvas>();
+                ColoringCanvas coloringCanvas = stepComponent.GetComponentInChildren<ColoringCanvas>();
 
-                if(coloringCavas != null)
+                if(coloringCanvas != null)
                 {
-                    m_ColoringCanvases.Add(coloringCavas);
-                    coloringCavas.RegisterObserver(this);
+                    m_ColoringCanvases.Add(coloringCanvas);
+                    coloringCanvas.RegisterObserver(this);
                 }
             }
         }
