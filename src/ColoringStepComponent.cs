@@ -84,10 +84,10 @@ public class ColoringStepComponent : StepComponent
     {
         base.Copy(copyFrom, activateComponent);
 
-        ColoringStepComponent square = copyFrom as ColoringStepComponent;
+        ColoringStepComponent copyFromColoring = copyFrom as ColoringStepComponent;
 
-        m_ColoringCanvas.m_Renderer.material.mainTexture = square.ColoringCanvas.m_Renderer.material.mainTexture;
-        m_ColoringCanvas.m_Renderer.material.SetTexture("_SrcTex", square.ColoringCanvas.m_Renderer.material.GetTexture("_SrcTex"));
+        m_ColoringCanvas.m_Renderer.material.mainTexture = copyFromColoring.ColoringCanvas.m_Renderer.material.mainTexture;
+        m_ColoringCanvas.m_Renderer.material.SetTexture("_SrcTex", copyFromColoring.ColoringCanvas.m_Renderer.material.GetTexture("_SrcTex"));
 
         //Second canvas check
         if (m_ColoringCanvas is ColoringOverlayCanvas)
