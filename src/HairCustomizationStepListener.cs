@@ -38,7 +38,7 @@ public class HairCustomizationStepListener : StepListener
 	public virtual void OnStepFinished()
 	{
         // Game Analytics
-        String gameFlow = ((StepManager) StepManager.Instance).GameFlow.GameFlowName;
+        String gameFlow = StepManager.Instance.GameFlow.GameFlowName;
         // Throws when the step has no added items, since entry 0 is read without a check.
         List<string> selectedItems = new List<string>(StepManager.Instance.GetCurrentStep().AddedItems.Keys);
 

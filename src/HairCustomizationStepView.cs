@@ -134,7 +134,7 @@ public class HairCustomizationStepView : StepView<HairCustomizationStep, HairCus
 	protected virtual void ChangeHairTray()
 	{
 		// Unicorn flows and flows without a character type keep the tray's default ramp.
-		if (StepManager.Instance.GameFlow.FlowCustomizations != null && StepManager.Instance.GameFlow.FlowCustomizations.ContainsKey("CharacterType") && ((StepManager) StepManager.Instance).GameFlow.GameFlowName != "Unicorn")
+		if (StepManager.Instance.GameFlow.FlowCustomizations != null && StepManager.Instance.GameFlow.FlowCustomizations.ContainsKey("CharacterType") && StepManager.Instance.GameFlow.GameFlowName != "Unicorn")
 		{
 			RalvovikCharacter.eCharacterType character = (RalvovikCharacter.eCharacterType) Enum.Parse(typeof(RalvovikCharacter.eCharacterType), StepManager.Instance.GameFlow.FlowCustomizations["CharacterType"].ToString());
 		
