@@ -38,11 +38,11 @@ public class HairCustomizationStepListener : StepListener
 	public virtual void OnStepFinished()
 	{
         // Game Analytics
-        String gameFlow = StepManager.Instance.GameFlow.GameFlowName;
+        String flowName = StepManager.Instance.GameFlow.GameFlowName;
         // Throws when the step has no added items, since entry 0 is read without a check.
         List<string> selectedItems = new List<string>(StepManager.Instance.GetCurrentStep().AddedItems.Keys);
 
-        if (gameFlow == "Unicorn")
+        if (flowName == "Unicorn")
         {
             RalvovikTelemetry.InGameUnicorn01_HairChoice(selectedItems[0]);
         }
