@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class MaskColoringStepComponent : ColoringStepComponent
 {
-    protected const string MAKEUP_MASKS_PREFAB_PATH = "Textures/Masks/Makeup/";
+    protected const string MAKEUP_MASKS_TEXTURE_PATH = "Textures/Masks/Makeup/";
 
     public override void OnItemSelected(GameObject item)
     {
@@ -16,7 +16,7 @@ public class MaskColoringStepComponent : ColoringStepComponent
         {
             // Loads a mask texture named after the item id from the makeup masks folder; if
             // nothing loads, the mask becomes null.
-            Texture2D mask = Resources.Load(MAKEUP_MASKS_PREFAB_PATH + wheelData.ItemId) as Texture2D;
+            Texture2D mask = Resources.Load(MAKEUP_MASKS_TEXTURE_PATH + wheelData.ItemId) as Texture2D;
 
             ColoringCanvas.m_Renderer.material.SetTexture("_SrcTex", mask);
 
