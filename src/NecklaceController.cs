@@ -83,16 +83,16 @@ public class NecklaceController : SubjectObserver
 	/// </summary>
 	public void AddBead(Bead bead)
 	{
-		bool flag = false;
-		foreach (Necklace m_Necklace in m_Necklaces)
+		bool added = false;
+		foreach (Necklace necklace in m_Necklaces)
 		{
 			// The scale is reset before the bead joins a necklace.
 			AdjustBeadSize(bead);
-			m_Necklace.AddBead(bead, false);
-			flag = true;
+			necklace.AddBead(bead, false);
+			added = true;
 			break;
 		}
-		if (!flag)
+		if (!added)
 		{
 			bead.UnregisterObserver(this);
 			UnityEngine.Object.Destroy(bead.gameObject);
@@ -124,23 +124,23 @@ public class NecklaceController : SubjectObserver
 						bead.ClosestNecklace = necklace;
 						// While dragging, the bead is first taken off every necklace, so it is
 						// never counted on a chain while it is in the hand.
-						foreach (Necklace m_Necklace in m_Necklaces)
+						foreach (Necklace eachNecklace in m_Necklaces)
 						{
-							m_Necklace.RemoveBead(bead);
+							eachNecklace.RemoveBead(bead);
 						}
-						bool flag = false;
+						bool openingMade = false;
 						if (necklace.IsInSafeZone(bead.transform.position))
 						{
 							necklace.ShiftBeadsAtClosestOpening(bead);
-							flag = true;
+							openingMade = true;
 						}
 						// Every necklace except the one that just made an opening closes its gap,
 						// so only one opening shows at a time.
-						foreach (Necklace m_Necklace2 in m_Necklaces)
+						foreach (Necklace eachNecklace in m_Necklaces)
 						{
-							if (!flag || m_Necklace2 != necklace)
+							if (!openingMade || eachNecklace != necklace)
 							{
-								m_Necklace2.RemoveShift();
+								eachNecklace.RemoveShift();
 							}
 						}
 					}
@@ -165,21 +165,21 @@ public class NecklaceController : SubjectObserver
 					// Every necklace whose safe zone the drop missed loses the bead.
 					if (eBeadState == Bead.eBeadState.ENDING_DRAG)
 					{
-						bool flag2 = false;
-						foreach (Necklace m_Necklace3 in m_Necklaces)
+						bool inAnySafeZone = false;
+						foreach (Necklace eachNecklace in m_Necklaces)
 						{
-							if (!m_Necklace3.IsInSafeZone(bead.transform.position))
+							if (!eachNecklace.IsInSafeZone(bead.transform.position))
 							{
-								m_Necklace3.RemoveBead(bead);
+								eachNecklace.RemoveBead(bead);
 							}
 							else
 							{
-								flag2 = true;
+								inAnySafeZone = true;
 							}
 						}
 						// Outside all safe zones the bead is destroyed with one puff at the drop point
 						// and reported as deleted.
-						if (!flag2)
+						if (!inAnySafeZone)
 						{
 							Puff puff = GameAssetLoader.LoadAssetItem<Puff>("Puff", "GameItems/Necklace/");
 							puff.transform.position = bead.transform.position;
@@ -230,14 +230,14 @@ public class NecklaceController : SubjectObserver
 	private Necklace FindClosestNecklace(Vector2 position)
 	{
 		Necklace result = null;
-		float num = float.MaxValue;
-		foreach (Necklace m_Necklace in m_Necklaces)
+		float closestDistance = float.MaxValue;
+		foreach (Necklace necklace in m_Necklaces)
 		{
-			float num2 = Vector2.Distance(position, m_Necklace.Chain.m_Bezier.ClosestPointOnBezier(position));
-			if (num2 < num)
+			float distance = Vector2.Distance(position, necklace.Chain.m_Bezier.ClosestPointOnBezier(position));
+			if (distance < closestDistance)
 			{
-				num = num2;
-				result = m_Necklace;
+				closestDistance = distance;
+				result = necklace;
 			}
 		}
 		return result;
@@ -246,16 +246,16 @@ public class NecklaceController : SubjectObserver
 	private void OpenOrCloseTray()
 	{
 		// With no necklaces the result starts as false, so an empty list is reported as NOT_FULL.
-		bool flag = m_Necklaces.Count > 0;
-		foreach (Necklace m_Necklace in m_Necklaces)
+		bool allFull = m_Necklaces.Count > 0;
+		foreach (Necklace necklace in m_Necklaces)
 		{
-			if (!m_Necklace.NecklaceFull)
+			if (!necklace.NecklaceFull)
 			{
-				flag = false;
+				allFull = false;
 				break;
 			}
 		}
-		if (flag)
+		if (allFull)
 		{
 			NotifyObservers(eNecklaceState.FULL);
 		}
