@@ -88,34 +88,34 @@ public class CubicBezier : MonoBehaviour {
 	public float ClosestRatioOnBezier(Vector2 point)
 	{
 		float minDistance = float.MaxValue;
-		Vector2 closesPoint = m_Points[0];
+		Vector2 closestPoint = m_Points[0];
 		
 		foreach(Vector2 p in m_Points)
 		{
 			if (Vector2.Distance(point, p) < minDistance)
 			{
 				minDistance = Vector2.Distance(point, p);
-				closesPoint = p;
+				closestPoint = p;
 			}
 		}
 		
 		// IndexOf returns the first matching sample, so duplicate sample positions resolve to the
 		// earliest one.
-		return (float) m_Points.IndexOf(closesPoint) / (float) m_Points.Count;
+		return (float) m_Points.IndexOf(closestPoint) / (float) m_Points.Count;
 	}
 	
 	//Get the closest position on the curve
 	public Vector2 ClosestPointOnBezier(Vector2 point) 
 	{
 		float minDistance = float.MaxValue;
-		int closesPoint = 0;
-		int closesNextPoint = 0;
+		int closestIndex = 0;
+		int secondClosestIndex = 0;
 		for (int i = 0; i < m_Points.Count; ++i)
 		{
 			if (Vector2.Distance(point, m_Points[i]) < minDistance)
 			{
 				minDistance = Vector2.Distance(point, m_Points[i]);
-				closesPoint = i;
+				closestIndex = i;
 			}
 		}
 		
@@ -125,15 +125,15 @@ public class CubicBezier : MonoBehaviour {
 		for (int i = 0; i < m_Points.Count; ++i)
 		{
 			if (Vector2.Distance(point, m_Points[i]) < minDistance 
-			    && m_Points[i] != m_Points[closesPoint])
+			    && m_Points[i] != m_Points[closestIndex])
 			{
 				minDistance = Vector2.Distance(point, m_Points[i]);
-				closesNextPoint = i;
+				secondClosestIndex = i;
 			}
 		}
 		
-		Vector2 P1 = m_Points[closesPoint];
-		Vector2 P2 = m_Points[closesNextPoint];
+		Vector2 P1 = m_Points[closestIndex];
+		Vector2 P2 = m_Points[secondClosestIndex];
 		Vector2 P3 = point;
 		
 		// Projects the point onto the line through the two nearest samples. u is not clamped, so
