@@ -488,10 +488,10 @@ public class Necklace : Subject
 	{
 		if (m_EmptySpaceBead == null)
 		{
-			Object loadedChainPrefab = Resources.Load(EMPTY_BEAD_PREFAB_PATH);
-			if (loadedChainPrefab != null)
+			Object loadedEmptyBeadPrefab = Resources.Load(EMPTY_BEAD_PREFAB_PATH);
+			if (loadedEmptyBeadPrefab != null)
 			{
-				m_EmptySpaceBead = (Instantiate(loadedChainPrefab) as GameObject).GetComponent<Bead>();
+				m_EmptySpaceBead = (Instantiate(loadedEmptyBeadPrefab) as GameObject).GetComponent<Bead>();
 				m_EmptySpaceBead.transform.parent = transform;
 			}
 		}
