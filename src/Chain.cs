@@ -29,7 +29,7 @@ public class Chain : MonoBehaviour
 	#region Public Fields
 	public CubicBezier m_Bezier;
 	public Collider2D[] m_SafeZone;
-	public float m_MinRatio = 0f;
+	public float m_MinRatio = MIN_RATIO;
 	public float m_MaxRatio = MAX_RATIO;
 	public BudgeSprite m_ChainSprite;
 	public string m_Id;
