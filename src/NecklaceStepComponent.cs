@@ -52,10 +52,10 @@ public class NecklaceStepComponent : SelectionStepComponent
 		// onto it first.
 		SetNecklacesLayer(necklaceController, "Render");
 		// Low-end devices render at 128x128 pixels and others at 256x256.
-		int res = 256;
+		int res = HIGH_END_RENDER_TEXTURE_RESOLUTION;
 		if (HardwareManager.Instance.IsLowEndDevice())
 		{
-			res = 128;
+			res = LOW_END_RENDER_TEXTURE_RESOLUTION;
 		}
 		Texture2D pngTexture = ImageManager.RenderToTexture(newCam, res, res, TextureFormat.ARGB32, RenderTextureFormat.ARGB32, null, true, true);
 		m_NecklaceImageMeshRenderer.material.mainTexture = pngTexture;
