@@ -13,20 +13,20 @@ public class NecklaceCharacterBase : CharacterBase
 		CharacterBase characterBase = StepManager.Instance.LoadPersistentObject(copyTo) as CharacterBase;
 		if (characterBase != null && characterBase.CharacterParts.ContainsKey(copyType))
 		{
-			List<StepComponent> list = characterBase.CharacterParts[copyType];
-			List<StepComponent> list2 = m_CharacterParts[copyType];
-			if (list.Count == list2.Count)
+			List<StepComponent> targetParts = characterBase.CharacterParts[copyType];
+			List<StepComponent> sourceParts = m_CharacterParts[copyType];
+			if (targetParts.Count == sourceParts.Count)
 			{
-				for (int i = 0; i < list.Count && i < list2.Count; i++)
+				for (int i = 0; i < targetParts.Count && i < sourceParts.Count; i++)
 				{
-					list[i].Copy(list2[i]);
+					targetParts[i].Copy(sourceParts[i]);
 				}
 			}
-			else if (list.Count > list2.Count)
+			else if (targetParts.Count > sourceParts.Count)
 			{
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < targetParts.Count; j++)
 				{
-					list[j].Copy(list2[0]);
+					targetParts[j].Copy(sourceParts[0]);
 				}
 			}
 		}
