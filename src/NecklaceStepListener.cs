@@ -28,8 +28,8 @@ public class NecklaceStepListener : StepListener
 	{
 		// The keys are copied into a list first so they are not enumerated directly while
 		// reporting.
-		List<string> list = new List<string>(StepManager.Instance.GetCurrentStep().AddedItems.Keys);
-		foreach (string item in list)
+		List<string> addedItemIds = new List<string>(StepManager.Instance.GetCurrentStep().AddedItems.Keys);
+		foreach (string item in addedItemIds)
 		{
 			RalvovikTelemetry.InGameResult08_Necklace(item);
 		}
