@@ -65,16 +65,16 @@ public class StickerStepComponent : StepComponent
 	{
 		base.Copy (copyFrom, activateComponent);
 
-		StickerStepComponent copyCpt = copyFrom as StickerStepComponent;
+		StickerStepComponent sourceComponent = copyFrom as StickerStepComponent;
 		// Each source sticker is cloned and passed through SetItem, so every clone also reports
 		// its id to the current step.
-		for(int i = 0; i < copyCpt.Items.Count; i++)
+		for(int i = 0; i < sourceComponent.Items.Count; i++)
 		{
-			GameObject cpt = GameObject.Instantiate(copyCpt.Items[i]) as GameObject;
+			GameObject itemCopy = GameObject.Instantiate(sourceComponent.Items[i]) as GameObject;
 			
-			if(cpt != null)
+			if(itemCopy != null)
 			{
-				SetItem(copyCpt.ItemIds[i], cpt);
+				SetItem(sourceComponent.ItemIds[i], itemCopy);
 			}
 		}
 	}
