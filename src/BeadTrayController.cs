@@ -69,10 +69,10 @@ public class BeadTrayController : TrayController
 		
 		// The container is destroyed a frame later so the current input handling finishes with it
 		// intact.
-		this.StartStoppableCoroutine(DestroyAfterInputRecieved(itemContainer.gameObject), true);
+		this.StartStoppableCoroutine(DestroyAfterInputReceived(itemContainer.gameObject), true);
 	}
 
-	IEnumerator DestroyAfterInputRecieved(GameObject objectToDestroy)
+	IEnumerator DestroyAfterInputReceived(GameObject objectToDestroy)
 	{
 		yield return null;
 		Destroy(objectToDestroy);
