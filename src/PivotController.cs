@@ -57,13 +57,13 @@ public class PivotController : SubjectObserver
         {
             // Auto-scroll speed is 180 degrees per second, multiplied by the demo spin count while
             // a demo runs, so a 3-spin demo turns 540 degrees per second.
-            float temp = SCROLLING_DEGREES_PER_SEC * Time.deltaTime;
+            float degreesThisFrame = SCROLLING_DEGREES_PER_SEC * Time.deltaTime;
             if(m_DemoSpins > 0)
-                temp *= m_DemoSpins;
+                degreesThisFrame *= m_DemoSpins;
 
             // Clamping to the remaining amount stops the wheel exactly at the target instead of
             // overshooting on a long frame.
-            float currentScroll = Mathf.Min(temp, m_ScrollBy);
+            float currentScroll = Mathf.Min(degreesThisFrame, m_ScrollBy);
             RotateBy( currentScroll * Mathf.Deg2Rad);
             m_ScrollBy -= currentScroll;
             if (m_ScrollBy <= 0)
