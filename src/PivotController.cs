@@ -84,13 +84,13 @@ public class PivotController : SubjectObserver
     public virtual void InitItems(CircularTrayData circularTrayData)
     {
         m_DataItems.Clear();
-        BudgeSpriteAtlasData backgroundClass = null;
+        BudgeSpriteAtlasData iconAtlas = null;
         // ElementAt(0) throws when ScrollDatas is empty, and scrollData is dereferenced here
         // before the null check below.
         StepScrollData scrollData = circularTrayData.ScrollDatas.ElementAt(0).Value;
         if (!string.IsNullOrEmpty(scrollData.IconAtlasPath))
         {
-            backgroundClass = LoadIconAtlas(scrollData.IconAtlasPath);
+            iconAtlas = LoadIconAtlas(scrollData.IconAtlasPath);
         }
 
         if (scrollData != null && scrollData.ScrollItems != null && scrollData.ScrollItems.Count > 0)
@@ -111,9 +111,9 @@ public class PivotController : SubjectObserver
                 wheelDataItem.m_ItemId = scrollItem.m_ItemId;
                 m_DataItems.Add(wheelDataItem);
 
-                if (backgroundClass != null)
+                if (iconAtlas != null)
                 {
-                    UpdateItem(wheelDataItem, backgroundClass);
+                    UpdateItem(wheelDataItem, iconAtlas);
                 }
 
                 if (wheelDataItem is ColorWheelDataItem)
