@@ -316,10 +316,10 @@ public class PivotController : SubjectObserver
         }
         // Runs after every move, so each rotation can change the selection and fire the event and
         // sound.
-        OnItemRepositionned();
+        OnItemRepositioned();
     }
 
-    protected virtual void OnItemRepositionned()
+    protected virtual void OnItemRepositioned()
     {
         RetrieveCurrentItemIndex();
     }
@@ -390,8 +390,8 @@ public class PivotController : SubjectObserver
 
     protected virtual BudgeSpriteAtlasData LoadIconAtlas(string spriteAtlasPathSuffix)
     {
-        string acutalSpriteAtlasPath = SPRITE_DATA_PATH_PREFIX + spriteAtlasPathSuffix;
-        return Resources.Load(acutalSpriteAtlasPath, typeof(BudgeSpriteAtlasData)) as BudgeSpriteAtlasData;
+        string actualSpriteAtlasPath = SPRITE_DATA_PATH_PREFIX + spriteAtlasPathSuffix;
+        return Resources.Load(actualSpriteAtlasPath, typeof(BudgeSpriteAtlasData)) as BudgeSpriteAtlasData;
     }
 
     // Update the sprite collections for the wheel data items
