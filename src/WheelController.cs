@@ -9,7 +9,7 @@ public class WheelController : SubjectObserver
     /// <summary>
     /// Drags shorter than this many degrees snap back to the closest item instead of stepping.
     /// </summary>
-    public const float ANGLE_SNAP_TRESHOLD = 5.0f;
+    public const float ANGLE_SNAP_THRESHOLD = 5.0f;
 
     #region Public variables
     public PivotController m_PivotController;
@@ -123,7 +123,7 @@ public class WheelController : SubjectObserver
 
         // If the drag already changed the item, just settle on it; only a drag past the threshold
         // that stayed on the same item steps one item in the drag direction.
-        if (Mathf.Abs(angleToMove) < ANGLE_SNAP_TRESHOLD || m_StartingIndex != m_PivotController.GetCurrentIndex())
+        if (Mathf.Abs(angleToMove) < ANGLE_SNAP_THRESHOLD || m_StartingIndex != m_PivotController.GetCurrentIndex())
         {
             m_PivotController.SnapToClosest();
         }
