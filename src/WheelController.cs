@@ -115,11 +115,11 @@ public class WheelController : SubjectObserver
     {
         Vector3 currentAngleVector = new Vector3(touchController.CurrentTouchPosition.x - m_PivotController.transform.position.x, touchController.CurrentTouchPosition.y - m_PivotController.transform.position.y, 0);
 
-        float lastAngle = Mathf.Atan2(currentAngleVector.y, currentAngleVector.x) * Mathf.Rad2Deg;
-        float currentAngle = Mathf.Atan2(m_StartingTouchPosition.y, m_StartingTouchPosition.x) * Mathf.Rad2Deg;
+        float endAngle = Mathf.Atan2(currentAngleVector.y, currentAngleVector.x) * Mathf.Rad2Deg;
+        float startAngle = Mathf.Atan2(m_StartingTouchPosition.y, m_StartingTouchPosition.x) * Mathf.Rad2Deg;
 
 
-        float angleToMove = Mathf.Repeat(currentAngle - lastAngle + 180f, 360f) - 180f;
+        float angleToMove = Mathf.Repeat(startAngle - endAngle + 180f, 360f) - 180f;
 
         // If the drag already changed the item, just settle on it; only a drag past the threshold
         // that stayed on the same item steps one item in the drag direction.
