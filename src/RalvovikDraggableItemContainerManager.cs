@@ -23,12 +23,12 @@ public class RalvovikDraggableItemContainerManager : DraggableItemContainerManag
 				{
 					ItemContainer clonedItemContainer = toBeCloned.GetComponent<ItemContainer>();
 					// Revert the item to display so that the items are in the correct container
-					GameObject tmpGoInClone = clonedItemContainer.transform.GetChild(0).gameObject;
-					GameObject tmpGoInClonee = itemContainerToClone.transform.GetChild(0).gameObject;
-					tmpGoInClone.transform.parent = itemContainerToClone.transform;
-					tmpGoInClone.transform.localPosition = Vector3.zero;
-					tmpGoInClonee.transform.parent = clonedItemContainer.transform;
-					tmpGoInClonee.transform.localPosition = Vector3.zero;
+					GameObject clonedChild = clonedItemContainer.transform.GetChild(0).gameObject;
+					GameObject childToClone = itemContainerToClone.transform.GetChild(0).gameObject;
+					clonedChild.transform.parent = itemContainerToClone.transform;
+					clonedChild.transform.localPosition = Vector3.zero;
+					childToClone.transform.parent = clonedItemContainer.transform;
+					childToClone.transform.localPosition = Vector3.zero;
 					// Assign the item detected as delete item to the cloned one
 					clonedItemContainer.DetectButtons = itemContainerToClone.DetectButtons;
 					clonedItemContainer.ScrollController = itemContainerToClone.ScrollController; // For nice hilight
