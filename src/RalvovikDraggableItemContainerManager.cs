@@ -10,18 +10,18 @@ public class RalvovikDraggableItemContainerManager : DraggableItemContainerManag
 	{
 		if(objToClone != null) 
 		{
-			GameObject toBeCloned = Instantiate(objToClone) as GameObject;
-			if(toBeCloned != null) 
+			GameObject clonedObj = Instantiate(objToClone) as GameObject;
+			if(clonedObj != null) 
 			{
 				// Instantiate appends "(Clone)" to the name, so the original name is restored.
-				toBeCloned.name = objToClone.name;
-				toBeCloned.transform.parent = this.transform;
+				clonedObj.name = objToClone.name;
+				clonedObj.transform.parent = this.transform;
 				
 				// Do some extra work to detect the objects to be dragged
 				ItemContainer itemContainerToClone = objToClone.GetComponent<ItemContainer>();
 				if(itemContainerToClone.ScrollDataItem != null)
 				{
-					ItemContainer clonedItemContainer = toBeCloned.GetComponent<ItemContainer>();
+					ItemContainer clonedItemContainer = clonedObj.GetComponent<ItemContainer>();
 					// Revert the item to display so that the items are in the correct container
 					GameObject clonedChild = clonedItemContainer.transform.GetChild(0).gameObject;
 					GameObject childToClone = itemContainerToClone.transform.GetChild(0).gameObject;
@@ -36,20 +36,20 @@ public class RalvovikDraggableItemContainerManager : DraggableItemContainerManag
 						(clonedItemContainer as DraggableItemContainer).ItemContainersManager = (itemContainerToClone as DraggableItemContainer).ItemContainersManager;
 					}
 				}
-				toBeCloned.transform.localPosition = objToClone.transform.localPosition;
+				clonedObj.transform.localPosition = objToClone.transform.localPosition;
 				// The dragged container is offset in z from the tray copy so the two do not share
 				// a depth.
 				objToClone.transform.localPosition = new Vector3(objToClone.transform.localPosition.x, objToClone.transform.localPosition.y, objToClone.transform.localPosition.z - DRAGGABLE_ITEM_CONTAINER_ZOFFSET);
 				if(m_ScrollController != null) 
 				{
-					m_ScrollController.UpdateItemContainersList(ref toBeCloned, ref objToClone);
+					m_ScrollController.UpdateItemContainersList(ref clonedObj, ref objToClone);
 				}
 
 				// The copy left in the tray shows its reward as opened, and the dragged one drops
 				// its gift icon.
-				if(toBeCloned.GetComponentInChildren<GameRewardItem>() != null)
+				if(clonedObj.GetComponentInChildren<GameRewardItem>() != null)
 				{
-					toBeCloned.GetComponentInChildren<GameRewardItem>().SetAsOpened();
+					clonedObj.GetComponentInChildren<GameRewardItem>().SetAsOpened();
 				}
 
 				m_CurrentDraggableItemContainer = objToClone;
