@@ -57,13 +57,13 @@ public class PivotController : SubjectObserver
         {
             // Auto-scroll speed is 180 degrees per second, multiplied by the demo spin count while
             // a demo runs, so a 3-spin demo turns 540 degrees per second.
-            float temp = SCROLLING_DEGREES_PER_SEC * Time.deltaTime;
+            float degreesThisFrame = SCROLLING_DEGREES_PER_SEC * Time.deltaTime;
             if(m_DemoSpins > 0)
-                temp *= m_DemoSpins;
+                degreesThisFrame *= m_DemoSpins;
 
             // Clamping to the remaining amount stops the wheel exactly at the target instead of
             // overshooting on a long frame.
-            float currentScroll = Mathf.Min(temp, m_ScrollBy);
+            float currentScroll = Mathf.Min(degreesThisFrame, m_ScrollBy);
             RotateBy( currentScroll * Mathf.Deg2Rad);
             m_ScrollBy -= currentScroll;
             if (m_ScrollBy <= 0)
@@ -84,13 +84,13 @@ public class PivotController : SubjectObserver
     public virtual void InitItems(CircularTrayData circularTrayData)
     {
         m_DataItems.Clear();
-        BudgeSpriteAtlasData backgroundClass = null;
+        BudgeSpriteAtlasData iconAtlas = null;
         // ElementAt(0) throws when ScrollDatas is empty, and scrollData is dereferenced here
         // before the null check below.
         StepScrollData scrollData = circularTrayData.ScrollDatas.ElementAt(0).Value;
         if (!string.IsNullOrEmpty(scrollData.IconAtlasPath))
         {
-            backgroundClass = LoadIconAtlas(scrollData.IconAtlasPath);
+            iconAtlas = LoadIconAtlas(scrollData.IconAtlasPath);
         }
 
         if (scrollData != null && scrollData.ScrollItems != null && scrollData.ScrollItems.Count > 0)
@@ -111,9 +111,9 @@ public class PivotController : SubjectObserver
                 wheelDataItem.m_ItemId = scrollItem.m_ItemId;
                 m_DataItems.Add(wheelDataItem);
 
-                if (backgroundClass != null)
+                if (iconAtlas != null)
                 {
-                    UpdateItem(wheelDataItem, backgroundClass);
+                    UpdateItem(wheelDataItem, iconAtlas);
                 }
 
                 if (wheelDataItem is ColorWheelDataItem)
@@ -316,10 +316,10 @@ public class PivotController : SubjectObserver
         }
         // Runs after every move, so each rotation can change the selection and fire the event and
         // sound.
-        OnItemRepositionned();
+        OnItemRepositioned();
     }
 
-    protected virtual void OnItemRepositionned()
+    protected virtual void OnItemRepositioned()
     {
         RetrieveCurrentItemIndex();
     }
@@ -390,8 +390,8 @@ public class PivotController : SubjectObserver
 
     protected virtual BudgeSpriteAtlasData LoadIconAtlas(string spriteAtlasPathSuffix)
     {
-        string acutalSpriteAtlasPath = SPRITE_DATA_PATH_PREFIX + spriteAtlasPathSuffix;
-        return Resources.Load(acutalSpriteAtlasPath, typeof(BudgeSpriteAtlasData)) as BudgeSpriteAtlasData;
+        string actualSpriteAtlasPath = SPRITE_DATA_PATH_PREFIX + spriteAtlasPathSuffix;
+        return Resources.Load(actualSpriteAtlasPath, typeof(BudgeSpriteAtlasData)) as BudgeSpriteAtlasData;
     }
 
     // Update the sprite collections for the wheel data items
