@@ -59,7 +59,7 @@ public class CustomGalleryView : GalleryView
 
 		// Hide the Parents Corner button
 		if(m_ParentsCornerButton != null)
-			((Component)m_ParentsCornerButton).gameObject.SetActive(false);
+			m_ParentsCornerButton.gameObject.SetActive(false);
 
 		if(parameters.ContainsKey(PAYOFF_PARAM))
 		{
@@ -84,13 +84,13 @@ public class CustomGalleryView : GalleryView
 			// The copy is made from the matching cell. If no cell holds the item, m_TargetItem
 			// stays null and this Instantiate call fails.
 			m_Photo = Instantiate(m_TargetItem) as CustomGalleryScrollDataCellItem;
-			((Component)m_Photo).transform.parent = transform;
-			((Component)m_Photo).transform.localPosition = new Vector3(0, 0, -3f);
+			m_Photo.transform.parent = transform;
+			m_Photo.transform.localPosition = new Vector3(0, 0, -3f);
 			// The copy is shown large, so it asks for the full-resolution image. The original cell
 			// is hidden so that the picture appears only once on screen.
 			m_Photo.m_UseFullResolution = true;
 			m_Photo.SetGalleryItem(item);
-			((Component)m_TargetItem).gameObject.SetActive(false);
+			m_TargetItem.gameObject.SetActive(false);
 			m_StartPayoffSequence = true;
 		}
 	}
@@ -161,16 +161,16 @@ public class CustomGalleryView : GalleryView
 	/// </summary>
 	private IEnumerator PayoffSequence()
 	{
-		((Component)m_HomeButton).gameObject.SetActive(false);
+		m_HomeButton.gameObject.SetActive(false);
 		if(m_ParentsCornerButton != null)
-			((Component)m_ParentsCornerButton).gameObject.SetActive(false);
+			m_ParentsCornerButton.gameObject.SetActive(false);
 		TransitionPhotoIn(TRANSITION_IN_SECONDS);
 		yield return new WaitForSeconds(SHOW_PHOTO_SECONDS);
 		TransitionPhotoOut(TRANSITION_OUT_SECONDS);
 		// This wait matches the length of the transition-out, so the opening starts only once the
 		// copy has reached its cell and been destroyed.
 		yield return new WaitForSeconds(TRANSITION_OUT_SECONDS);
-		((Component)m_HomeButton).gameObject.SetActive(true);
+		m_HomeButton.gameObject.SetActive(true);
 		base.StartOpeningSequence();
 	}
 
@@ -184,11 +184,11 @@ public class CustomGalleryView : GalleryView
 	{
 		// Reposition and TimedDestroy use plain StartCoroutine, but the scale uses the stoppable
 		// variant.
-		StartCoroutine(Reposition(((Component)m_Photo).transform.position, ((Component)m_TargetItem).transform.position, seconds));
+		StartCoroutine(Reposition(m_Photo.transform.position, m_TargetItem.transform.position, seconds));
 		this.StartStoppableCoroutine(Scale(PHOTO_PAYOFF_SCALE, PHOTO_PAYOFF_END_SCALE, seconds));
 		// The copy is destroyed at the same moment its move finishes, and the hidden cell is shown
 		// again in its place.
-		StartCoroutine(TimedDestroy(((Component)m_Photo).gameObject, seconds));
+		StartCoroutine(TimedDestroy(m_Photo.gameObject, seconds));
 	}
 
 	private IEnumerator Scale(float from, float to, float duration)
@@ -203,7 +203,7 @@ public class CustomGalleryView : GalleryView
 			// Squaring the progress gives an ease-in. For example, halfway through (0.5) it covers
 			// only 25% of the change, so 2→1 reads 1.75.
 			float size = Mathf.Lerp(from, to, progress * progress);
-			((Component)m_Photo).transform.localScale = new Vector3(size, size, ((Component)m_Photo).transform.localScale.z);
+			m_Photo.transform.localScale = new Vector3(size, size, m_Photo.transform.localScale.z);
 			yield return null;
 		}
 	}
@@ -229,16 +229,16 @@ public class CustomGalleryView : GalleryView
 			// Only x and y travel toward the cell. z keeps the copy's depth so it stays in front
 			// of the tray.
 			newPosition.z = from.z;
-			((Component)m_Photo).transform.position = newPosition;
+			m_Photo.transform.position = newPosition;
 			yield return null;
 		}
-		((Component)m_Photo).transform.position = to;
+		m_Photo.transform.position = to;
 	}
 
 	private IEnumerator TimedDestroy(GameObject go, float seconds)
 	{
 		yield return new WaitForSeconds(seconds);
-		((Component)m_TargetItem).gameObject.SetActive(true);
+		m_TargetItem.gameObject.SetActive(true);
 		Destroy(go);
 	}
 

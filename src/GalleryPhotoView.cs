@@ -87,7 +87,7 @@ public class GalleryPhotoView : View
 
 		// Hide the Parents Corner button
 		if(m_ParentsCornerButton != null)
-			((Component)m_ParentsCornerButton).gameObject.SetActive(false);
+			m_ParentsCornerButton.gameObject.SetActive(false);
 
 		GalleryItem = parameters.GetOrNull<GalleryItemData>(ITEM_PARAM);
 		// A missing restriction falls back to the enum default, Kids.
@@ -156,22 +156,22 @@ public class GalleryPhotoView : View
 
 	private void EnableSharing()
 	{
-		((Component)m_FacebookButton).gameObject.SetActive(true);
+		m_FacebookButton.gameObject.SetActive(true);
 		
 		// Email is shown only if the device can send mail. The other two buttons are shown
 		// unconditionally.
 		if(SharingManager.Instance.CanSendEmail())
 		{
-			((Component)m_EmailButton).gameObject.SetActive(true);
+			m_EmailButton.gameObject.SetActive(true);
 		}
 
-		((Component)m_DownloadButton).gameObject.SetActive(true);
+		m_DownloadButton.gameObject.SetActive(true);
 	}
 
 	private void DisableSharing()
 	{
-		((Component)m_FacebookButton).gameObject.SetActive(false);
-		((Component)m_EmailButton).gameObject.SetActive(false);
+		m_FacebookButton.gameObject.SetActive(false);
+		m_EmailButton.gameObject.SetActive(false);
 	}
 
 	private void HandleGalleryItemChanged()
