@@ -47,9 +47,9 @@ public class CustomGalleryView : GalleryView
 
 	private void Update()
 	{
-		foreach(RepositionToResizeCam cam in m_AnchoredObjects)
+		foreach(RepositionToResizeCam anchoredObject in m_AnchoredObjects)
 		{
-			cam.Refresh();
+			anchoredObject.Refresh();
 		}
 	}
 
@@ -68,13 +68,13 @@ public class CustomGalleryView : GalleryView
 			int payoffCode = (int)parameters[PAYOFF_PARAM];
 			GalleryItemData item = GalleryItemManager.Instance.GetGalleryItem(payoffCode);
 
-			foreach(GalleryScrollDataCell c in m_ScrollData.Cells)
+			foreach(GalleryScrollDataCell cell in m_ScrollData.Cells)
 			{
-				foreach(GalleryScrollDataCellItem i in c.CellItems)
+				foreach(GalleryScrollDataCellItem cellItem in cell.CellItems)
 				{
-					if(i.GalleryItem == item)
+					if(cellItem.GalleryItem == item)
 					{
-						m_TargetItem = i as CustomGalleryScrollDataCellItem;
+						m_TargetItem = cellItem as CustomGalleryScrollDataCellItem;
 						// This break leaves only the inner loop, so the outer loop keeps scanning
 						// the remaining cells. A later match would replace the first one.
 						break;
