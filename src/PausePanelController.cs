@@ -47,18 +47,18 @@ public class PausePanelController : MonoBehaviour {
         {
             if(m_Instance == null)
             {
-                GameObject obj = GameObject.Find("PausePanelController");
-                if(obj == null)
+                GameObject controllerObject = GameObject.Find("PausePanelController");
+                if(controllerObject == null)
                 {
-                    obj = new GameObject("PausePanelController");
+                    controllerObject = new GameObject("PausePanelController");
                 }
                 else
                 {
-                    m_Instance = obj.GetComponent<PausePanelController>();
+                    m_Instance = controllerObject.GetComponent<PausePanelController>();
                 }
                 if(m_Instance == null)
                 {
-                    m_Instance = obj.AddComponent<PausePanelController>();
+                    m_Instance = controllerObject.AddComponent<PausePanelController>();
                 }
             }
 
