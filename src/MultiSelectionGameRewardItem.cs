@@ -64,10 +64,10 @@ public class MultiSelectionGameRewardItem : GameRewardItem {
 	private void SetAsDraggable(bool draggable) {
 		if(m_ScrollData != null) {
 			// Every scroll entry with this item id is updated; non-draggable entries are skipped.
-			foreach(ScrollDataItem s in m_ScrollData.m_ComponentList) {
-				if(s.m_ItemId == m_ItemID) {
-					if(s is DraggableScrollDataItem) {
-						(s as DraggableScrollDataItem).m_IsDraggable = draggable;
+			foreach(ScrollDataItem dataItem in m_ScrollData.m_ComponentList) {
+				if(dataItem.m_ItemId == m_ItemID) {
+					if(dataItem is DraggableScrollDataItem) {
+						(dataItem as DraggableScrollDataItem).m_IsDraggable = draggable;
 					}
 				}
 			}
