@@ -332,7 +332,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public static Camera main { get { return allCameras.FirstOrDefault(c => c.tag == "MainCamera") ?? allCameras.FirstOrDefault(); } }
-        public static Camera[] allCameras { get { return (Camera[])FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray(); } }
+        public static Camera[] allCameras { get { return FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray(); } }
 
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
