@@ -257,7 +257,7 @@ public class NecklaceStepViewTests
         Assert.Null(GameObject.Find("RenderCamera"));
         var picture = Play.Parts<SelectionStepComponent>("Necklace")[0];
         Assert.True(picture.Item.activeInHierarchy);
-        Assert.Equal(HardwareManager.Instance.IsLowEndDevice() ? 128 : 256, picture.Item.GetComponent<Renderer>().material.mainTexture.width);
+        Assert.Equal(HardwareManager.Instance.IsLowEndDevice() ? NecklaceStepComponent.LOW_END_RENDER_TEXTURE_RESOLUTION : NecklaceStepComponent.HIGH_END_RENDER_TEXTURE_RESOLUTION, picture.Item.GetComponent<Renderer>().material.mainTexture.width);
         Assert.IsType<StickerStepView>(FlowManager.Instance.CurrentView);
         Assert.True(stand == null);
         Assert.Empty(Host.Exceptions);
@@ -316,7 +316,7 @@ public class NecklaceStepViewTests
         Assert.True(first == null);
         Assert.Equal(StickerStepView.MAX_STICKERS, view.m_OnStageManager.StickersOnStage.Count);
         Assert.Equal(StickerStepView.MAX_STICKERS, component.Items.Count);
-        Assert.Equal(25f, Seen.Added("Sticker_Star"));
+        Assert.Equal(StickerStepView.MAX_STICKERS, Seen.Added("Sticker_Star"));
         Assert.Equal(0f, Seen.Added("Sticker_Heart"));
         Assert.Empty(Host.Exceptions);
     }
