@@ -11,7 +11,7 @@ public class NecklaceCharacterBase : CharacterBase
 	protected override void CopyTo(string copyTo, string copyType)
 	{
 		CharacterBase characterBase = StepManager.Instance.LoadPersistentObject(copyTo) as CharacterBase;
-		if (characterBase != null && characterBase.CharacterParts.ContainsKey(copyType))
+		if (characterBase != null && characterBase.CharacterParts.ContainsKey(copyType) && m_CharacterParts.ContainsKey(copyType))
 		{
 			List<StepComponent> targetParts = characterBase.CharacterParts[copyType];
 			List<StepComponent> sourceParts = m_CharacterParts[copyType];

@@ -52,6 +52,13 @@ public class NecklaceTests
     }
 
     [Fact]
+    public void TheStandOnlyLogsAPartItLacksWhenCopiedToThePrincess()
+    {
+        SelectionTests.Run(StepManager.Instance.LoadPersistentObject("NecklaceStand"), "<Action actionType=\"CopyTo\" itemID=\"NecklaceStand\" copyTo=\"Princess\" copyType=\"Hair\"/>");
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void ATappedBeadSpawnsNearTheEndAndSlidesToTheMiddleOfTheChain()
     {
         Bead red = Tap("Bead_Red");

@@ -38,7 +38,7 @@ public class SelectionTests
     }
 
     /// <summary>Runs an action written as the flow file writes it.</summary>
-    static void Run(StepItem item, string action)
+    internal static void Run(StepItem item, string action)
     {
         var parser = new Mono.Xml.SecurityParser();
         parser.LoadXml(action);
